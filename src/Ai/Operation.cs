@@ -1,0 +1,10 @@
+namespace Ai
+{
+    public enum Operation
+    {
+        Is,
+        IsNot,
+        IsGreater,
+        IfLess
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TakeScreenshot : MonoBehaviour
+{
+	int screenshotCount;
+}

@@ -1,0 +1,10 @@
+namespace TriggerSystem
+{
+    public enum Team
+    {
+        None,
+        Cyan,
+        Red,
+        Any
+    }
+}

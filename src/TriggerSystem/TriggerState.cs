@@ -1,0 +1,10 @@
+namespace TriggerSystem
+{
+    public enum TriggerState
+    {
+        None,
+        Started,
+        Running,
+        Finished
+    }
+}

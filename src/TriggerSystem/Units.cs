@@ -1,0 +1,11 @@
+namespace TriggerSystem
+{
+    public enum Units
+    {
+        None,
+        Node,
+        Terminal,
+        Supply,
+        Any
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System;
+
+namespace flowgraph.nodes.saga.battle.effects{
+	using Saga.Common;
+	
+	[FlowgraphInput("Sync", AnchorType.Default)]
+	[FlowgraphOutput("Sync", AnchorType.Default)]
+	[System.Serializable]
+	public class ApplyActiveEffectsOnUnits : Node{
+		public ApplyActiveEffectsOnUnits() {
+		}
+		
+		
+		public void Sync(){
+			SyncVia("Sync");
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using Saga.Database.Entities;
+using Saga.Common;
+using Saga.Localization;
+
+namespace flowgraph.nodes.saga.cloud
+{
+    [FlowgraphInput("Sync")]
+    [FlowgraphInput("invaderPlayerId")]
+    [FlowgraphInput("targetPlayerId")]
+    [FlowgraphOutput("battleInfo")]
+    [FlowgraphOutput("OnFinished")]
+    [FlowgraphOutput("OnFailed")]
+    public class RequestPvPBattle : Node
+    {
+        public RequestPvPBattle() { }
+
+        public void Sync()
+        {
+            start();
+        }
+        public override void start()
+        {
+            base.start();
+        }
+
+        void OnRequestFinished(SagaRequest request)
+        {
+            if (this.isRunning)
+            {
+                this.end();
+
+                if (request.status != SagaRequest.Status.Finished)
+                    this.SyncVia("OnFailed");
+                else
+                {
+                    this.SyncVia("OnFinished");
+                    this.SyncVia("OnFailed");
+                }
+                this.SyncVia("OnFailed");
+            }
+        }
+    }
+}

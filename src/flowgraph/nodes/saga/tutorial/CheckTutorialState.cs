@@ -1,0 +1,36 @@
+using UnityEngine;
+using System;
+
+namespace flowgraph.nodes.saga.tutorial
+{
+	[FlowgraphInput("Sync")]
+	[FlowgraphOutput("OnActive")]
+	[FlowgraphOutput("OnInactive")]
+	[Serializable]
+	public class CheckTutorialState : Node
+	{
+		public TutorialStep from;
+		public TutorialStep to;
+
+		public CheckTutorialState() { }
+		
+		private bool containsStep(TutorialStep s0)
+		{
+			int n0 = (int)s0;
+			return n0 >= (int)from && n0 <= (int)to;
+		}
+
+		public void Sync()
+		{
+			GameConsole.LogFormat("Current tutorial step: {0}", TutorialManager.Instance.CurrentStep);
+			if (containsStep(TutorialManager.Instance.CurrentStep))
+			{
+				SyncVia("OnActive");
+			}
+			else
+			{
+				SyncVia("OnInactive");
+			}
+		}
+	}
+}
