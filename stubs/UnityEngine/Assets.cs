@@ -102,6 +102,15 @@ namespace UnityEngine
 		{
 			isPlaying = false;
 		}
+
+		public bool mute { get; set; }
+
+		public float volume { get; set; } = 1;
+
+		public void Pause ()
+		{
+			isPlaying = false;
+		}
 	}
 
 	public class ParticleSystem : Component

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine services: Time, Debug, Application, Screen, Input, Resources, PlayerPrefs.
+// Stand-in for Unity's engine services: Time, Debug, Application, SystemInfo, Screen, Input, Resources, PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +62,11 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceName { get { return Environment.MachineName; } }
 	}
 
 	public static class Screen

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+// The menus' music player: plays one of its music clips by index.
+public class AESoundManager : MonoBehaviour
+{
+	public static AESoundManager Instance;
+
+	public AudioClip[] music = new AudioClip[0];
+	internal AudioSource source;
+
+	void Awake ()
+	{
+		Instance = this;
+		DontDestroyOnLoad (gameObject);
+		source = gameObject.AddComponent<AudioSource> ();
+	}
+
+	public void PlayMusic (int index)
+	{
+		source.clip = music [index];
+		source.Play ();
+	}
+}
