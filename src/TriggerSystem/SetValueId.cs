@@ -2,6 +2,7 @@ namespace TriggerSystem
 {
     public enum SetValueId
     {
+        None = -1,
         AllianceStatus,
         CountdownTimer,
         Deaths,
