@@ -33,8 +33,14 @@ namespace UnityEngine
 		/// <summary>The number of frames run since the last Reset.</summary>
 		public static int FrameCount { get; private set; }
 
+		/// <summary>Destroys every object (as unloading all scenes does) and clears the engine's state.</summary>
 		public static void Reset ()
 		{
+			foreach (GameObject go in objects.ToArray ()) {
+				if (go.transform.parent == null) {
+					DestroyNow (go);
+				}
+			}
 			objects.Clear ();
 			resources.Clear ();
 			keysHeld.Clear ();
