@@ -1,0 +1,86 @@
+using UnityEngine;
+
+// The battle in a scene: its slots (under the heroes' and the monsters' slot objects), its data, its panel and
+// the user's selection. A tap on a unit or an item comes here as SelectCaster/SelectTarget/DeselectCaster/SelectItem.
+public class BattleController : MonoBehaviour
+{
+	public static BattleController Instance;
+
+	public BattleInfoBase battle;
+	public BattlePanel battlePanel;
+	public GameObject[] playerUnitsSlots;
+	public GameObject[] hostileMonstersSlots;
+	public SpawnPool trails;
+	public float timeForAction = 0.5f;
+
+	public InventoryItemInfo SelectedItem { get; private set; }
+
+	public BattleSlotBase SelectedSlot { get; set; }
+
+	void Awake ()
+	{
+		Instance = this;
+	}
+
+	public BattleSlots AllSlots {
+		get {
+			BattleSlots slots = new BattleSlots ();
+			foreach (GameObject[] side in new GameObject[][] { playerUnitsSlots, hostileMonstersSlots }) {
+				foreach (GameObject place in side) {
+					BattleSlotBase slot = place.GetComponentInChildren<BattleSlotBase> ();
+					if (slot) {
+						slots.Add (slot);
+					}
+				}
+			}
+			return slots;
+		}
+	}
+
+	public void SelectCaster (BattleSlotBase caster)
+	{
+		SelectedItem = null;
+		SelectedSlot = caster;
+		BattleHandler.Instance.callUnitSelected (caster);
+	}
+
+	public void DeselectCaster (BattleSlotBase caster)
+	{
+		SelectedSlot = null;
+		BattleHandler.Instance.callUnitDeselected (caster);
+	}
+
+	// A slot the selection marked (it holds an action) is the target of the selected caster or item.
+	public void SelectTarget (BattleSlotBase target)
+	{
+		if (target.Action != null) {
+			BattleHandler.Instance.callTargetSelected (SelectedSlot, target);
+		} else {
+			BattleHandler.Instance.callCantBeSelectedAsTarget (target);
+		}
+	}
+
+	public void SelectItem (InventoryItemInfo item)
+	{
+		SelectedSlot = null;
+		SelectedItem = item;
+		BattleHandler.Instance.callItemSelected (item);
+	}
+
+	public void resetUI ()
+	{
+		foreach (BattleSlotBase slot in AllSlots) {
+			slot.setState (BattleSlotStates.Inactive, null);
+			slot.setAsAOETarget (false);
+		}
+	}
+
+	// A trail flies from a position to the target.
+	public void SpawnTrail (BattleSlotBase target, string trailName, Vector3 fromPosition)
+	{
+		GameObject trail = trails && !string.IsNullOrEmpty (trailName) ? trails.spawn (trailName, fromPosition) : null;
+		if (trail) {
+			MoveAnimation.CreateOrAdd (trail, fromPosition, target.center.position, timeForAction);
+		}
+	}
+}

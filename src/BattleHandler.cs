@@ -1,0 +1,99 @@
+using UnityEngine;
+using Saga;
+using Saga.Common;
+using Saga.Database.Entities;
+using Action = Saga.Database.Entities.Action;
+
+// The battle's events; the battle raises them through the call* methods.
+public class BattleHandler : MonoBehaviour
+{
+	public static BattleHandler Instance;
+
+	public event BattleSlotCallback OnUnitSelected;
+	public event BattleSlotCallback OnUnitDeselected;
+	public event BattleSlotCallback OnCantBeSelectedAsTarget;
+	public event BattleSlotsCallback OnTargetSelected;
+	public event BattleSlotsCallback OnUnitKilled;
+	public event BattleSkillCallback OnSkillPerformStarted;
+	public event BattleSkillCallback OnSkillPerformed;
+	public event BattleActionFlagCallback OnActionPerformed;
+	public event System.Action<BattleSlotBase, BattleSlotBase, SkillInfo, Action> OnMainActionStarted;
+	public event System.Action<InventoryItemInfo> OnItemSelected;
+	public event System.Action<InventoryItemInfo> OnItemDeselected;
+	public event System.Action<BattleSlotBase, Slots> OnUnitSlotChanged;
+
+	void Awake ()
+	{
+		Instance = this;
+	}
+
+	public void callUnitSelected (BattleSlotBase unit)
+	{
+		if (OnUnitSelected != null) {
+			OnUnitSelected (unit);
+		}
+	}
+
+	public void callUnitDeselected (BattleSlotBase unit)
+	{
+		if (OnUnitDeselected != null) {
+			OnUnitDeselected (unit);
+		}
+	}
+
+	public void callCantBeSelectedAsTarget (BattleSlotBase unit)
+	{
+		if (OnCantBeSelectedAsTarget != null) {
+			OnCantBeSelectedAsTarget (unit);
+		}
+	}
+
+	public void callTargetSelected (BattleSlotBase caster, BattleSlotBase target)
+	{
+		if (OnTargetSelected != null) {
+			OnTargetSelected (caster, target);
+		}
+	}
+
+	public void callItemSelected (InventoryItemInfo item)
+	{
+		if (OnItemSelected != null) {
+			OnItemSelected (item);
+		}
+	}
+
+	public void callUnitKilled (BattleSlotBase caster, BattleSlotBase target)
+	{
+		if (OnUnitKilled != null) {
+			OnUnitKilled (caster, target);
+		}
+	}
+
+	public void callActionPerformed (BattleSlotBase caster, BattleSlotBase target, Action action, SkillPerformFlag flag, float power)
+	{
+		if (OnActionPerformed != null) {
+			OnActionPerformed (caster, target, action, flag, power);
+		}
+	}
+
+	public void callSkillPerformStarted (BattleSlotBase caster, BattleSlotBase target, SkillInfo skill)
+	{
+		if (OnSkillPerformStarted != null) {
+			OnSkillPerformStarted (caster, target, skill);
+		}
+	}
+
+	public void callMainActionStarted (BattleSlotBase caster, BattleSlotBase target, SkillInfo skill, Action action)
+	{
+		if (OnMainActionStarted != null) {
+			OnMainActionStarted (caster, target, skill, action);
+		}
+	}
+
+	public void callSkillPerformed (BattleSlotBase caster, BattleSlotBase target, SkillInfo skill)
+	{
+		if (OnSkillPerformed != null) {
+			OnSkillPerformed (caster, target, skill);
+		}
+	}
+}

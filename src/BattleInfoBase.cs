@@ -1,0 +1,16 @@
+using Saga.Common;
+
+// The data of one battle, handed to the battle scene.
+public class BattleInfoBase
+{
+	public enum PvPResult
+	{
+		Win,
+		Lose,
+		EnemyLeft,
+		Pause
+	}
+
+	public BattleMode mode;
+	public int PlayerLevel;
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+// The battle's controls: its skip and auto-fight buttons.
+public class BattlePanel : MonoBehaviour
+{
+	[System.Flags]
+	public enum PanelFlags
+	{
+		Tutorial = 1
+	}
+
+	public enum BattlePanelControls
+	{
+		None
+	}
+
+	public enum BaloonDirection
+	{
+		Left
+	}
+
+	public enum BaloonIcon
+	{
+		Boss
+	}
+
+	public enum BaloonOverlay
+	{
+		None
+	}
+
+	public enum BaloonTargetCorner
+	{
+		Auto
+	}
+
+	public event System.Action OnPushedSkip;
+	public event System.Action<bool> OnPushedAuto;
+
+	// The skip button.
+	public void pushSkip ()
+	{
+		if (OnPushedSkip != null) {
+			OnPushedSkip ();
+		}
+	}
+}

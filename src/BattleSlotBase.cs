@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Saga;
+using Saga.Common;
+using Saga.Database.Entities;
+using Action = Saga.Database.Entities.Action;
+
+// A place of the battle and the unit on it (none: the slot is empty).
+public abstract class BattleSlotBase : MonoBehaviour
+{
+	public Slots slot;
+	public Relation relation;
+	public Transform center;
+	public int kills;
+
+	public BattleStats statsBase;
+	public BattleStats statsRel;
+	public BattleStats statsEffectsRel;
+	public BattleStats statsActual;
+
+	int cooldown;
+	SkillInfo performedSkill;
+	BattleSlotBase performedTarget;
+
+	public Unit Entity { get; private set; }
+
+	public Slots Slot { get { return slot; } set { slot = value; } }
+
+	public Relation Relation { get { return relation; } }
+
+	public abstract Fractions Fraction { get; }
+
+	public bool Alive { get; set; }
+
+	public int Cooldown { get { return cooldown; } }
+
+	public List<SkillInfo> Skills { get { return Entity.Skills; } }
+
+	public SkillInfo ActiveSkill { get { return Skills [0]; } }
+
+	public ActionDescriptor Action { get; set; }
+
+	public BattleSlotStates State { get; private set; }
+
+	public bool IsAOETarget { get; private set; }
+
+	public BattleSlotUnit AsUnit { get { return this as BattleSlotUnit; } }
+
+	// Takes on a unit: its base stats from its attributes, nothing changed yet, alive.
+	public void Initialize (Unit entity, BalanceAsset balance)
+	{
+		Entity = entity;
+		statsBase = new BattleStats ();
+		statsBase.HP = entity.Vitality * balance.hpPerVitality;
+		statsBase.ActualSTR = entity.Strength;
+		statsBase.ActualDEX = entity.Dexterity;
+		statsBase.ActualVIT = entity.Vitality;
+		statsBase.ActualINT = entity.Intelligence;
+		statsRel = BattleStats.zero;
+		statsEffectsRel = BattleStats.zero;
+		Alive = true;
+		updateStats ();
+	}
+
+	public void setActualCooldown (int cooldown)
+	{
+		this.cooldown = cooldown;
+	}
+
+	public bool canMove ()
+	{
+		return Alive && Entity != null && cooldown <= 0;
+	}
+
+	public void setState (BattleSlotStates state, ActionDescriptor action)
+	{
+		State = state;
+		Action = action;
+	}
+
+	public void setAsAOETarget (bool value)
+	{
+		IsAOETarget = value;
+	}
+
+	void updateStats ()
+	{
+		statsActual = statsBase + statsRel + statsEffectsRel;
+	}
+
+	// The unit uses a skill on the targets it hits (selected: the chosen one); once its action has played, the skill
+	// goes on cooldown and OnSkillPerformed is raised.
+	public void performSkill (SkillInfo skill, BattleSlots targets, BattleSlotBase selected)
+	{
+		performedSkill = skill;
+		performedTarget = selected;
+		Action action = skill.mainAction;
+		action.importActionDerivedData (skill);
+		BattleHandler.Instance.callSkillPerformStarted (this, selected, skill);
+		BattleHandler.Instance.callMainActionStarted (this, selected, skill, action);
+		if (selected) {
+			BattleController.Instance.SpawnTrail (selected, action.trail, center.position);
+		}
+		ApplyActionInfo info = new ApplyActionInfo ();
+		info.action = action;
+		info.caster = this;
+		info.targets = targets;
+		info.skill = skill;
+		Invoke ("skillPerformed", applyActionForTargets (info));
+	}
+
+	void skillPerformed ()
+	{
+		cooldown = performedSkill.Cooldown;
+		BattleHandler.Instance.callSkillPerformed (this, performedTarget, performedSkill);
+	}
+
+	// Applies the action to each target and returns the time it takes to play.
+	public static float applyActionForTargets (ApplyActionInfo info)
+	{
+		foreach (BattleSlotBase target in info.targets) {
+			target.applyAction (info.caster, info.action);
+		}
+		return info.targets.Count > 0 ? BattleController.Instance.timeForAction : 0;
+	}
+
+	// A friendly action heals by its power, a hostile one hurts by its power plus the caster's strength;
+	// HP stays within 0 and the base HP, and a unit that reaches 0 dies.
+	void applyAction (BattleSlotBase caster, Action action)
+	{
+		float change = action.Relation == Relation.Self ? action.Power : -(action.Power + (caster ? caster.statsActual.ActualSTR : 0));
+		float power = Mathf.Clamp (statsActual.HP + change, 0, statsBase.HP) - statsActual.HP;
+		statsRel.HP += power;
+		updateStats ();
+		SkillPerformFlag flag = 0;
+		if (statsActual.HP <= 0 && Alive) {
+			Alive = false;
+			flag |= SkillPerformFlag.Killed;
+			if (caster) {
+				caster.kills++;
+			}
+		}
+		BattleHandler.Instance.callActionPerformed (caster, this, action, flag, power);
+		if (flag != 0) {
+			BattleHandler.Instance.callUnitKilled (caster, this);
+		}
+	}
+}

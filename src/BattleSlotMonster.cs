@@ -1,0 +1,7 @@
+using Saga.Common;
+
+// A monster's slot.
+public class BattleSlotMonster : BattleSlotBase
+{
+	public override Fractions Fraction { get { return Fractions.Monsters; } }
+}

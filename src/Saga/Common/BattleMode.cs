@@ -1,0 +1,8 @@
+namespace Saga.Common
+{
+	public enum BattleMode
+	{
+		Quest,
+		Multiplayer
+	}
+}

@@ -1,0 +1,12 @@
+namespace Saga.Common
+{
+	public enum EquippmentSlot
+	{
+		HEAD,
+		BODY,
+		HAND,
+		FOOT,
+		LEFTACCESSORY,
+		RIGHTACCESSORY
+	}
+}

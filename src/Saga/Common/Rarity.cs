@@ -1,0 +1,8 @@
+namespace Saga.Common
+{
+	public enum Rarity
+	{
+		Unknown,
+		Common
+	}
+}

@@ -1,0 +1,11 @@
+namespace Saga.Common
+{
+	public enum RewardItemType
+	{
+		Gear,
+		GearInventoryItem,
+		Equipment,
+		Card,
+		Consumable
+	}
+}

@@ -1,0 +1,7 @@
+namespace Saga.Common
+{
+	public enum SkillStats
+	{
+		HP
+	}
+}

@@ -1,0 +1,13 @@
+namespace Saga.Common
+{
+	public enum SkillTypes
+	{
+		InstantUse,
+		Persistent,
+		PersistentAction,
+		Transformation,
+		HiddenEffect,
+		RageEffect,
+		Perk
+	}
+}

@@ -1,0 +1,44 @@
+using Saga.Common;
+using Saga.Database.Entities.Enums;
+
+namespace Saga.Database.Entities
+{
+	// One thing a skill does: it changes the HP of the side its Relation names (seen from the caster:
+	// Self for its own side, Enemy for the other, Both for all) by its Power, on the chosen target or as Target says.
+	public class Action
+	{
+		public Relation Relation { get; set; }
+		public SlotFlags Target { get; set; }
+		public float Power { get; set; }
+		public string trail;
+
+		string titleId;
+		string descriptionId;
+		string bigIcon;
+
+		public PersistentAction AsPersistentAction { get { return this as PersistentAction; } }
+
+		// Takes the texts and icon that the action shows from the skill it is performed for.
+		public void importActionDerivedData (SkillInfo skill)
+		{
+			titleId = skill.Name;
+			descriptionId = skill.Description;
+			bigIcon = skill.Icon;
+		}
+
+		public string getTitleId ()
+		{
+			return titleId;
+		}
+
+		public string getDescriptionId ()
+		{
+			return descriptionId;
+		}
+
+		public string getBigIcon ()
+		{
+			return bigIcon;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Saga.Database.Entities
+{
+	public enum ActionType
+	{
+		ActivateInstantly,
+		PersistentAction,
+		ApplyToCaster
+	}
+}
