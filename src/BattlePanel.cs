@@ -44,4 +44,15 @@ public class BattlePanel : MonoBehaviour
 			OnPushedSkip ();
 		}
 	}
+
+	// The auto-fight button: the player's setting changes and is kept.
+	public void toggleAutofightValue ()
+	{
+		bool autoFight = !PlayerInfo.sharedInstance.settings.autoFight;
+		PlayerInfo.sharedInstance.settings.autoFight = autoFight;
+		PlayerInfo.sharedInstance.Save ();
+		if (OnPushedAuto != null) {
+			OnPushedAuto (autoFight);
+		}
+	}
 }

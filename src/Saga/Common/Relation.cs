@@ -1,15 +1,15 @@
 namespace Saga.Common
 {
-	// A side of the battle, seen from the player (or, for an action, from its caster).
+	// Which side a unit or an effect stands on, seen from the player; the first commit names each side several ways.
 	public enum Relation
 	{
-		Self = 0,
+		Self,
 		Player = Self,
 		Hero = Self,
 		Allies = Self,
-		Enemy = 1,
+		Enemy,
 		Ennemy = Enemy,
 		Enemies = Enemy,
-		Both = 2
+		Both,
 	}
 }
