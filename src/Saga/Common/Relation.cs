@@ -1,0 +1,15 @@
+namespace Saga.Common
+{
+	// Which side a unit or an effect stands on, seen from the player; the first commit names each side several ways.
+	public enum Relation
+	{
+		Self,
+		Player = Self,
+		Hero = Self,
+		Allies = Self,
+		Enemy,
+		Ennemy = Enemy,
+		Enemies = Enemy,
+		Both,
+	}
+}
