@@ -1,0 +1,7 @@
+namespace AE
+{
+	public class BattleReviveOutput
+	{
+		public int gems;
+	}
+}

@@ -1,0 +1,7 @@
+namespace AE
+{
+	public class ConfigurationsOutput
+	{
+		public string assetBundlesVersion;
+	}
+}

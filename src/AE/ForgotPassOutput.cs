@@ -1,0 +1,7 @@
+namespace AE
+{
+	public class ForgotPassOutput
+	{
+		public int status;
+	}
+}

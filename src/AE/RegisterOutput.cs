@@ -1,0 +1,9 @@
+namespace AE
+{
+	public class RegisterOutput
+	{
+		public string UserName;
+		public string PlayerId;
+		public string UserId;
+	}
+}

@@ -1,0 +1,4 @@
+namespace AE
+{
+	public delegate void voidBool (bool value);
+}

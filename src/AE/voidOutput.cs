@@ -1,0 +1,4 @@
+namespace AE
+{
+	public delegate void voidOutput (DBOutput output);
+}

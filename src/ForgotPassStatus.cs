@@ -1,0 +1,6 @@
+public enum ForgotPassStatus
+{
+	Notified,
+	NoPassword,
+	NoEmailFound
+}

@@ -1,0 +1,6 @@
+public enum GAEvent
+{
+	STAGE_FAILED,
+	PlayerNewAccountCreation,
+	PlayerLoagingFromExistingAccount
+}

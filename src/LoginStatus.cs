@@ -1,0 +1,12 @@
+public enum LoginStatus
+{
+	LoginOk,
+	BadCrenditenals,
+	InvalidUserPass,
+	EmailNotResolved,
+	EmailWrong,
+	RegisterOk,
+	RegisterFailed,
+	RegisterEmailUsed,
+	RegisterPlayerUsed
+}
