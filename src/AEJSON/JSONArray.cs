@@ -1,0 +1,9 @@
+namespace AEJSON
+{
+	public class JSONArray : JSONNode
+	{
+		internal JSONArray (SimpleJSON.JSONNode node) : base (node)
+		{
+		}
+	}
+}
