@@ -1,4 +1,4 @@
-// How the player last logged in (kept under UserPrefsKey.LoggedIn); Loading: not yet.
+// How the player logged in on this device (Loading: not yet, the login popup shows).
 public enum LoginMode
 {
 	Loading,

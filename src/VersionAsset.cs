@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The client's own version (the "version" asset).
+// The client's version (Resources "version").
 public class VersionAsset : ScriptableObject
 {
 	public int MajorVersion;
