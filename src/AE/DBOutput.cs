@@ -3,6 +3,7 @@ namespace AE
 	// What the server answers to one request: each mode fills its part.
 	public class DBOutput
 	{
+		public ServerInfo ServerInfoResponse;
 		public string Balance;
 		public ConfigurationsOutput Configurations;
 		public RegisterOutput Register;

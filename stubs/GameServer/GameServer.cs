@@ -96,6 +96,11 @@ public static class GameServer
 	static bool Answer (RequestMode mode, Dictionary<InputParam, object> inputs, DBOutput output)
 	{
 		switch (mode) {
+		case RequestMode.GetServerInfo:
+			output.ServerInfoResponse = new ServerInfo {
+				serverDate = DateTime.Now + clockOffset, majorVersion = majorVersion, minorVersion = minorVersion, revision = revision
+			};
+			return true;
 		case RequestMode.AssetBundle:
 			output.Configurations = new ConfigurationsOutput {
 				assetBundlesVersion = "{" + string.Join (",", bundles.Select (b => "\"" + b.Key + "\":" + b.Value)) + "}"
