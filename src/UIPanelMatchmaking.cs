@@ -156,6 +156,32 @@ public class UIPanelMatchmaking : PanelDialog
     {
         hideDialog();
     }
+
+    public event System.Action<string, string> OnPushedInvadeEvent;
+    private Dictionary<string, UIPanelMatchmakingPlayerItem> lobbyPlayers = new Dictionary<string, UIPanelMatchmakingPlayerItem>();
+
+    // A player in the lobby is listed without a room; clicking the line invades him.
+    public void OnPlayerAppeared(string playerId, string userName, string avatarUrl, int level)
+    {
+        OnPlayerDisappeared(userName);
+        lobbyPlayers[userName] = spawnRoom(null, userName, userName, null);
+    }
+
+    public void OnPlayerDisappeared(string userName)
+    {
+        UIPanelMatchmakingPlayerItem item;
+        if (lobbyPlayers.TryGetValue(userName, out item))
+        {
+            lobbyPlayers.Remove(userName);
+            spawnerUsers.remove(item.gameObject);
+        }
+    }
+
+    public void OnPushedInvade(string targetUserName)
+    {
+        if (OnPushedInvadeEvent != null)
+            OnPushedInvadeEvent(currentPlayerData.userName, targetUserName);
+    }
 }
 
 public class PlayerData

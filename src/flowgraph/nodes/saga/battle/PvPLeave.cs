@@ -38,8 +38,8 @@ namespace flowgraph.nodes.saga.battle
 
             if (AppWarpConnection.Instance)
             {
-                AppWarpConnection.Instance.UnsubscribeRoom(AppWarpConnection.Instance.joinedRoomId);
-				AppWarpConnection.Instance.LeaveRoom(AppWarpConnection.Instance.joinedRoomId);
+                AppWarpConnection.Instance.UnsubscribeRoom(AppWarpConnection.Instance.joinedRoomId, null);
+				AppWarpConnection.Instance.LeaveRoom(AppWarpConnection.Instance.joinedRoomId, null);
                 AppWarpConnection.Instance.joinedRoomId = string.Empty;
             }
 

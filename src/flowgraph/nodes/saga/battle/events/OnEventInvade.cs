@@ -26,7 +26,7 @@ namespace flowgraph.nodes.saga.battle.events{
         public override void start()
         {
             UnityEngine.Debug.LogError("OnEventInvade START");
-            UIPanelMatchMaking panelMatchMaking = PanelManager.findAllDialogs("popUpMatchMaking") as UIPanelMatchMaking;
+            UIPanelMatchmaking panelMatchMaking = PanelManager.findAllDialogs("popUpMatchMaking") as UIPanelMatchmaking;
 
             if (panelMatchMaking)
             {
@@ -47,7 +47,7 @@ namespace flowgraph.nodes.saga.battle.events{
 		
 		public override void end()
 		{
-			UIPanelMatchMaking panelMatchMaking = PanelManager.findAllDialogs("popUpMatchMaking") as UIPanelMatchMaking;
+			UIPanelMatchmaking panelMatchMaking = PanelManager.findAllDialogs("popUpMatchMaking") as UIPanelMatchmaking;
 			
 			if (panelMatchMaking)
 			{

@@ -14,7 +14,7 @@ namespace flowgraph.nodes.saga.battle.events{
 		
 		public void Sync(){
 
-			UIPanelMatchMaking panelMatchMaking = PanelManager.findAllDialogs("popUpMatchMaking") as UIPanelMatchMaking;
+			UIPanelMatchmaking panelMatchMaking = PanelManager.findAllDialogs("popUpMatchMaking") as UIPanelMatchmaking;
 			
 			if (panelMatchMaking)
 			{
