@@ -75,6 +75,12 @@ public class BattleController : MonoBehaviour
 		}
 	}
 
+	// A trail shows on the target.
+	public void SpawnTrail (BattleSlotBase target, string trailName)
+	{
+		SpawnTrail (target, trailName, target.center.position);
+	}
+
 	// A trail flies from a position to the target.
 	public void SpawnTrail (BattleSlotBase target, string trailName, Vector3 fromPosition)
 	{

@@ -12,6 +12,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public Relation relation;
 	public Transform center;
 	public int kills;
+	public EffectList effects = new EffectList ();
 
 	public BattleStats statsBase;
 	public BattleStats statsRel;
@@ -65,6 +66,37 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public void setActualCooldown (int cooldown)
 	{
 		this.cooldown = cooldown;
+	}
+
+	// Shows the unit alive again.
+	public void setAlive ()
+	{
+		Alive = true;
+		setState (BattleSlotStates.Inactive, null);
+	}
+
+	// The effects this battle put on the unit go, with what they changed.
+	public void resetLocalEffects ()
+	{
+		effects.RemoveAll (e => e.effectType != ActionType.PersistentAction);
+		statsEffectsRel = BattleStats.zero;
+		updateStats ();
+	}
+
+	// The unit's perks act on it as effects for the whole battle.
+	public void inintializePerksAndEquippment (BattleSlots slots)
+	{
+		foreach (SkillInfo perk in Entity.Perks) {
+			effects.Add (new Effect { action = perk.mainAction, effectType = ActionType.ApplyToCaster });
+		}
+	}
+
+	// The player's persistent actions (bought or won outside the battle) act on the unit as effects.
+	public void applyGlobalEffects (BattleSlots slots, PersistentActionList persistentActions)
+	{
+		foreach (PersistentAction action in persistentActions) {
+			effects.Add (new Effect { action = action, effectType = ActionType.PersistentAction, start = action.AppliedOn });
+		}
 	}
 
 	public bool canMove ()

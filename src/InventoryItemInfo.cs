@@ -1,3 +1,4 @@
+using Saga.Common;
 using Saga.Database.Entities;
 
 // An item the player has; a consumable one is used in battle through its skill.
@@ -7,7 +8,14 @@ public class InventoryItemInfo
 	public string name;
 	public string description;
 	public string icon;
+	public int itemCount;
+	public RewardItemType itemType;
 	public SkillInfo skillInfo;
 
 	public string Title { get { return name; } }
+
+	public ItemRef ToItemRef ()
+	{
+		return new ItemRef { itemId = itemID, count = itemCount };
+	}
 }

@@ -23,6 +23,8 @@ public class SagaRequest
 	public List<AE.RequestMode> modes;
 	public Dictionary<AE.InputParam, object> inputs;
 	public Options options;
+	// what the server answered, once it has
+	public AE.DBOutput output;
 
 	public SagaRequest (List<AE.RequestMode> modes, Dictionary<AE.InputParam, object> inputs, Options options)
 	{

@@ -22,6 +22,7 @@ public class SagaRequestHandler
 			OnRequestStarted (request);
 		}
 		GameServer.Send (request, output => {
+			request.output = output;
 			if (OnRequestFinished != null) {
 				OnRequestFinished (request);
 			}

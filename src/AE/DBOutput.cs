@@ -11,5 +11,7 @@ namespace AE
 		public ForgotPassOutput ForgotPass;
 		public object NotifyBattle;
 		public BattleReviveOutput BattleRevive;
+		public Saga.Database.Entities.ItemRefList Inventory;
+		public Saga.Database.Entities.Player Player;
 	}
 }

@@ -15,6 +15,12 @@ namespace AE
 		UserEmail,
 		UserPassword,
 		Promotional,
-		IsLoggingInMode
+		IsLoggingInMode,
+		UserId,
+		EncounterId,
+		FloorIndex,
+		WaveIndex,
+		InvaderPlayerId,
+		TargetPlayerId
 	}
 }

@@ -16,6 +16,11 @@ namespace AE
 		BossMove,
 		LeaveQuestWon,
 		LeaveQuestLost,
-		BattleRevive
+		BattleRevive,
+		Inventory,
+		Wave,
+		PvABattle,
+		PvPBattle,
+		PlayerInfoByUserId
 	}
 }

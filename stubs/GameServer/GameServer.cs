@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AE;
+using Saga.Common;
+using Saga.Database.Entities;
 using UnityEngine;
 
 public static class GameServer
@@ -21,6 +23,13 @@ public static class GameServer
 		public string name;
 		public int gems;
 		public string deviceUserPrefs;
+		public int level = 1;
+		// what the player's battles came to: the last result, each unit's state, the items, and where the quests stand
+		public NotifyBattleData battle;
+		public Dictionary<string, NotifyBattleUnitData> units = new Dictionary<string, NotifyBattleUnitData> ();
+		public ItemRefList items = new ItemRefList ();
+		public Dictionary<string, RequestMode> quests = new Dictionary<string, RequestMode> ();
+		public string subQuest;
 	}
 
 	// the client version the server requires, and how far its clock is ahead of the client's
@@ -127,8 +136,85 @@ public static class GameServer
 			}
 			output.ForgotPass = new ForgotPassOutput { status = (int)status };
 			return true;
+		case RequestMode.NotifyBattle:
+		case RequestMode.ProcessBattleResult:
+		case RequestMode.CompleteQuest:
+		case RequestMode.GotoSubQuest:
+		case RequestMode.ReviveUnits:
+		case RequestMode.BossMove:
+		case RequestMode.LeaveQuestWon:
+		case RequestMode.LeaveQuestLost:
+		case RequestMode.Inventory:
+			return Battle (mode, inputs, output);
+		case RequestMode.Wave:
+		case RequestMode.PvABattle:
+			return players.ContainsKey (Convert.ToString (In (inputs, InputParam.PlayerId)));
+		case RequestMode.PvPBattle:
+			string invader = Convert.ToString (In (inputs, InputParam.InvaderPlayerId));
+			string target = Convert.ToString (In (inputs, InputParam.TargetPlayerId));
+			return invader != target && players.ContainsKey (invader) && players.ContainsKey (target);
+		case RequestMode.PlayerInfoByUserId:
+			Player found = players.Values.FirstOrDefault (p => p.userId == Convert.ToString (In (inputs, InputParam.UserId)));
+			if (found != null) {
+				output.Player = new Saga.Database.Entities.Player { Id = found.id, Level = found.level };
+			}
+			return found != null;
 		}
 		return false;
+	}
+
+	// A battle mode for the player sent (else the battle data's one), on the quest sent (else the battle data's one).
+	static bool Battle (RequestMode mode, Dictionary<InputParam, object> inputs, DBOutput output)
+	{
+		NotifyBattleData data = In (inputs, InputParam.NotifyBattleData) as NotifyBattleData;
+		string playerId = In (inputs, InputParam.PlayerId) as string ?? (data != null ? data.PlayerId : null);
+		string questId = In (inputs, InputParam.QuestId) as string ?? (data != null ? data.QuestId : null);
+		Player player;
+		if (playerId == null || !players.TryGetValue (playerId, out player)) {
+			return false;
+		}
+		switch (mode) {
+		case RequestMode.NotifyBattle:
+		case RequestMode.ProcessBattleResult:
+			player.battle = data;
+			foreach (NotifyBattleUnitData unit in data.Units) {
+				player.units [unit.UnitId] = unit;
+			}
+			data.ItemsGained.ForEach (item => Count (player.items, item.itemId, item.count));
+			data.ItemsUsed.ForEach (item => Count (player.items, item.itemId, -item.count));
+			output.NotifyBattle = data;
+			break;
+		case RequestMode.GotoSubQuest:
+			player.subQuest = data.SubQuestId;
+			break;
+		case RequestMode.ReviveUnits:
+			foreach (NotifyBattleUnitData unit in player.units.Values) {
+				unit.Alive = true;
+				unit.Stats.removeStat (SkillStats.HP);
+			}
+			break;
+		case RequestMode.Inventory:
+			// the player's items as they stand once the whole request is done
+			output.Inventory = player.items;
+			break;
+		default:
+			player.quests [questId] = mode;
+			break;
+		}
+		return true;
+	}
+
+	static void Count (ItemRefList items, string itemId, int count)
+	{
+		ItemRef item = items.Find (i => i.itemId == itemId);
+		if (item == null) {
+			item = new ItemRef { itemId = itemId };
+			items.Add (item);
+		}
+		item.count += count;
+		if (item.count <= 0) {
+			items.Remove (item);
+		}
 	}
 
 	static LoginResponse Login (string email, string password, bool loggingIn, string lastPlayerId)

@@ -15,4 +15,15 @@ public class AdsManager : MonoBehaviour
 			return instance;
 		}
 	}
+
+	// no interstitial is ever cached
+	public bool CBHasInterstitial (ChartboostSDK.CBLocation location)
+	{
+		return false;
+	}
+
+	public void CBShowInterstitial (ChartboostSDK.CBLocation location, System.Action onFinished)
+	{
+		onFinished ();
+	}
 }

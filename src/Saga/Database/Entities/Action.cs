@@ -5,10 +5,15 @@ namespace Saga.Database.Entities
 {
 	// One thing a skill does: it changes the HP of the side its Relation names (seen from the caster:
 	// Self for its own side, Enemy for the other, Both for all) by its Power, on the chosen target or as Target says.
-	public class Action
+	public class Action : DbEntity
 	{
+		[Db ("type")]
+		public SkillTypes Type { get; set; }
+		[Db ("relation")]
 		public Relation Relation { get; set; }
+		[Db ("target")]
 		public SlotFlags Target { get; set; }
+		[Db ("power")]
 		public float Power { get; set; }
 		public string trail;
 
@@ -17,6 +22,8 @@ namespace Saga.Database.Entities
 		string bigIcon;
 
 		public PersistentAction AsPersistentAction { get { return this as PersistentAction; } }
+
+		public string ToJSON { get { return writeJSON ().ToString (); } }
 
 		// Takes the texts and icon that the action shows from the skill it is performed for.
 		public void importActionDerivedData (SkillInfo skill)

@@ -1,3 +1,6 @@
+using System;
+using SimpleJSON;
+
 namespace Saga.Database.Entities
 {
 	// An action that stays on its target after the battle, shown with the icon and texts of what applied it.
@@ -6,5 +9,12 @@ namespace Saga.Database.Entities
 		public string PersistentIcon { get; set; }
 		public string PersistentTitleId { get; set; }
 		public string PersistentDescriptionId { get; set; }
+		public DateTime AppliedOn { get; set; }
+
+		// Takes on the action that the JSON of Action.ToJSON describes.
+		public void Parse (string json)
+		{
+			readJSON (JSON.Parse (json));
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Saga.Common;
 
 namespace Saga.Database.Entities
 {
@@ -11,5 +12,11 @@ namespace Saga.Database.Entities
 		public float Dexterity;
 		public float Vitality;
 		public List<SkillInfo> Skills = new List<SkillInfo> ();
+		public List<SkillInfo> Perks = new List<SkillInfo> ();
+		// its state as the last battle left it
+		public bool IsAlive { get; set; } = true;
+		public Slots Slot { get; set; }
+		public PersistentStatList Stats { get; set; } = new PersistentStatList ();
+		public PersistentActionList Actions { get; set; } = new PersistentActionList ();
 	}
 }

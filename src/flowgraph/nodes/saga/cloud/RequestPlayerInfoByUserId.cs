@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using AE;
 using Saga.Database.Entities;
 using Saga.Common;
 
@@ -24,6 +26,9 @@ namespace flowgraph.nodes.saga.cloud
         public override void start()
         {
             base.start();
+            SagaRequest request = new SagaRequest(new List<RequestMode> { RequestMode.PlayerInfoByUserId }, new Dictionary<InputParam, object> {
+                { InputParam.UserId, getInputValue("userId") } }, SagaRequest.Options.None);
+            SagaRequestHandler.Instance.Send(request, output => OnRequestFinished(request));
         }
 
         void OnRequestFinished(SagaRequest request)
@@ -36,7 +41,7 @@ namespace flowgraph.nodes.saga.cloud
                     SyncVia("OnFailed");
                 else
                 {
-                    Saga.Database.Entities.Player player = null;
+                    Saga.Database.Entities.Player player = request.output.Player;
 
                     setValue("playerId", player.Id.ToString());
                     setValue("playerAvatarUrl", "http://google.images.com");

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using AE;
 using Saga.Database.Entities;
 using Saga.Common;
 
@@ -20,6 +22,9 @@ namespace flowgraph.nodes.saga.cloud
 		public override void start()
 		{
 			base.start();
+			SagaRequest request = new SagaRequest(new List<RequestMode> { RequestMode.PvABattle }, new Dictionary<InputParam, object> {
+				{ InputParam.PlayerId, getInputValue("playerId") } }, SagaRequest.Options.None);
+			SagaRequestHandler.Instance.Send(request, output => OnRequestFinished(request));
 		}
 
 		void OnRequestFinished(SagaRequest request)

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using AE;
 using UnityEngine.Assertions;
 using Saga.Database.Entities;
 using Saga.Common;
@@ -23,6 +25,10 @@ namespace flowgraph.nodes.saga.cloud
         public override void start()
         {
             base.start();
+            SagaRequest request = new SagaRequest(new List<RequestMode> { RequestMode.PvPBattle }, new Dictionary<InputParam, object> {
+                { InputParam.InvaderPlayerId, getInputValue("invaderPlayerId") },
+                { InputParam.TargetPlayerId, getInputValue("targetPlayerId") } }, SagaRequest.Options.None);
+            SagaRequestHandler.Instance.Send(request, output => OnRequestFinished(request));
         }
 
         void OnRequestFinished(SagaRequest request)

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using AE;
 using Saga.Database.Entities;
 using Saga.Common;
 
@@ -26,6 +28,13 @@ namespace flowgraph.nodes.saga.cloud
         public override void start()
         {
             base.start();
+            SagaRequest request = new SagaRequest(new List<RequestMode> { RequestMode.Wave }, new Dictionary<InputParam, object> {
+                { InputParam.PlayerId, getInputValue("playerId") },
+                { InputParam.QuestId, getInputValue("questId") },
+                { InputParam.EncounterId, getInputValue("encounterId") },
+                { InputParam.FloorIndex, getInputValue("floorIndex") },
+                { InputParam.WaveIndex, getInputValue("waveIndex") } }, SagaRequest.Options.None);
+            SagaRequestHandler.Instance.Send(request, output => OnRequestFinished(request));
         }
 
         void OnRequestFinished(SagaRequest request)
