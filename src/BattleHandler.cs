@@ -21,6 +21,12 @@ public class BattleHandler : MonoBehaviour
 	public event System.Action<InventoryItemInfo> OnItemSelected;
 	public event System.Action<InventoryItemInfo> OnItemDeselected;
 	public event System.Action<BattleSlotBase, Slots> OnUnitSlotChanged;
+	public event BattleTurnCallback OnTurnStarted;
+	public event BattleTurnCallback OnTurnEnded;
+	public event BattleTurnCallback OnTurnChanged;
+	public event BattleSkillCallback OnSkillMissed;
+	public event BattleItemSlotCallback OnItemUsed;
+	public event System.Action<int> OnCoinsSpent;
 
 	void Awake ()
 	{
@@ -90,10 +96,51 @@ public class BattleHandler : MonoBehaviour
 		}
 	}
 
+	// An item's skill (no caster; the item is the skill's user data) performed is the item used.
 	public void callSkillPerformed (BattleSlotBase caster, BattleSlotBase target, SkillInfo skill)
 	{
+		InventoryItemInfo item = caster == null ? skill._userData as InventoryItemInfo : null;
+		if (item != null && OnItemUsed != null) {
+			OnItemUsed (item, target);
+		}
 		if (OnSkillPerformed != null) {
 			OnSkillPerformed (caster, target, skill);
+		}
+	}
+
+	public void callSkillMissed (BattleSlotBase caster, BattleSlotBase target, SkillInfo skill)
+	{
+		if (OnSkillMissed != null) {
+			OnSkillMissed (caster, target, skill);
+		}
+	}
+
+	public void callTurnStarted (Relation turn)
+	{
+		if (OnTurnStarted != null) {
+			OnTurnStarted (turn);
+		}
+	}
+
+	public void callTurnEnded (Relation turn)
+	{
+		if (OnTurnEnded != null) {
+			OnTurnEnded (turn);
+		}
+	}
+
+	public void callTurnChanged (Relation relation)
+	{
+		if (OnTurnChanged != null) {
+			OnTurnChanged (relation);
+		}
+	}
+
+	// Gems the player spent in the battle (a revive).
+	public void callCoinsSpent (int coins)
+	{
+		if (OnCoinsSpent != null) {
+			OnCoinsSpent (coins);
 		}
 	}
 }

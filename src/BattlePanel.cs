@@ -34,6 +34,8 @@ public class BattlePanel : MonoBehaviour
 		Auto
 	}
 
+	public PanelFlags overrideFlags;
+
 	public event System.Action OnPushedSkip;
 	public event System.Action<bool> OnPushedAuto;
 

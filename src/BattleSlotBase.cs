@@ -12,6 +12,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public Relation relation;
 	public Transform center;
 	public int kills;
+	public EffectList effects = new EffectList ();
 
 	public BattleStats statsBase;
 	public BattleStats statsRel;

@@ -28,6 +28,11 @@ public class BattleSlots : List<BattleSlotBase>
 		return Where (s => s.Alive);
 	}
 
+	public BattleSlots WithFraction (Fractions fraction)
+	{
+		return Where (s => s.Fraction == fraction);
+	}
+
 	public BattleSlots WithRelation (Relation relation)
 	{
 		return Where (s => s.Relation == relation);

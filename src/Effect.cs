@@ -4,4 +4,6 @@ using Saga.Database.Entities;
 public class Effect
 {
 	public Action action;
+	public BattleSlotBase caster;
+	public ActionType effectType;
 }

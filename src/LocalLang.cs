@@ -26,4 +26,10 @@ public static class LocalLang
 		}
 		return string.Join (separator, parts);
 	}
+
+	// A persistent action's description: its text with the action's power for {0}.
+	public static string GetActionFormatedDescription (Saga.Database.Entities.PersistentAction action, string descriptionId)
+	{
+		return findTextWithStringId (descriptionId).Replace ("{0}", action.Power.ToString ());
+	}
 }

@@ -10,8 +10,8 @@ public class UIPanelReviveParty : PanelDialog
 	public Text textRevive;
 	public Text textDescription;
 	
-	public Button buttonRevive;
-	public Button buttonClose;
+	public UnityEngine.UI.Button buttonRevive;
+	public UnityEngine.UI.Button buttonClose;
 	
 	public bool demo;
 	
@@ -71,7 +71,7 @@ public class UIPanelReviveParty : PanelDialog
 	void OnPlayerGemsSpent (DBOutput data)
 	{
 		BattleController.Instance.battle.GemsHad = data.BattleRevive.gems;
-		PlayerData.StatusBarInfo.gems = (Saga.Security.SafeInt)data.BattleRevive.gems;
+		AE.PlayerData.StatusBarInfo.gems = (Saga.Security.SafeInt)data.BattleRevive.gems;
 		callPanelOnResult (DialogResult.OK);
 		hideDialog ();
 	}

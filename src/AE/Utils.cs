@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace AE
@@ -53,6 +54,29 @@ namespace AE
 					SetAlpha (child, alpha, recursive);
 				}
 			}
+		}
+
+		// An item's icon from the consumables' sprites or the equipment's.
+		public static SpriteSplit GetSpriteIconByItemType (string icon, Saga.Common.RewardItemType type)
+		{
+			SpriteSplit split = new SpriteSplit ();
+			SpriteManager.findManagerByNameOrAdd (type == Saga.Common.RewardItemType.Consumable ? "consumables" : "equipment").findSpriteAndMaskByName (icon, out split.rgb, out split.a);
+			return split;
+		}
+
+		// An equipment's stat lines: what each action of its skill changes, as "+5 HP".
+		public static string[] GetEquipmentDesc (InventoryItemInfo item)
+		{
+			List<string> lines = new List<string> ();
+			foreach (Saga.Database.Entities.Action action in item.skillInfo.actions) {
+				lines.Add (string.Format ("{0:+0;-0} {1}", action.Power, action.Stats));
+			}
+			return lines.ToArray ();
+		}
+
+		public static int GetEquipmentLevel (InventoryItemInfo item)
+		{
+			return item.level;
 		}
 	}
 }

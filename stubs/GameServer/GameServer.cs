@@ -127,6 +127,15 @@ public static class GameServer
 			}
 			output.ForgotPass = new ForgotPassOutput { status = (int)status };
 			return true;
+		case RequestMode.BattleRevive:
+			Player reviving = players [(string)In (inputs, InputParam.PlayerId)];
+			int price = BalanceValue ("revive_gems");
+			if (reviving.gems < price) {
+				return false;
+			}
+			reviving.gems -= price;
+			output.BattleRevive = new BattleReviveOutput { gems = reviving.gems };
+			return true;
 		}
 		return false;
 	}
@@ -167,6 +176,16 @@ public static class GameServer
 		Player player = new Player { id = "p" + n, userId = "u" + n, name = name ?? "Guest" + n };
 		players [player.id] = player;
 		return player;
+	}
+
+	static int BalanceValue (string id)
+	{
+		foreach (System.Text.Json.JsonElement entry in System.Text.Json.JsonDocument.Parse (balance).RootElement.EnumerateArray ()) {
+			if (entry.GetProperty ("id").GetString () == id) {
+				return entry.GetProperty ("value").GetInt32 ();
+			}
+		}
+		return 0;
 	}
 
 	static object In (Dictionary<InputParam, object> inputs, InputParam param)

@@ -1,7 +1,12 @@
 namespace Saga.Common
 {
-	// No member of it is named in the game's code; only its names are shown.
+	// What an equipment slot takes; an empty slot shows the icon named after it.
 	public enum EquippmentType
 	{
+		HELMET,
+		ARMOR,
+		WEAPON,
+		BOOTS,
+		ACCESSORY
 	}
 }

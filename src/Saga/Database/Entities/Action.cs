@@ -10,7 +10,12 @@ namespace Saga.Database.Entities
 		public Relation Relation { get; set; }
 		public SlotFlags Target { get; set; }
 		public float Power { get; set; }
+		public SkillTypes Type { get; set; }
+		public SkillEffects Effect { get; set; }
+		public SkillStats Stats { get; set; }
 		public string trail;
+		public string smallIcon;
+		public object _userData;
 
 		string titleId;
 		string descriptionId;
@@ -39,6 +44,11 @@ namespace Saga.Database.Entities
 		public string getBigIcon ()
 		{
 			return bigIcon;
+		}
+
+		public string getSmallIcon ()
+		{
+			return smallIcon;
 		}
 	}
 }

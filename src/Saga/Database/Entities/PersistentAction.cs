@@ -1,3 +1,5 @@
+using System;
+
 namespace Saga.Database.Entities
 {
 	// An action that stays on its target after the battle, shown with the icon and texts of what applied it.
@@ -6,5 +8,17 @@ namespace Saga.Database.Entities
 		public string PersistentIcon { get; set; }
 		public string PersistentTitleId { get; set; }
 		public string PersistentDescriptionId { get; set; }
+		public DateTime AppliedOn { get; set; }
+		public TimeSpan RealDuration { get; set; }
+
+		public TimeSpan getTimePassed (DateTime serverTime)
+		{
+			return serverTime - AppliedOn;
+		}
+
+		public bool isFinished (DateTime serverTime)
+		{
+			return getTimePassed (serverTime) >= RealDuration;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Saga.Common;
 
 namespace Saga.Database.Entities
 {
@@ -6,10 +7,19 @@ namespace Saga.Database.Entities
 	public class Unit
 	{
 		public string UnitID;
+		public string Name;
+		public string Description;
+		public string Skin;
+		public int Level;
+		public int Tier;
+		public string Race;
+		public string Class;
 		public float Strength;
 		public float Intelligence;
 		public float Dexterity;
 		public float Vitality;
 		public List<SkillInfo> Skills = new List<SkillInfo> ();
+		public List<SkillInfo> Perks = new List<SkillInfo> ();
+		public List<EquippmentInfo> EquippedItems = new List<EquippmentInfo> ();
 	}
 }
