@@ -9,6 +9,7 @@ public class BattleHandler : MonoBehaviour
 {
 	public static BattleHandler Instance;
 
+	public event BattleTurnCallback OnBattleEnded;
 	public event BattleSlotCallback OnUnitSelected;
 	public event BattleSlotCallback OnUnitDeselected;
 	public event BattleSlotCallback OnCantBeSelectedAsTarget;

@@ -3,8 +3,10 @@ using Saga.Common;
 // The data of one battle, handed to the battle scene.
 public class BattleInfoBase
 {
+	// None while a PvP battle goes on.
 	public enum PvPResult
 	{
+		None,
 		Win,
 		Lose,
 		EnemyLeft,
@@ -12,5 +14,6 @@ public class BattleInfoBase
 	}
 
 	public BattleMode mode;
+	public PvPResult pvpResult;
 	public int PlayerLevel;
 }

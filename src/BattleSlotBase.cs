@@ -46,6 +46,8 @@ public abstract class BattleSlotBase : MonoBehaviour
 
 	public BattleSlotUnit AsUnit { get { return this as BattleSlotUnit; } }
 
+	public string Title { get { return name; } }
+
 	// Takes on a unit: its base stats from its attributes, nothing changed yet, alive.
 	public void Initialize (Unit entity, BalanceAsset balance)
 	{

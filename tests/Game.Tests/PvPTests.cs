@@ -5,6 +5,10 @@ using System.Reflection;
 using com.shephertz.app42.gaming.multiplayer.client;
 using com.shephertz.app42.gaming.multiplayer.client.events;
 using com.shephertz.app42.gaming.multiplayer.client.listener;
+using flowgraph;
+using flowgraph.nodes.saga.battle;
+using flowgraph.nodes.saga.battle.events;
+using Saga.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -226,21 +230,63 @@ public class PvPTests : IDisposable
 		Assert.Equal (new[] { "onUserJoinedRoom:ann", "onUserChangeRoomProperty:ann" }, heard.calls);
 	}
 
-	[Fact]
-	public void ConnectionLostCountsDownAndClosesWithCancelOrWithOkWhenTheOpponentJoinsAgain ()
+	// Ann in room 1 (Bob joins it unless told not to); a multiplayer battle; the lost panel under a PanelManager.
+	UIPanelMatchmakingConnectionLost PvP (out WarpClient rival, out Heard heard, bool bobJoins = true)
 	{
 		AppWarpConnection warp = Connected ("ann");
 		warp.CreateRoom ("duel", "ann", 2, null, null);
 		StandIn.Frame ();
 		warp.SubscribeRoom ("1", null);
 		warp.JoinRoom ("1", null);
+		rival = Opponent ("bob", out heard);
+		rival.SubscribeRoom ("1");
+		if (bobJoins) {
+			rival.JoinRoom ("1");
+		}
 		ui = Scene.Object ("ui");
 		Scene.Add<PanelManager> (ui);
+		Scene.Add<BattleHandler> (ui);
+		BattlePanel panel = Scene.Add<BattlePanel> (ui);
+		Scene.Add<BattleController> (ui, c => { c.battle = new BattleInfoBase { mode = BattleMode.Multiplayer }; c.battlePanel = panel; });
 		UIPanelMatchmakingConnectionLost lost = Dialog<UIPanelMatchmakingConnectionLost> (ui, "popUpPvPLost");
-		GameObject go = lost.gameObject;
-		lost.player = Avatar (go);
-		lost.textVs = Label (go);
+		lost.player = Avatar (lost.gameObject);
+		lost.textVs = Label (lost.gameObject);
 		ui.SetActive (true);
+		StandIn.Frame ();
+		return lost;
+	}
+
+	[FlowgraphInput ("Sync")]
+	class Hit : Node
+	{
+		public List<string> got;
+
+		public void Sync ()
+		{
+			got.Add (title);
+		}
+	}
+
+	List<string> synced = new List<string> ();
+
+	// The node in a graph whose given outputs each sync a Hit named after the output.
+	T Graphed<T> (T node, params string[] outputs) where T : Node
+	{
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		graph.add (node);
+		foreach (string output in outputs) {
+			graph.link (node, output, graph.add (new Hit { got = synced, title = output }), "Sync");
+		}
+		return node;
+	}
+
+	[Fact]
+	public void ConnectionLostCountsDownAndClosesWithCancelOrWithOkWhenTheOpponentJoinsAgain ()
+	{
+		WarpClient rival;
+		Heard heard;
+		UIPanelMatchmakingConnectionLost lost = PvP (out rival, out heard, false);
+		GameObject go = lost.gameObject;
 		List<DialogResult> results = new List<DialogResult> ();
 		lost.OnPanelResult += r => results.Add (r);
 
@@ -255,13 +301,96 @@ public class PvPTests : IDisposable
 
 		lost.initWithEnemy (null);
 		PanelManager.showAllDialogs ("popUpPvPLost");
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
-		rival.SubscribeRoom ("1");
 		rival.JoinRoom ("1");
 		StandIn.Frame (1f);
 		Assert.Equal (new[] { DialogResult.Cancel, DialogResult.Ok }, results);
 		Assert.Equal ("VS", lost.textVs.text);
 		Assert.False (go.activeSelf);
+	}
+	[Fact]
+	public void ConnectionCheckerEndsOnALeaveChatAndOnTheOpponentLeavingAsksThroughTheLostPanel ()
+	{
+		WarpClient rival;
+		Heard heard;
+		UIPanelMatchmakingConnectionLost lost = PvP (out rival, out heard);
+		string[] outputs = { "OnSessionResumed", "OnSessionDestroyed", "OnEnemyLeft" };
+		PvPConnectionChecker checker = Graphed (new PvPConnectionChecker (), outputs);
+		checker.Sync ();
+		rival.SendChat ("{\"op\":\"leave\"}");
+		StandIn.Frame ();
+		Assert.Equal (BattleInfoBase.PvPResult.EnemyLeft, BattleController.Instance.battle.pvpResult);
+		Assert.False (checker.isRunning);
+
+		BattleController.Instance.battle.pvpResult = BattleInfoBase.PvPResult.None;
+		checker = Graphed (new PvPConnectionChecker (), outputs);
+		checker.Sync ();
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		Assert.True (lost.gameObject.activeSelf);
+		lost.OnButtonBack ();
+		Assert.False (checker.isRunning);
+
+		rival.JoinRoom ("1");
+		StandIn.Frame ();
+		checker = Graphed (new PvPConnectionChecker (), outputs);
+		checker.Sync ();
+		lost.initWithEnemy (null);
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		rival.JoinRoom ("1");
+		StandIn.Frame ();
+		Assert.False (lost.gameObject.activeSelf);
+		Assert.Equal (new[] { "OnEnemyLeft", "OnSessionDestroyed", "OnSessionResumed" }, synced);
+	}
+
+	[Fact]
+	public void PvPMgrOpensTheLostPanelWhenTheOpponentLeavesAndPvPLeaveSendsLeaveOnPauseAndLeavesTheRoom ()
+	{
+		WarpClient rival;
+		Heard heard;
+		UIPanelMatchmakingConnectionLost lost = PvP (out rival, out heard);
+		Graphed (new PvPMgr ()).Sync ();
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		Assert.True (lost.gameObject.activeSelf);
+
+		Graphed (new PvPLeave { result = BattleInfoBase.PvPResult.Pause }, "Sync").Sync ();
+		StandIn.Frame ();
+		rival.Update ();
+		Assert.Equal (BattleInfoBase.PvPResult.Pause, BattleController.Instance.battle.pvpResult);
+		Assert.False (AppWarpConnection.Instance.IsJoined);
+		Assert.Equal (new[] { "onChatReceived:{\"op\":\"leave\"}", "onUserLeftRoom:ann" }, heard.calls);
+		Assert.Equal (new[] { "Sync" }, synced);
+	}
+
+	[Fact]
+	public void InvadeNodeOutputsInvaderAndTargetAndLobbyNodesAddAndRemoveThePlayer ()
+	{
+		UIPanelMatchmakingPlayers versus;
+		UIPanelMatchmaking panel = Matchmaking (out versus);
+		panel.gameObject.SetActive (true);
+		panel.currentPlayerData = new PlayerData { userName = "ann" };
+		OnEventInvade invade = Graphed (new OnEventInvade (), "OnInvade");
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		Node player = graph.add (new Node ());
+		player.setValue ("name", "bob");
+		SendUserJoinedLobby joined = graph.add (new SendUserJoinedLobby ());
+		SendUserLeftLobby left = graph.add (new SendUserLeftLobby ());
+		graph.link (player, "name", joined, "userName");
+		graph.link (player, "name", left, "userName");
+		Hit hit = graph.add (new Hit ());
+		graph.link (invade, "invaderId", hit, "invader");
+		graph.link (invade, "targetId", hit, "target");
+
+		joined.Sync ();
+		UIPanelMatchmakingPlayerItem item = panel.GetComponentInChildren<UIPanelMatchmakingPlayerItem> ();
+		Assert.Equal ("bob", item.textName.text);
+		invade.Sync ();
+		item.OnClick ();
+		Assert.Equal (new[] { "OnInvade" }, synced);
+		Assert.Equal (new[] { "ann", "bob" }, new[] { hit.getInputString ("invader"), hit.getInputString ("target") });
+		left.Sync ();
+		StandIn.Frame ();
+		Assert.False (item);
 	}
 }

@@ -32,6 +32,11 @@ namespace flowgraph.nodes.saga.battle {
 		{
 			base.start();
             AppWarpConnection.Instance.OnChatReceiver += Instance_OnChatReceiver;
+            BattleHandler.Instance.OnUnitSelected += OnCasterSelected;
+            BattleHandler.Instance.OnUnitDeselected += OnCasterDeselected;
+            BattleHandler.Instance.OnItemSelected += OnItemSelected;
+            BattleController.Instance.battlePanel.OnPushedSkip += OnPushedSkip;
+            BattleController.Instance.battlePanel.OnPushedAuto += OnPushedAuto;
 		}
 
         Slots getSlotWithName(string aname) {
@@ -51,6 +56,11 @@ namespace flowgraph.nodes.saga.battle {
         public override void end()
         {
             AppWarpConnection.Instance.OnChatReceiver -= Instance_OnChatReceiver;
+            BattleHandler.Instance.OnUnitSelected -= OnCasterSelected;
+            BattleHandler.Instance.OnUnitDeselected -= OnCasterDeselected;
+            BattleHandler.Instance.OnItemSelected -= OnItemSelected;
+            BattleController.Instance.battlePanel.OnPushedSkip -= OnPushedSkip;
+            BattleController.Instance.battlePanel.OnPushedAuto -= OnPushedAuto;
             base.end();
         }
 
@@ -136,7 +146,6 @@ namespace flowgraph.nodes.saga.battle {
 
         void OnCasterSelected(BattleSlotBase caster) {
             Debug.Log("On caster selected! " + caster.Title);
-            BattleController.Instance.SelectCaster(caster);
             BattleController.Instance.resetUI();
 
             if (caster.Relation == Relation.Enemy) {
@@ -159,7 +168,7 @@ namespace flowgraph.nodes.saga.battle {
                     }
                 }
 
-                if ((caster.ActiveSkill.mainAction.Target & SlotFlags.AreaOfEffect) ==0) {
+                if ((caster.ActiveSkill.mainAction.Target & Saga.Database.Entities.Enums.SlotFlags.AreaOfEffect) ==0) {
                     BattleSlots aoe = allSlots.WithTarget(caster, caster.ActiveSkill.mainAction, caster.ActiveSkill.mainAction.Target );
                     foreach(BattleSlotBase slot in allSlots) {
                         if (aoe.Contains(slot)) {
@@ -176,7 +185,6 @@ namespace flowgraph.nodes.saga.battle {
         }
 
         void OnCasterDeselected(BattleSlotBase caster) {
-            BattleController.Instance.DeselectCaster(caster);
             Debug.Log("On caster deselected! " + caster.Title );
             BattleController.Instance.SelectedSlot = null;
             BattleController.Instance.resetUI();

@@ -44,7 +44,10 @@ namespace flowgraph.nodes.saga.battle {
 			base.start();
             this.caster = getInputValue("Unit", null) as BattleSlotBase;
             AppWarpConnection.Instance.OnChatReceiver += Instance_OnChatReceiver;
-            
+            BattleHandler.Instance.OnTargetSelected += OnTargetSelected;
+            BattleHandler.Instance.OnUnitDeselected += OnUnitDeselected;
+            BattleHandler.Instance.OnItemDeselected += OnItemDeselected;
+            BattleController.Instance.battlePanel.OnPushedSkip += OnPushedSkip;
         }
 
         void Instance_OnChatReceiver(string message, string sender)
@@ -65,7 +68,6 @@ namespace flowgraph.nodes.saga.battle {
 
         void OnUnitDeselected(BattleSlotBase unit) {
             Debug.Log ("Unit deselected: " + unit.Title);
-            BattleController.Instance.DeselectCaster(unit);
 
             this.end();
             SyncVia("OnDeselected");
@@ -74,7 +76,6 @@ namespace flowgraph.nodes.saga.battle {
         //FIRES WHEN TARGET/CASTER ARE SELECTED
         void OnTargetSelected(BattleSlotBase caster, BattleSlotBase target) {
             Debug.Log("Target selected: " + target.Title);
-            BattleController.Instance.SelectTarget(target);
             
             this.end();
             setValue("caster", caster);
@@ -86,6 +87,10 @@ namespace flowgraph.nodes.saga.battle {
         public override void end()
         {
             AppWarpConnection.Instance.OnChatReceiver -= Instance_OnChatReceiver;
+            BattleHandler.Instance.OnTargetSelected -= OnTargetSelected;
+            BattleHandler.Instance.OnUnitDeselected -= OnUnitDeselected;
+            BattleHandler.Instance.OnItemDeselected -= OnItemDeselected;
+            BattleController.Instance.battlePanel.OnPushedSkip -= OnPushedSkip;
             base.end();
         }
     }
