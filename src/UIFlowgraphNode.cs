@@ -1,3 +1,4 @@
+using flowgraph;
 using UnityEngine;
 using UnityEngine.UI;
 
