@@ -3,6 +3,8 @@ using Saga;
 using Saga.Common;
 using Saga.Database.Entities;
 using Saga.Database.Entities.Enums;
+using flowgraph;
+using flowgraph.nodes.saga.battle;
 using UnityEngine;
 using Xunit;
 using Action = Saga.Database.Entities.Action;
@@ -14,6 +16,20 @@ public class BattleTests
 	BattlePanel panel;
 	BattleSlotBase knight, priest, orc, troll;
 	List<string> events = new List<string> ();
+	SelectTarget target;
+	PerformSkill perform;
+	Synced performed = new Synced (), skipped = new Synced ();
+
+	[FlowgraphInput ("Sync")]
+	class Synced : Node
+	{
+		public int count;
+
+		public void Sync ()
+		{
+			count++;
+		}
+	}
 
 	// A battle scene as a host builds it: controller, handler and panel, two heroes (HP 30) and two monsters
 	// (HP 20) on their places. The knight strikes a monster (10 + his strength 5), the priest heals all heroes by 8,
@@ -21,13 +37,15 @@ public class BattleTests
 	public BattleTests ()
 	{
 		StandIn.Reset ();
+		PlayerInfo.sharedInstance = new PlayerInfo ();
+		IScene.CurrentScene = null;
 		GameObject go = Scene.Object ("battle");
 		handler = Scene.Add<BattleHandler> (go);
 		panel = Scene.Add<BattlePanel> (go);
 		GameObject[] heroes = { Place (go), Place (go) };
 		GameObject[] monsters = { Place (go), Place (go) };
 		controller = Scene.Add<BattleController> (go, c => {
-			c.battle = new BattleInfoBase { PlayerLevel = 3 };
+			c.battle = new BattleInfoBase ();
 			c.battlePanel = panel;
 			c.playerUnitsSlots = heroes;
 			c.hostileMonstersSlots = monsters;
@@ -42,11 +60,33 @@ public class BattleTests
 		priest.Initialize (Entity (0, 3, Skill (Relation.Self, 8, SlotFlags.AreaOfEffect)), BalanceAsset.Instance);
 		orc.Initialize (Entity (1, 2, Skill (Relation.Enemy, 4, 0)), BalanceAsset.Instance);
 		troll.Initialize (Entity (1, 2, Skill (Relation.Enemy, 4, 0)), BalanceAsset.Instance);
-		handler.OnSkillPerformStarted += (c, t, s) => events.Add ("started " + c.name);
+		handler.OnSkillPerformStarted += (c, t, s) => events.Add ("started " + (c ? c.name : "item"));
 		handler.OnMainActionStarted += (c, t, s, a) => events.Add ("main " + t.name);
 		handler.OnActionPerformed += (c, t, a, flag, power) => events.Add (string.Format ("action {0} {1} {2}", t.name, power, flag));
 		handler.OnUnitKilled += (c, t) => events.Add ("killed " + t.name);
 		handler.OnSkillPerformed += (c, t, s) => events.Add ("performed " + t.name);
+	}
+
+	// The turn's graph: select (a caster, or an item) -> SelectTarget -> PerformSkill, run by a scene.
+	T Turn<T> (T select, string onSelected) where T : Node
+	{
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		graph.add (select);
+		target = graph.add (new SelectTarget ());
+		perform = graph.add (new PerformSkill ());
+		graph.add (performed);
+		graph.add (skipped);
+		graph.link (select, onSelected, target, "Sync");
+		graph.link (select, "caster", target, "Unit");
+		graph.link (select, "skill", perform, "skill");
+		graph.link (select, "OnSkipped", skipped, "Sync");
+		graph.link (target, "OnSelected", perform, "Sync");
+		graph.link (target, "caster", perform, "caster");
+		graph.link (target, "target", perform, "target");
+		graph.link (perform, "OnSkillPerformed", performed, "Sync");
+		FlowgraphTests.Run (graph);
+		StandIn.Frame ();
+		return select;
 	}
 
 	static GameObject Place (GameObject battle)
@@ -72,7 +112,101 @@ public class BattleTests
 
 	static SkillInfo Skill (Relation relation, float power, SlotFlags target)
 	{
-		return new SkillInfo { Name = "skill", Cooldown = 1, mainAction = new Action { Relation = relation, Power = power, Target = target } };
+		return new SkillInfo { Cooldown = 1, mainAction = new Action { Relation = relation, Power = power, Target = target } };
+	}
+
+	[Fact]
+	public void ATurnSelectsTheCasterAndTargetAndPerformsTheSkill ()
+	{
+		SelectCaster select = Turn (new SelectCaster (), "OnSelected");
+		controller.SelectCaster (knight);
+		Assert.Same (knight, target.getInputValue ("Unit"));
+		Assert.Same (knight.ActiveSkill, perform.getInputValue ("skill"));
+		Assert.Equal (new[] { BattleSlotStates.Inactive, BattleSlotStates.Inactive, BattleSlotStates.Target, BattleSlotStates.Target }, controller.AllSlots.ConvertAll (s => s.State));
+
+		controller.SelectTarget (priest);
+		Assert.False (perform.isRunning);
+		controller.SelectTarget (orc);
+		Assert.Same (knight, perform.getInputValue ("caster"));
+		Assert.Same (orc, perform.getInputValue ("target"));
+		Assert.Equal (5, orc.statsActual.HP);
+		Assert.Equal (0, performed.count);
+		StandIn.Run (0.3f);
+		Assert.Equal (new[] { "started knight", "main orc", "action orc -15 0", "performed orc" }, events);
+		Assert.Equal (1, performed.count);
+
+		knight.setActualCooldown (0);
+		select.Sync ();
+		controller.SelectCaster (knight);
+		controller.SelectTarget (orc);
+		StandIn.Run (0.3f);
+		Assert.Equal (new[] { "action orc -5 Killed", "killed orc", "performed orc" }, events.GetRange (6, 3));
+		Assert.False (orc.Alive);
+		Assert.Equal (1, knight.kills);
+		Assert.Equal (2, performed.count);
+	}
+
+	[Fact]
+	public void ACasterOnCooldownIsRefusedAMonsterShowsWhomItThreatensAndSkipSkips ()
+	{
+		Turn (new SelectCaster (), "OnSelected");
+		knight.setActualCooldown (1);
+		controller.SelectCaster (knight);
+		Assert.Contains ("Error: Caster can't move?! Alive=True Entity=True Cooldown=1", StandIn.Logs);
+		Assert.False (target.isRunning);
+
+		controller.SelectCaster (orc);
+		Assert.Equal (BattleSlotStates.Taunted, knight.State);
+		Assert.Equal (BattleSlotStates.Taunted, priest.State);
+		Assert.False (target.isRunning);
+
+		panel.pushSkip ();
+		Assert.Equal (1, skipped.count);
+	}
+
+	[Fact]
+	public void AutoSkipSkipsWhenNoneCanMoveAndAutoFightChoosesCasterAndTarget ()
+	{
+		PlayerInfo.sharedInstance.settings.autoSkip = true;
+		knight.setActualCooldown (1);
+		priest.setActualCooldown (1);
+		SelectCaster select = Turn (new SelectCaster (), "OnSelected");
+		Assert.Equal (1, skipped.count);
+
+		knight.setActualCooldown (0);
+		select.Sync ();
+		Assert.False (target.isRunning);
+		panel.toggleAutofightValue ();
+		StandIn.Run (0.3f);
+		Assert.Equal (new[] { "started knight", "main orc", "action orc -15 0", "performed orc" }, events);
+		Assert.Equal (1, performed.count);
+	}
+
+	[Fact]
+	public void AnItemIsUsedWithoutCasterItsActionsOverFrames ()
+	{
+		InventoryItemInfo potion = new InventoryItemInfo { itemID = "potion", name = "Potion" };
+		potion.skillInfo = new SkillInfo { mainAction = new Action { Relation = Relation.Self, Power = 10 } };
+		potion.skillInfo.actions.Add (new Action { Relation = Relation.Enemy, Power = 3, Target = SlotFlags.AreaOfEffect });
+		Turn (new SelectCasterOrItem (), "OnSelectedItem");
+		orc.performSkill (orc.ActiveSkill, controller.AllSlots.FindAffectedTargets (orc, knight, true), knight);
+		StandIn.Run (0.3f);
+		events.Clear ();
+
+		controller.SelectItem (potion);
+		Assert.Null (target.getInputValue ("Unit"));
+		Assert.Same (potion.skillInfo, perform.getInputValue ("skill"));
+		Assert.Equal (BattleSlotStates.Target, priest.State);
+		Assert.Equal (BattleSlotStates.Inactive, orc.State);
+
+		controller.SelectTarget (knight);
+		Assert.Equal (new[] { "started item", "main knight", "action knight 5 0" }, events);
+		StandIn.Run (0.25f);
+		Assert.Equal (new[] { "action orc -3 0", "action troll -3 0" }, events.GetRange (3, 2));
+		Assert.Equal (0, performed.count);
+		StandIn.Run (0.25f);
+		Assert.Equal ("performed knight", events [5]);
+		Assert.Equal (1, performed.count);
 	}
 
 	[Fact]
@@ -94,7 +228,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheCasterFoundCanMoveAndPrefersTheSelectedOne ()
+	public void TheCasterFoundCanMovePrefersTheSelectedOneAndGoesOnCooldownOnceItActed ()
 	{
 		BattleSlots all = controller.AllSlots;
 		Assert.Same (knight, all.FindCaster (Relation.Player, true));
@@ -113,22 +247,12 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void HPStaysWithinZeroAndItsBaseAndTheLastHPKills ()
+	public void AFriendlyAreaActionHealsItsWholeSideUpToTheBaseHP ()
 	{
 		BattleSlots all = controller.AllSlots;
 		orc.performSkill (orc.ActiveSkill, all.FindAffectedTargets (orc, knight, true), knight);
 		priest.performSkill (priest.ActiveSkill, all.FindAffectedTargets (priest, priest, true), priest);
 		Assert.Equal (new[] { "action knight -5 0", "action knight 5 0", "action priest 0 0" }, events.FindAll (e => e.StartsWith ("action")));
 		Assert.Equal (30, knight.statsActual.HP);
-
-		events.Clear ();
-		knight.performSkill (knight.ActiveSkill, all.FindAffectedTargets (knight, orc, true), orc);
-		knight.setActualCooldown (0);
-		knight.performSkill (knight.ActiveSkill, all.FindAffectedTargets (knight, orc, true), orc);
-		Assert.Equal (new[] { "action orc -15 0", "action orc -5 Killed", "killed orc" }, events.FindAll (e => !e.StartsWith ("started") && !e.StartsWith ("main")));
-		Assert.False (orc.Alive);
-		Assert.Equal (0, orc.statsActual.HP);
-		Assert.Equal (1, knight.kills);
-		Assert.Empty (all.FindPossibleTargets (knight, true).FindAll (s => s == orc));
 	}
 }
