@@ -6,7 +6,7 @@ using UnityEngine;
 // The game's texts by string id, in English, from Resources "strings"; an id without a text comes back as itself.
 public static class LocalLang
 {
-	static Dictionary<string, string> texts;
+	internal static Dictionary<string, string> texts;
 
 	public static string findTextWithStringId (string id)
 	{
