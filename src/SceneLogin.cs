@@ -253,7 +253,7 @@ public class SceneLogin : MonoBehaviour
         MapIScene.timeSinceStartLoadingMap = AE.Utils.Miliseconds;
         AE.Utils.print(" =========================>>>>>>> GoMap!");
         AE.PlayerData.Init();
-        SceneManager.LoadScene("Map");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Map");
     }
 
     public void ButtonClick(LoginButton.Action action)
@@ -279,6 +279,6 @@ public class SceneLogin : MonoBehaviour
 
     void Restart()
     {
-        SceneManager.LoadScene(0);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
     }
 }
