@@ -50,10 +50,22 @@ public class FlowgraphTests
 	// Runs the graph as a scene holding it does, through its first frame.
 	T Run<T> () where T : FlowgraphScene
 	{
+		T scene = Run<T> (graph);
+		StandIn.Frame ();
+		return scene;
+	}
+
+	// Runs a graph as a scene holding it does (the other tests' graphs too).
+	public static FlowgraphScene Run (Graph graph)
+	{
+		return Run<FlowgraphScene> (graph);
+	}
+
+	static T Run<T> (Graph graph) where T : FlowgraphScene
+	{
 		GameObject go = Scene.Object ("scene");
 		T scene = Scene.Add<T> (go, s => s.graph = graph);
 		go.SetActive (true);
-		StandIn.Frame ();
 		return scene;
 	}
 
