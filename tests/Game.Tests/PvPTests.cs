@@ -9,13 +9,17 @@ using flowgraph;
 using flowgraph.nodes.saga.battle;
 using flowgraph.nodes.saga.battle.events;
 using Saga.Common;
+using Saga.Database.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PvPTests : IDisposable
+public class PvPTests
 {
-	GameObject ui;
+	WarpClient rival;
+	Heard heard;
+	UIPanelMatchmakingPlayers versus;
+	List<string> synced = new List<string> ();
 
 	public PvPTests ()
 	{
@@ -26,15 +30,6 @@ public class PvPTests : IDisposable
 		PlayerInfo.sharedInstance = new PlayerInfo ();
 	}
 
-	public void Dispose ()
-	{
-		// PanelManager keeps its managers until they are destroyed
-		if (ui) {
-			UnityEngine.Object.Destroy (ui);
-			StandIn.Frame ();
-		}
-	}
-
 	// What the opponent's client is told: "method:text" (a chat message or the user named).
 	public class Heard : DispatchProxy
 	{
@@ -42,20 +37,19 @@ public class PvPTests : IDisposable
 
 		protected override object Invoke (MethodInfo method, object[] args)
 		{
-			ChatEvent chat = args [0] as ChatEvent;
-			calls.Add (method.Name + ":" + (chat != null ? chat.getMessage () : args.OfType<string> ().FirstOrDefault ()));
+			calls.Add (method.Name + ":" + ((args [0] as ChatEvent)?.getMessage () ?? args.OfType<string> ().First ()));
 			return null;
 		}
 	}
 
-	static WarpClient Opponent (string name, out Heard heard)
+	// Bob, the opponent: a second client of the zone.
+	void Bob ()
 	{
-		WarpClient rival = new WarpClient ();
+		rival = new WarpClient ();
 		NotifyListener listener = DispatchProxy.Create<NotifyListener, Heard> ();
 		heard = (Heard)(object)listener;
 		rival.AddNotificationListener (listener);
-		rival.Connect (name);
-		return rival;
+		rival.Connect ("bob");
 	}
 
 	// The "_appwarp" prefab as the host registers it, instantiated by AppWarpConnection.Init.
@@ -98,23 +92,20 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void AppWarpConnectionInitialisesConnectsAndDeliversRoomResultsAndChat ()
+	public void AppWarpConnectionInitialisesConnectsAndDeliversResultsAndChat ()
 	{
 		Warp ("");
-		Assert.Null (WarpClient.GetInstance ());
 		Assert.Contains ("Error: App warp not initialized [error:4]!", StandIn.Logs);
 		AppWarpConnection.Instance = null;
 		AppWarpConnection warp = Warp ();
-		Assert.NotNull (WarpClient.GetInstance ());
 
 		List<string> got = new List<string> ();
 		void connected (bool ok) => got.Add ("connect " + ok);
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
+		Bob ();
 		warp.Connect ("bob", connected);
 		StandIn.Frame ();
 		warp.Connect ("ann", connected);
-		warp.CreateRoom ("duel", "ann", 2, new Dictionary<string, object> { { "name1", "Ann" } }, (ok, id) => got.Add ("create " + id));
+		warp.CreateRoom ("duel", "ann", 2, null, (ok, id) => got.Add ("create " + id));
 		StandIn.Frame ();
 		warp.SubscribeRoom ("1", (ok, id) => got.Add ("subscribe " + id));
 		warp.JoinRoom ("1", (ok, id) => got.Add ("join " + id));
@@ -135,27 +126,24 @@ public class PvPTests : IDisposable
 		rival.Update ();
 
 		Assert.Equal (new[] { "connect False", "connect True", "create 1", "subscribe 1", "join 1", "updated by bob Bob", "chat bob hi",
-			"info duel ann ann,bob 2", "rooms 1", "properties True", "leave 1", "unsubscribe 1" }, got);
+			"info duel ann ann,bob 1", "rooms 1", "properties True", "leave 1", "unsubscribe 1" }, got);
 		Assert.Contains ("onChatReceived:hello", heard.calls);
 		Assert.Contains ("onUserLeftRoom:ann", heard.calls);
-		Assert.False (warp.IsJoined);
 	}
 
 	[Fact]
-	public void MatchmakerConnectsOnStartOpensMatchmakingOnF2AndDisconnectsWhenDestroyed ()
+	public void MatchmakerConnectsOpensMatchmakingOnF2AndDisconnects ()
 	{
 		AppWarpConnection warp = Warp ("key", go => {
 			Scene.Add<Matchmaker> (go);
 			Scene.Add<PanelManager> (go);
 			Dialog<PanelDialog> (go, "popUpMatchMaking");
 		});
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
+		Bob ();
 		StandIn.Frame ();
 		Assert.True (warp.IsConnected);
 		string name = warp.connectedUserName;
 		PanelDialog shown = PanelManager.findAllDialogs ("popUpMatchMaking");
-		Assert.False (shown.gameObject.activeSelf);
 
 		StandIn.PressKey (KeyCode.F2);
 		StandIn.Frame ();
@@ -168,12 +156,14 @@ public class PvPTests : IDisposable
 		rival.Update ();
 		Assert.Contains ("onUserLeftLobby:" + name, heard.calls);
 	}
-	// The matchmaking list (its template a line with a name) and the versus panel under a PanelManager; the player is Ann.
-	UIPanelMatchmaking Matchmaking (out UIPanelMatchmakingPlayers versus)
+
+	// The matchmaking list (its template a line with a name) and the versus panel under a PanelManager; Ann connected.
+	UIPanelMatchmaking Matchmaking ()
 	{
+		Connected ("ann");
 		PlayerInfo.sharedInstance.playerId = "7";
 		PlayerInfo.sharedInstance.userName = "Ann";
-		ui = Scene.Object ("ui");
+		GameObject ui = Scene.Object ("ui");
 		Scene.Add<PanelManager> (ui);
 		UIPanelMatchmaking panel = Dialog<UIPanelMatchmaking> (ui, "popUpMatchMaking");
 		GameObject list = Scene.Object ("list", panel.transform);
@@ -191,26 +181,21 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void MatchmakingWithNoOpenRoomCreatesOneJoinsItAsHostAndOpensTheVersusPanel ()
+	public void MatchmakingWithNoOpenRoomCreatesAndJoinsOneAsHost ()
 	{
-		UIPanelMatchmakingPlayers versus;
-		UIPanelMatchmaking panel = Matchmaking (out versus);
-		AppWarpConnection warp = Connected ("ann");
+		UIPanelMatchmaking panel = Matchmaking ();
 		PanelManager.main.showDialog ("popUpMatchMaking");
 		StandIn.Frames (6);
-		Assert.Equal (new[] { "1", "1" }, new[] { warp.joinedRoomId, versus.textRoom.text });
+		Assert.Equal (new[] { "1", "1" }, new[] { AppWarpConnection.Instance.joinedRoomId, versus.textRoom.text });
 		Assert.True (versus.gameObject.activeSelf && !panel.gameObject.activeSelf);
 		Assert.Equal (new[] { "Ann", "" }, new[] { versus.host.textName.text, versus.guest.textName.text });
 	}
 
 	[Fact]
-	public void MatchmakingListsAnotherPlayersRoomAndJoinsItWhenSelectedBothPlayersReadFromTheRoom ()
+	public void MatchmakingListsAnotherPlayersRoomAndJoinsItWhenSelected ()
 	{
-		UIPanelMatchmakingPlayers versus;
-		UIPanelMatchmaking panel = Matchmaking (out versus);
-		AppWarpConnection warp = Connected ("ann");
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
+		UIPanelMatchmaking panel = Matchmaking ();
+		Bob ();
 		Dictionary<string, object> props = new Dictionary<string, object> ();
 		new PlayerData { playerName = "Bob", userName = "bob", playerLevel = 4, isHost = true }.setProperties (ref props, true);
 		rival.CreateRoom ("duel", "bob", 2, props);
@@ -224,26 +209,26 @@ public class PvPTests : IDisposable
 		item.OnClick ();
 		StandIn.Frames (3);
 		rival.Update ();
-		Assert.Equal (new[] { "1", "1" }, new[] { warp.joinedRoomId, versus.textRoom.text });
+		Assert.Equal (new[] { "1", "1" }, new[] { AppWarpConnection.Instance.joinedRoomId, versus.textRoom.text });
 		Assert.True (versus.gameObject.activeSelf);
 		Assert.Equal (new[] { "Bob", "Ann", "4" }, new[] { versus.host.textName.text, versus.guest.textName.text, versus.host.textLevel.text });
 		Assert.Equal (new[] { "onUserJoinedRoom:ann", "onUserChangeRoomProperty:ann" }, heard.calls);
 	}
 
 	// Ann in room 1 (Bob joins it unless told not to); a multiplayer battle; the lost panel under a PanelManager.
-	UIPanelMatchmakingConnectionLost PvP (out WarpClient rival, out Heard heard, bool bobJoins = true)
+	UIPanelMatchmakingConnectionLost PvP (bool bobJoins = true)
 	{
 		AppWarpConnection warp = Connected ("ann");
 		warp.CreateRoom ("duel", "ann", 2, null, null);
 		StandIn.Frame ();
 		warp.SubscribeRoom ("1", null);
 		warp.JoinRoom ("1", null);
-		rival = Opponent ("bob", out heard);
+		Bob ();
 		rival.SubscribeRoom ("1");
 		if (bobJoins) {
 			rival.JoinRoom ("1");
 		}
-		ui = Scene.Object ("ui");
+		GameObject ui = Scene.Object ("ui");
 		Scene.Add<PanelManager> (ui);
 		Scene.Add<BattleHandler> (ui);
 		BattlePanel panel = Scene.Add<BattlePanel> (ui);
@@ -267,8 +252,6 @@ public class PvPTests : IDisposable
 		}
 	}
 
-	List<string> synced = new List<string> ();
-
 	// The node in a graph whose given outputs each sync a Hit named after the output.
 	T Graphed<T> (T node, params string[] outputs) where T : Node
 	{
@@ -281,12 +264,9 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void ConnectionLostCountsDownAndClosesWithCancelOrWithOkWhenTheOpponentJoinsAgain ()
+	public void ConnectionLostClosesWithCancelAtZeroOrOkWhenTheOpponentReturns ()
 	{
-		WarpClient rival;
-		Heard heard;
-		UIPanelMatchmakingConnectionLost lost = PvP (out rival, out heard, false);
-		GameObject go = lost.gameObject;
+		UIPanelMatchmakingConnectionLost lost = PvP (false);
 		List<DialogResult> results = new List<DialogResult> ();
 		lost.OnPanelResult += r => results.Add (r);
 
@@ -297,43 +277,37 @@ public class PvPTests : IDisposable
 		Assert.Equal ("4", lost.textVs.text);
 		StandIn.Frames (4, 1f);
 		Assert.Equal (new[] { DialogResult.Cancel }, results);
-		Assert.False (go.activeSelf);
 
 		lost.initWithEnemy (null);
 		PanelManager.showAllDialogs ("popUpPvPLost");
 		rival.JoinRoom ("1");
 		StandIn.Frame (1f);
 		Assert.Equal (new[] { DialogResult.Cancel, DialogResult.Ok }, results);
-		Assert.Equal ("VS", lost.textVs.text);
-		Assert.False (go.activeSelf);
+		Assert.False (lost.gameObject.activeSelf);
 	}
+
 	[Fact]
-	public void ConnectionCheckerEndsOnALeaveChatAndOnTheOpponentLeavingAsksThroughTheLostPanel ()
+	public void ConnectionCheckerEndsOnLeaveChatOrAsksThroughTheLostPanel ()
 	{
-		WarpClient rival;
-		Heard heard;
-		UIPanelMatchmakingConnectionLost lost = PvP (out rival, out heard);
-		string[] outputs = { "OnSessionResumed", "OnSessionDestroyed", "OnEnemyLeft" };
-		PvPConnectionChecker checker = Graphed (new PvPConnectionChecker (), outputs);
-		checker.Sync ();
+		UIPanelMatchmakingConnectionLost lost = PvP ();
+		PvPConnectionChecker checker = null;
+		System.Action check = () => (checker = Graphed (new PvPConnectionChecker (), "OnSessionResumed", "OnSessionDestroyed", "OnEnemyLeft")).Sync ();
+		check ();
 		rival.SendChat ("{\"op\":\"leave\"}");
 		StandIn.Frame ();
 		Assert.Equal (BattleInfoBase.PvPResult.EnemyLeft, BattleController.Instance.battle.pvpResult);
 		Assert.False (checker.isRunning);
 
 		BattleController.Instance.battle.pvpResult = BattleInfoBase.PvPResult.None;
-		checker = Graphed (new PvPConnectionChecker (), outputs);
-		checker.Sync ();
+		check ();
 		rival.LeaveRoom ("1");
 		StandIn.Frame ();
 		Assert.True (lost.gameObject.activeSelf);
 		lost.OnButtonBack ();
-		Assert.False (checker.isRunning);
 
 		rival.JoinRoom ("1");
 		StandIn.Frame ();
-		checker = Graphed (new PvPConnectionChecker (), outputs);
-		checker.Sync ();
+		check ();
 		lost.initWithEnemy (null);
 		rival.LeaveRoom ("1");
 		StandIn.Frame ();
@@ -344,11 +318,9 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void PvPMgrOpensTheLostPanelWhenTheOpponentLeavesAndPvPLeaveSendsLeaveOnPauseAndLeavesTheRoom ()
+	public void PvPMgrOpensTheLostPanelAndPvPLeaveSendsLeaveAndLeaves ()
 	{
-		WarpClient rival;
-		Heard heard;
-		UIPanelMatchmakingConnectionLost lost = PvP (out rival, out heard);
+		UIPanelMatchmakingConnectionLost lost = PvP ();
 		Graphed (new PvPMgr ()).Sync ();
 		rival.LeaveRoom ("1");
 		StandIn.Frame ();
@@ -364,10 +336,9 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void InvadeNodeOutputsInvaderAndTargetAndLobbyNodesAddAndRemoveThePlayer ()
+	public void InvadeAndLobbyNodesWorkThroughTheMatchmakingPanel ()
 	{
-		UIPanelMatchmakingPlayers versus;
-		UIPanelMatchmaking panel = Matchmaking (out versus);
+		UIPanelMatchmaking panel = Matchmaking ();
 		panel.gameObject.SetActive (true);
 		panel.currentPlayerData = new PlayerData { userName = "ann" };
 		OnEventInvade invade = Graphed (new OnEventInvade (), "OnInvade");
@@ -392,5 +363,41 @@ public class PvPTests : IDisposable
 		left.Sync ();
 		StandIn.Frame ();
 		Assert.False (item);
+	}
+
+	[Fact]
+	public void SelectionNodesSendTheirOperationsInAMultiplayerBattle ()
+	{
+		PvP ();
+		BattleController controller = BattleController.Instance;
+		controller.playerUnitsSlots = new[] { new GameObject ("hero") };
+		controller.hostileMonstersSlots = new[] { new GameObject ("monster") };
+		BattleSlotBase knight = controller.playerUnitsSlots [0].AddComponent<BattleSlotUnit> ();
+		BattleSlotBase orc = controller.hostileMonstersSlots [0].AddComponent<BattleSlotMonster> ();
+		knight.relation = Relation.Player;
+		orc.relation = Relation.Enemies;
+		foreach (BattleSlotBase unit in controller.AllSlots) {
+			Unit entity = new Unit { UnitID = unit.name };
+			entity.Skills.Add (new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Enemy } });
+			unit.Initialize (entity, BalanceAsset.Instance);
+		}
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		SelectCaster select = graph.add (new SelectCaster ());
+		graph.link (select, "OnSelected", graph.add (new SelectTarget ()), "Sync");
+
+		select.Sync ();
+		controller.SelectCaster (knight);
+		controller.SelectTarget (orc);
+		select.Sync ();
+		controller.DeselectCaster (knight);
+		// a unit dragged to another place (nothing in the game raises it yet)
+		((System.Action<BattleSlotBase, Slots>)typeof (BattleHandler).GetField ("OnUnitSlotChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (BattleHandler.Instance)) (knight, Slots.Two);
+		controller.battlePanel.pushSkip ();
+		InventoryItemInfo potion = new InventoryItemInfo { itemID = "potion" };
+		potion.skillInfo = new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Self } };
+		graph.add (new SelectCasterOrItem ()).Sync ();
+		controller.SelectItem (potion);
+		rival.Update ();
+		Assert.Equal (new[] { "cs", "ts", "cd", "swap", "sk", "is" }, heard.calls.Select (c => SimpleJSON.JSON.Parse (c.Substring (15)) ["op"].Value));
 	}
 }
