@@ -1,4 +1,5 @@
 using UnityEngine;
+using Saga.Common;
 
 // The battle in a scene: its slots (under the heroes' and the monsters' slot objects), its data, its panel and
 // the user's selection. A tap on a unit or an item comes here as SelectCaster/SelectTarget/DeselectCaster/SelectItem.
@@ -65,6 +66,25 @@ public class BattleController : MonoBehaviour
 		SelectedSlot = null;
 		SelectedItem = item;
 		BattleHandler.Instance.callItemSelected (item);
+	}
+
+	// Two units change places (their slots and place objects), with no events raised.
+	public void SwapUnitsNoEvents (BattleSlotBase a, BattleSlotBase b)
+	{
+		Slots slot = a.Slot;
+		a.Slot = b.Slot;
+		b.Slot = slot;
+		Transform place = a.transform.parent;
+		Vector3 position = a.transform.position;
+		a.transform.SetParent (b.transform.parent);
+		a.transform.position = b.transform.position;
+		b.transform.SetParent (place);
+		b.transform.position = position;
+	}
+
+	public void SetUnitCooldown (BattleSlotBase unit, int cooldown)
+	{
+		unit.setActualCooldown (cooldown);
 	}
 
 	public void resetUI ()

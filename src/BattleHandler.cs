@@ -21,10 +21,42 @@ public class BattleHandler : MonoBehaviour
 	public event System.Action<InventoryItemInfo> OnItemSelected;
 	public event System.Action<InventoryItemInfo> OnItemDeselected;
 	public event System.Action<BattleSlotBase, Slots> OnUnitSlotChanged;
+	public event BattleTurnCallback OnBattleStarted;
+	public event BattleTurnCallback OnBattleEnded;
+	public event BattleTurnCallback OnTurnChanged;
+	public event BattleTurnCallback OnTurnSkipped;
+	public event BattleSlotCallback OnUnitDraggingEnded;
+	public event BattleUnitSkillCallback OnSkillCharged;
+	public event BattleItemSlotCallback OnItemUsed;
+	public event PopUpDelegate OnPanelShown;
+	public event PopUpDelegate OnPanelHidden;
+
+	public delegate void PopUpDelegate (PanelPopUpHelper popUp);
 
 	void Awake ()
 	{
 		Instance = this;
+	}
+
+	public void callBattleStarted (Relation relation)
+	{
+		if (OnBattleStarted != null) {
+			OnBattleStarted (relation);
+		}
+	}
+
+	public void callPanelShown (PanelPopUpHelper popUp)
+	{
+		if (OnPanelShown != null) {
+			OnPanelShown (popUp);
+		}
+	}
+
+	public void callPanelHidden (PanelPopUpHelper popUp)
+	{
+		if (OnPanelHidden != null) {
+			OnPanelHidden (popUp);
+		}
 	}
 
 	public void callUnitSelected (BattleSlotBase unit)

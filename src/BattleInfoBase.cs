@@ -13,4 +13,6 @@ public class BattleInfoBase
 
 	public BattleMode mode;
 	public int PlayerLevel;
+	public string SubQuestId;
+	public string LocationName;
 }

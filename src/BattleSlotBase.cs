@@ -12,6 +12,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public Relation relation;
 	public Transform center;
 	public int kills;
+	public bool inputEnabled = true;
 
 	public BattleStats statsBase;
 	public BattleStats statsRel;
@@ -21,6 +22,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 	int cooldown;
 	SkillInfo performedSkill;
 	BattleSlotBase performedTarget;
+	float pingDuration, pingMagnitude, pingLeft;
 
 	public Unit Entity { get; private set; }
 
@@ -45,6 +47,12 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public bool IsAOETarget { get; private set; }
 
 	public BattleSlotUnit AsUnit { get { return this as BattleSlotUnit; } }
+
+	public BattleSlotMonster AsMonster { get { return this as BattleSlotMonster; } }
+
+	public float ActiveHealth { get { return statsActual.HP; } }
+
+	public float TotalHealth { get { return statsBase.HP; } }
 
 	// Takes on a unit: its base stats from its attributes, nothing changed yet, alive.
 	public void Initialize (Unit entity, BalanceAsset balance)
@@ -88,6 +96,33 @@ public abstract class BattleSlotBase : MonoBehaviour
 		statsActual = statsBase + statsRel + statsEffectsRel;
 	}
 
+	public void updateStats (SkillStats stat)
+	{
+		updateStats ();
+	}
+
+	// Whether the player's taps and drags reach the unit.
+	public void setInput (bool enable)
+	{
+		inputEnabled = enable;
+	}
+
+	// Draws the eye to the unit: it swells to magnitude times its size and back, over duration seconds of real time.
+	public void ping (float duration, float magnitude)
+	{
+		pingDuration = duration;
+		pingMagnitude = magnitude;
+		pingLeft = duration;
+	}
+
+	void Update ()
+	{
+		if (pingLeft > 0) {
+			pingLeft = Mathf.Max (pingLeft - Time.unscaledDeltaTime, 0);
+			transform.localScale = Vector3.one * (1 + (pingMagnitude - 1) * Mathf.Sin (Mathf.PI * pingLeft / pingDuration));
+		}
+	}
+
 	// The unit uses a skill on the targets it hits (selected: the chosen one); once its action has played, the skill
 	// goes on cooldown and OnSkillPerformed is raised.
 	public void performSkill (SkillInfo skill, BattleSlots targets, BattleSlotBase selected)
@@ -125,7 +160,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 	}
 
 	// A friendly action heals by its power, a hostile one hurts by its power plus the caster's strength;
-	// HP stays within 0 and the base HP, and a unit that reaches 0 dies.
+	// HP stays within 0 and the base HP, and a unit that reaches 0 dies, once OnUnitKilled has told whom it was.
 	void applyAction (BattleSlotBase caster, Action action)
 	{
 		float change = action.Relation == Relation.Self ? action.Power : -(action.Power + (caster ? caster.statsActual.ActualSTR : 0));
@@ -134,7 +169,6 @@ public abstract class BattleSlotBase : MonoBehaviour
 		updateStats ();
 		SkillPerformFlag flag = 0;
 		if (statsActual.HP <= 0 && Alive) {
-			Alive = false;
 			flag |= SkillPerformFlag.Killed;
 			if (caster) {
 				caster.kills++;
@@ -143,6 +177,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 		BattleHandler.Instance.callActionPerformed (caster, this, action, flag, power);
 		if (flag != 0) {
 			BattleHandler.Instance.callUnitKilled (caster, this);
+			Alive = false;
 		}
 	}
 }

@@ -38,6 +38,11 @@ public class BattleSlots : List<BattleSlotBase>
 		return Find (s => s.Slot == slot);
 	}
 
+	public BattleSlotBase WithCharacterId (string characterId)
+	{
+		return Find (s => s.Entity != null && s.Entity.CharacterID == characterId);
+	}
+
 	// The units on the side an action works on, seen from its caster (no caster: the player).
 	BattleSlots SideOf (BattleSlotBase caster, Action action)
 	{

@@ -1,3 +1,5 @@
+using Saga.Common;
+
 // A unit's stats in a battle: its base ones, what the battle and effects changed, and the sum of these.
 public class BattleStats
 {
@@ -6,6 +8,15 @@ public class BattleStats
 	public float ActualDEX;
 	public float ActualVIT;
 	public float ActualINT;
+
+	public void setStatValue (SkillStats stat, float value)
+	{
+		switch (stat) {
+		case SkillStats.HP:
+			HP = value;
+			break;
+		}
+	}
 
 	public static BattleStats zero { get { return new BattleStats (); } }
 

@@ -6,6 +6,7 @@ namespace Saga.Database.Entities
 	public class Unit
 	{
 		public string UnitID;
+		public string CharacterID;
 		public float Strength;
 		public float Intelligence;
 		public float Dexterity;
