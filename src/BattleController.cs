@@ -1,3 +1,4 @@
+using Saga.Common;
 using UnityEngine;
 
 // The battle in a scene: its slots (under the heroes' and the monsters' slot objects), its data, its panel and
@@ -12,10 +13,15 @@ public class BattleController : MonoBehaviour
 	public GameObject[] hostileMonstersSlots;
 	public SpawnPool trails;
 	public float timeForAction = 0.5f;
+	public float timeForAnimationMoveBack = 0.2f;
+	public PackSelector packSelector;
 
 	public InventoryItemInfo SelectedItem { get; private set; }
 
 	public BattleSlotBase SelectedSlot { get; set; }
+
+	// Whose turn it is, as the panel shows it.
+	public Relation Turn { get { return battlePanel.Turn; } }
 
 	void Awake ()
 	{
@@ -67,6 +73,13 @@ public class BattleController : MonoBehaviour
 		BattleHandler.Instance.callItemSelected (item);
 	}
 
+	public void DeselectItem ()
+	{
+		InventoryItemInfo item = SelectedItem;
+		SelectedItem = null;
+		BattleHandler.Instance.callItemDeselected (item);
+	}
+
 	public void resetUI ()
 	{
 		foreach (BattleSlotBase slot in AllSlots) {
@@ -81,6 +94,24 @@ public class BattleController : MonoBehaviour
 		GameObject trail = trails && !string.IsNullOrEmpty (trailName) ? trails.spawn (trailName, fromPosition) : null;
 		if (trail) {
 			MoveAnimation.CreateOrAdd (trail, fromPosition, target.center.position, timeForAction);
+		}
+	}
+
+	// The position of a slot's place: the heroes' places in the order of their slots, the monsters' ones likewise
+	// from FrontLeftMonster on.
+	public static Vector3 getPositionForUnitAndSlot (BattleSlotBase unit, Slots slot)
+	{
+		bool monster = unit.Fraction == Fractions.Monsters;
+		GameObject[] places = monster ? Instance.hostileMonstersSlots : Instance.playerUnitsSlots;
+		int index = (int)System.Math.Log2 ((int)slot) - (monster ? 2 : 0);
+		return places [index].transform.position;
+	}
+
+	// The music of the pack the battle is set in.
+	public void playMusic ()
+	{
+		if (packSelector && packSelector.currentUIPack) {
+			packSelector.currentUIPack.playMusic ();
 		}
 	}
 }

@@ -21,6 +21,16 @@ public class BattleHandler : MonoBehaviour
 	public event System.Action<InventoryItemInfo> OnItemSelected;
 	public event System.Action<InventoryItemInfo> OnItemDeselected;
 	public event System.Action<BattleSlotBase, Slots> OnUnitSlotChanged;
+	public event BattleTurnCallback OnBattleStarted;
+	public event BattleTurnCallback OnBattleEnded;
+	public event BattleTurnCallback OnTurnStarted;
+	public event BattleTurnCallback OnTurnEnded;
+	public event BattleTurnCallback OnTurnChanged;
+	public event BattleTurnCallback OnWaveStarted;
+	public event BattleTurnCallback OnWaveEnded;
+	public event BattleSlotCallback OnEffectUpdateStarted;
+	public event BattleSlotCallback OnEffectUpdateEnded;
+	public event System.Action OnLocalEffectsReset;
 
 	void Awake ()
 	{
@@ -94,6 +104,76 @@ public class BattleHandler : MonoBehaviour
 	{
 		if (OnSkillPerformed != null) {
 			OnSkillPerformed (caster, target, skill);
+		}
+	}
+
+	public void callItemDeselected (InventoryItemInfo item)
+	{
+		if (OnItemDeselected != null) {
+			OnItemDeselected (item);
+		}
+	}
+
+	static void call (BattleTurnCallback callback, Relation relation)
+	{
+		if (callback != null) {
+			callback (relation);
+		}
+	}
+
+	public void callBattleStarted (Relation relation)
+	{
+		call (OnBattleStarted, relation);
+	}
+
+	public void callBattleEnded (Relation winner)
+	{
+		call (OnBattleEnded, winner);
+	}
+
+	public void callTurnStarted (Relation turn)
+	{
+		call (OnTurnStarted, turn);
+	}
+
+	public void callTurnEnded (Relation turn)
+	{
+		call (OnTurnEnded, turn);
+	}
+
+	public void callTurnChanged (Relation relation)
+	{
+		call (OnTurnChanged, relation);
+	}
+
+	public void callWaveStarted (Relation relation)
+	{
+		call (OnWaveStarted, relation);
+	}
+
+	public void callWaveEnded (Relation relation)
+	{
+		call (OnWaveEnded, relation);
+	}
+
+	public void callEffectUpdateStarted (BattleSlotBase slot)
+	{
+		if (OnEffectUpdateStarted != null) {
+			OnEffectUpdateStarted (slot);
+		}
+	}
+
+	public void callEffectUpdateEnded (BattleSlotBase slot)
+	{
+		if (OnEffectUpdateEnded != null) {
+			OnEffectUpdateEnded (slot);
+		}
+	}
+
+	public void callLocalEffectsReset ()
+	{
+		if (OnLocalEffectsReset != null) {
+			OnLocalEffectsReset ();
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using Saga.Common;
 using UnityEngine;
 
 // The battle's controls: its skip and auto-fight buttons.
@@ -36,6 +37,14 @@ public class BattlePanel : MonoBehaviour
 
 	public event System.Action OnPushedSkip;
 	public event System.Action<bool> OnPushedAuto;
+
+	// Whose turn the panel shows.
+	public Relation Turn { get; private set; }
+
+	public void setTurn (Relation relation)
+	{
+		Turn = relation;
+	}
 
 	// The skip button.
 	public void pushSkip ()

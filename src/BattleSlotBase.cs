@@ -12,6 +12,11 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public Relation relation;
 	public Transform center;
 	public int kills;
+	public EffectList effects = new EffectList ();
+
+	// The order the unit is drawn and tapped in: a unit on a front place over one on a back place.
+	public int sortingOrder;
+	public int inputPriority;
 
 	public BattleStats statsBase;
 	public BattleStats statsRel;
@@ -19,10 +24,17 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public BattleStats statsActual;
 
 	int cooldown;
+	int chargeCooldown;
+	bool charged;
 	SkillInfo performedSkill;
 	BattleSlotBase performedTarget;
 
 	public Unit Entity { get; private set; }
+
+	public string Title { get { return name; } }
+
+	// The unit was moved to another place this turn.
+	public bool Moved { get; private set; }
 
 	public Slots Slot { get { return slot; } set { slot = value; } }
 
@@ -37,6 +49,13 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public List<SkillInfo> Skills { get { return Entity.Skills; } }
 
 	public SkillInfo ActiveSkill { get { return Skills [0]; } }
+
+	// A unit's second skill is its super skill, which its charge unlocks.
+	public SkillInfo SuperSkill { get { return Skills.Count > 1 ? Skills [1] : null; } }
+
+	public bool IsCharged { get { return charged; } }
+
+	public bool CanApplyCharge { get { return canMove (); } }
 
 	public ActionDescriptor Action { get; set; }
 
@@ -60,6 +79,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 		statsEffectsRel = BattleStats.zero;
 		Alive = true;
 		updateStats ();
+		resetChargedState (true);
 	}
 
 	public void setActualCooldown (int cooldown)
@@ -81,6 +101,69 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public void setAsAOETarget (bool value)
 	{
 		IsAOETarget = value;
+	}
+
+	public void setMoved (bool value)
+	{
+		Moved = value;
+	}
+
+	// A turn passes: the super skill's charge counts down and is charged when none is left.
+	public void decreaseChargeCooldown ()
+	{
+		if (SuperSkill != null && --chargeCooldown <= 0) {
+			charge ();
+		}
+	}
+
+	public void charge ()
+	{
+		chargeCooldown = 0;
+		charged = true;
+	}
+
+	// The charge is spent: used, the super skill charges again over its cooldown; unused, it is charged again
+	// at the next count.
+	public void resetChargedState (bool skillUsed)
+	{
+		charged = false;
+		if (skillUsed) {
+			chargeCooldown = SuperSkill != null ? SuperSkill.Cooldown : 0;
+		}
+	}
+
+	// Drops the stat changes that effects made.
+	public void resetLocalEffects ()
+	{
+		statsEffectsRel = BattleStats.zero;
+		updateStats ();
+	}
+
+	// Drops the effects that have run their turns.
+	public void updateEffects ()
+	{
+		effects.RemoveAll (e => e.turns <= 0);
+	}
+
+	public void updateVisualStates ()
+	{
+		if (!Alive) {
+			setState (BattleSlotStates.Dead, null);
+		}
+	}
+
+	int placeOrder {
+		get { return (Slot & (Slots.FrontLeftMonster | Slots.FrontCenterMonster | Slots.FrontSideMonster)) != 0 ? 1 : 0; }
+	}
+
+	public void updateSortingOrders ()
+	{
+		sortingOrder = placeOrder;
+	}
+
+	public void updateInputPriority ()
+	{
+		inputPriority = placeOrder;
 	}
 
 	void updateStats ()

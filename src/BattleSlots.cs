@@ -33,6 +33,22 @@ public class BattleSlots : List<BattleSlotBase>
 		return Where (s => s.Relation == relation);
 	}
 
+	public BattleSlots WithFraction (Fractions fraction)
+	{
+		return Where (s => s.Fraction == fraction);
+	}
+
+	public BattleSlots WithSlot (Slots slots)
+	{
+		return Where (s => (s.Slot & slots) != 0);
+	}
+
+	// The units no Root effect holds in place.
+	public BattleSlots NotRooted ()
+	{
+		return Where (s => !s.effects.Exists (e => e.action.Effect == SkillEffects.Root));
+	}
+
 	public BattleSlotBase AtSlot (Slots slot)
 	{
 		return Find (s => s.Slot == slot);

@@ -1,7 +1,9 @@
 using Saga.Database.Entities;
 
-// An action that stays on a slot for a while.
+// An action that stays on a slot for a while: each turn it works on the slot again, for its turns.
 public class Effect
 {
+	public BattleSlotBase slot;
 	public Action action;
+	public int turns;
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Saga.Common;
 
 public class ScriptedBossFadeOut : MonoBehaviour
 {

@@ -22,12 +22,12 @@ public class SelectedItemMonitor : MonoBehaviour
 		BattleHandler.Instance.OnItemDeselected -= Instance_OnItemDeselected;
 	}
 	
-	void Instance_OnItemDeselected (Saga.Database.StaticTables.InventoryItemInfo item)
+	void Instance_OnItemDeselected (InventoryItemInfo item)
 	{
 		buttonItemImage.sprite = buttonItemImageSprite;
 	}
 	
-	void Instance_OnItemSelected (Saga.Database.StaticTables.InventoryItemInfo item)
+	void Instance_OnItemSelected (InventoryItemInfo item)
 	{
 		buttonItemImage.sprite = SpriteManager.findManagerByName("consumables").findSpriteByName(item.icon);
 	}

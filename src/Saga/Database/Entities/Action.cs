@@ -10,6 +10,10 @@ namespace Saga.Database.Entities
 		public Relation Relation { get; set; }
 		public SlotFlags Target { get; set; }
 		public float Power { get; set; }
+		// a passive action (a perk's, an item's) works every turn as an effect on its unit
+		public bool IsPassive { get; set; }
+		// what it does besides its change (a Root keeps its target in place)
+		public SkillEffects Effect { get; set; }
 		public string trail;
 
 		string titleId;

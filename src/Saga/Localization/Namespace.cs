@@ -1,0 +1,4 @@
+// Named only by using-directives: no type of it is used.
+namespace Saga.Localization
+{
+}
