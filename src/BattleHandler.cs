@@ -30,19 +30,19 @@ public class BattleHandler : MonoBehaviour
 	public event BattleItemSlotCallback OnItemUsed;
 	public event PopUpDelegate OnPanelShown;
 	public event PopUpDelegate OnPanelHidden;
+	public event BattleTurnCallback OnTurnStarted;
+	public event BattleTurnCallback OnTurnEnded;
+	public event BattleTurnCallback OnWaveStarted;
+	public event BattleTurnCallback OnWaveEnded;
+	public event BattleSlotCallback OnEffectUpdateStarted;
+	public event BattleSlotCallback OnEffectUpdateEnded;
+	public event System.Action OnLocalEffectsReset;
 
 	public delegate void PopUpDelegate (PanelPopUpHelper popUp);
 
 	void Awake ()
 	{
 		Instance = this;
-	}
-
-	public void callBattleStarted (Relation relation)
-	{
-		if (OnBattleStarted != null) {
-			OnBattleStarted (relation);
-		}
 	}
 
 	public void callPanelShown (PanelPopUpHelper popUp)
@@ -126,6 +126,76 @@ public class BattleHandler : MonoBehaviour
 	{
 		if (OnSkillPerformed != null) {
 			OnSkillPerformed (caster, target, skill);
+		}
+	}
+
+	public void callItemDeselected (InventoryItemInfo item)
+	{
+		if (OnItemDeselected != null) {
+			OnItemDeselected (item);
+		}
+	}
+
+	static void call (BattleTurnCallback callback, Relation relation)
+	{
+		if (callback != null) {
+			callback (relation);
+		}
+	}
+
+	public void callBattleStarted (Relation relation)
+	{
+		call (OnBattleStarted, relation);
+	}
+
+	public void callBattleEnded (Relation winner)
+	{
+		call (OnBattleEnded, winner);
+	}
+
+	public void callTurnStarted (Relation turn)
+	{
+		call (OnTurnStarted, turn);
+	}
+
+	public void callTurnEnded (Relation turn)
+	{
+		call (OnTurnEnded, turn);
+	}
+
+	public void callTurnChanged (Relation relation)
+	{
+		call (OnTurnChanged, relation);
+	}
+
+	public void callWaveStarted (Relation relation)
+	{
+		call (OnWaveStarted, relation);
+	}
+
+	public void callWaveEnded (Relation relation)
+	{
+		call (OnWaveEnded, relation);
+	}
+
+	public void callEffectUpdateStarted (BattleSlotBase slot)
+	{
+		if (OnEffectUpdateStarted != null) {
+			OnEffectUpdateStarted (slot);
+		}
+	}
+
+	public void callEffectUpdateEnded (BattleSlotBase slot)
+	{
+		if (OnEffectUpdateEnded != null) {
+			OnEffectUpdateEnded (slot);
+		}
+	}
+
+	public void callLocalEffectsReset ()
+	{
+		if (OnLocalEffectsReset != null) {
+			OnLocalEffectsReset ();
 		}
 	}
 }

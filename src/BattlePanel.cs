@@ -1,3 +1,4 @@
+using Saga.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -55,6 +56,14 @@ public class BattlePanel : MonoBehaviour
 
 	public event System.Action OnPushedSkip;
 	public event System.Action<bool> OnPushedAuto;
+
+	// Whose turn the panel shows.
+	public Relation Turn { get; private set; }
+
+	public void setTurn (Relation relation)
+	{
+		Turn = relation;
+	}
 
 	// The skip button.
 	public void pushSkip ()
