@@ -16,4 +16,6 @@ public class BattleInfoBase
 	public BattleMode mode;
 	public PvPResult pvpResult;
 	public int PlayerLevel;
+	public string SubQuestId;
+	public string LocationName;
 }
