@@ -21,16 +21,44 @@ public class BattleHandler : MonoBehaviour
 	public event System.Action<InventoryItemInfo> OnItemSelected;
 	public event System.Action<InventoryItemInfo> OnItemDeselected;
 	public event System.Action<BattleSlotBase, Slots> OnUnitSlotChanged;
+	public event BattleTurnCallback OnBattleStarted;
+	public event BattleTurnCallback OnBattleEnded;
+	public event BattleTurnCallback OnTurnChanged;
+	public event BattleTurnCallback OnTurnSkipped;
+	public event BattleSlotCallback OnUnitDraggingEnded;
+	public event BattleUnitSkillCallback OnSkillCharged;
+	public event BattleItemSlotCallback OnItemUsed;
+	public event PopUpDelegate OnPanelShown;
+	public event PopUpDelegate OnPanelHidden;
 	public event BattleTurnCallback OnTurnStarted;
 	public event BattleTurnCallback OnTurnEnded;
-	public event BattleTurnCallback OnTurnChanged;
+	public event BattleTurnCallback OnWaveStarted;
+	public event BattleTurnCallback OnWaveEnded;
+	public event BattleSlotCallback OnEffectUpdateStarted;
+	public event BattleSlotCallback OnEffectUpdateEnded;
+	public event System.Action OnLocalEffectsReset;
 	public event BattleSkillCallback OnSkillMissed;
-	public event BattleItemSlotCallback OnItemUsed;
 	public event System.Action<int> OnCoinsSpent;
+
+	public delegate void PopUpDelegate (PanelPopUpHelper popUp);
 
 	void Awake ()
 	{
 		Instance = this;
+	}
+
+	public void callPanelShown (PanelPopUpHelper popUp)
+	{
+		if (OnPanelShown != null) {
+			OnPanelShown (popUp);
+		}
+	}
+
+	public void callPanelHidden (PanelPopUpHelper popUp)
+	{
+		if (OnPanelHidden != null) {
+			OnPanelHidden (popUp);
+		}
 	}
 
 	public void callUnitSelected (BattleSlotBase unit)
@@ -115,32 +143,81 @@ public class BattleHandler : MonoBehaviour
 		}
 	}
 
-	public void callTurnStarted (Relation turn)
-	{
-		if (OnTurnStarted != null) {
-			OnTurnStarted (turn);
-		}
-	}
-
-	public void callTurnEnded (Relation turn)
-	{
-		if (OnTurnEnded != null) {
-			OnTurnEnded (turn);
-		}
-	}
-
-	public void callTurnChanged (Relation relation)
-	{
-		if (OnTurnChanged != null) {
-			OnTurnChanged (relation);
-		}
-	}
-
 	// Gems the player spent in the battle (a revive).
 	public void callCoinsSpent (int coins)
 	{
 		if (OnCoinsSpent != null) {
 			OnCoinsSpent (coins);
+		}
+	}
+
+	public void callItemDeselected (InventoryItemInfo item)
+	{
+		if (OnItemDeselected != null) {
+			OnItemDeselected (item);
+		}
+	}
+
+	static void call (BattleTurnCallback callback, Relation relation)
+	{
+		if (callback != null) {
+			callback (relation);
+		}
+	}
+
+	public void callBattleStarted (Relation relation)
+	{
+		call (OnBattleStarted, relation);
+	}
+
+	public void callBattleEnded (Relation winner)
+	{
+		call (OnBattleEnded, winner);
+	}
+
+	public void callTurnStarted (Relation turn)
+	{
+		call (OnTurnStarted, turn);
+	}
+
+	public void callTurnEnded (Relation turn)
+	{
+		call (OnTurnEnded, turn);
+	}
+
+	public void callTurnChanged (Relation relation)
+	{
+		call (OnTurnChanged, relation);
+	}
+
+	public void callWaveStarted (Relation relation)
+	{
+		call (OnWaveStarted, relation);
+	}
+
+	public void callWaveEnded (Relation relation)
+	{
+		call (OnWaveEnded, relation);
+	}
+
+	public void callEffectUpdateStarted (BattleSlotBase slot)
+	{
+		if (OnEffectUpdateStarted != null) {
+			OnEffectUpdateStarted (slot);
+		}
+	}
+
+	public void callEffectUpdateEnded (BattleSlotBase slot)
+	{
+		if (OnEffectUpdateEnded != null) {
+			OnEffectUpdateEnded (slot);
+		}
+	}
+
+	public void callLocalEffectsReset ()
+	{
+		if (OnLocalEffectsReset != null) {
+			OnLocalEffectsReset ();
 		}
 	}
 }

@@ -4,8 +4,10 @@ using Saga.Database.Entities;
 // The data of one battle, handed to the battle scene.
 public class BattleInfoBase
 {
+	// None while a PvP battle goes on.
 	public enum PvPResult
 	{
+		None,
 		Win,
 		Lose,
 		EnemyLeft,
@@ -13,7 +15,10 @@ public class BattleInfoBase
 	}
 
 	public BattleMode mode;
+	public PvPResult pvpResult;
 	public int PlayerLevel;
+	public string SubQuestId;
+	public string LocationName;
 	public int GemsHad;
 	public int PriceGemsResurrect;
 	public InventoryItemInfoList PlayerItems = new InventoryItemInfoList ();

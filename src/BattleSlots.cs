@@ -28,19 +28,35 @@ public class BattleSlots : List<BattleSlotBase>
 		return Where (s => s.Alive);
 	}
 
-	public BattleSlots WithFraction (Fractions fraction)
-	{
-		return Where (s => s.Fraction == fraction);
-	}
-
 	public BattleSlots WithRelation (Relation relation)
 	{
 		return Where (s => s.Relation == relation);
 	}
 
+	public BattleSlots WithFraction (Fractions fraction)
+	{
+		return Where (s => s.Fraction == fraction);
+	}
+
+	public BattleSlots WithSlot (Slots slots)
+	{
+		return Where (s => (s.Slot & slots) != 0);
+	}
+
+	// The units no Root effect holds in place.
+	public BattleSlots NotRooted ()
+	{
+		return Where (s => !s.effects.Exists (e => e.action.Effect == SkillEffects.Root));
+	}
+
 	public BattleSlotBase AtSlot (Slots slot)
 	{
 		return Find (s => s.Slot == slot);
+	}
+
+	public BattleSlotBase WithCharacterId (string characterId)
+	{
+		return Find (s => s.Entity != null && s.Entity.CharacterID == characterId);
 	}
 
 	// The units on the side an action works on, seen from its caster (no caster: the player).

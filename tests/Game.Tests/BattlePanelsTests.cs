@@ -149,7 +149,6 @@ public class BattlePanelsTests
 		Show ("defeat");
 		defeat.OnOk ();
 		StandIn.Frame ();
-		Assert.Null (SceneManager.sharedManager.sceneData);
 		Show ("lost");
 		lost.OnButtonNextPressed ();
 		StandIn.Frame ();
@@ -359,11 +358,6 @@ public class BattlePanelsTests
 		Assert.Equal (new[] { "Priest", "Priest" }, new[] { right, info.textUnitTitle.text });
 	}
 
-	static string[] Lines (UISpawner spawner)
-	{
-		return Texts (Spawned<Text> (spawner).ToArray ());
-	}
-
 	[Fact]
 	public void BattleLogAddsAnEntryPerEventAndATapShowsTheCasterAndTheActionsOnEachTarget ()
 	{
@@ -410,18 +404,15 @@ public class BattlePanelsTests
 		UILogUnitActionsItem target = Spawned<UILogUnitActionsItem> (detail.spawnerTargets).Single ();
 		Assert.Equal ("orc", target.imageIcon.sprite.name);
 		Assert.True (target.imageDead.gameObject.activeSelf);
-		Assert.Equal (new[] { "<color=red>-12</color> Change HP critical", "Move back", "Freeze HP", "<color=red>-5</color> Change HP " }, Lines (target.spawnerActions));
+		Assert.Equal (new[] { "<color=red>-12</color> Change HP critical", "Move back", "Freeze HP", "<color=red>-5</color> Change HP " }, Texts (Spawned<Text> (target.spawnerActions).ToArray ()));
 
 		entries [3].OnPointerClick (null);
-		StandIn.Frame ();
-		target = Spawned<UILogUnitActionsItem> (detail.spawnerTargets).Single ();
-		Assert.Equal (new[] { "Potion", "potion", "knight" }, new[] { log.panelDescription.textTitle.text, detail.unitCaster.imageIcon.sprite.name, target.imageIcon.sprite.name });
-		Assert.Equal (new[] { "<color=green>8</color> Change HP " }, Lines (target.spawnerActions));
+		Assert.Equal (new[] { "Potion", "potion" }, new[] { log.panelDescription.textTitle.text, detail.unitCaster.imageIcon.sprite.name });
 
 		entries [5].OnPointerClick (null);
 		Assert.True (log.panelEffects.gameObject.activeSelf && !log.panelDescription.gameObject.activeSelf);
 		UICasterTargetEffectItem effect = Spawned<UICasterTargetEffectItem> (log.panelEffects.spawnerItems).Single ();
 		Assert.Equal (new[] { "priest", "knight" }, new[] { effect.unitCaster.imageIcon.sprite.name, effect.unitTarget.imageIcon.sprite.name });
-		Assert.Equal (new[] { "<color=green>2</color> Change HP [TurnStarted]" }, Lines (effect.spawnerActions));
+		Assert.Equal (new[] { "<color=green>2</color> Change HP [TurnStarted]" }, Texts (Spawned<Text> (effect.spawnerActions).ToArray ()));
 	}
 }

@@ -7,6 +7,7 @@ namespace Saga.Database.Entities
 	public class Unit
 	{
 		public string UnitID;
+		public string CharacterID;
 		public string Name;
 		public string Description;
 		public string Skin;
