@@ -12,7 +12,12 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public Relation relation;
 	public Transform center;
 	public int kills;
+	public bool inputEnabled = true;
 	public EffectList effects = new EffectList ();
+
+	// The order the unit is drawn and tapped in: a unit on a front place over one on a back place.
+	public int sortingOrder;
+	public int inputPriority;
 
 	public BattleStats statsBase;
 	public BattleStats statsRel;
@@ -20,10 +25,18 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public BattleStats statsActual;
 
 	int cooldown;
+	int chargeCooldown;
+	bool charged;
 	SkillInfo performedSkill;
 	BattleSlotBase performedTarget;
+	float pingDuration, pingMagnitude, pingLeft;
 
 	public Unit Entity { get; private set; }
+
+	public string Title { get { return name; } }
+
+	// The unit was moved to another place this turn.
+	public bool Moved { get; private set; }
 
 	public Slots Slot { get { return slot; } set { slot = value; } }
 
@@ -39,6 +52,13 @@ public abstract class BattleSlotBase : MonoBehaviour
 
 	public SkillInfo ActiveSkill { get { return Skills [0]; } }
 
+	// A unit's second skill is its super skill, which its charge unlocks.
+	public SkillInfo SuperSkill { get { return Skills.Count > 1 ? Skills [1] : null; } }
+
+	public bool IsCharged { get { return charged; } }
+
+	public bool CanApplyCharge { get { return canMove (); } }
+
 	public ActionDescriptor Action { get; set; }
 
 	public BattleSlotStates State { get; private set; }
@@ -46,6 +66,12 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public bool IsAOETarget { get; private set; }
 
 	public BattleSlotUnit AsUnit { get { return this as BattleSlotUnit; } }
+
+	public BattleSlotMonster AsMonster { get { return this as BattleSlotMonster; } }
+
+	public float ActiveHealth { get { return statsActual.HP; } }
+
+	public float TotalHealth { get { return statsBase.HP; } }
 
 	// Takes on a unit: its base stats from its attributes, nothing changed yet, alive.
 	public void Initialize (Unit entity, BalanceAsset balance)
@@ -61,6 +87,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 		statsEffectsRel = BattleStats.zero;
 		Alive = true;
 		updateStats ();
+		resetChargedState (true);
 	}
 
 	public void setActualCooldown (int cooldown)
@@ -75,27 +102,19 @@ public abstract class BattleSlotBase : MonoBehaviour
 		setState (BattleSlotStates.Inactive, null);
 	}
 
-	// The effects this battle put on the unit go, with what they changed.
-	public void resetLocalEffects ()
-	{
-		effects.RemoveAll (e => e.effectType != ActionType.PersistentAction);
-		statsEffectsRel = BattleStats.zero;
-		updateStats ();
-	}
-
 	// The unit's perks act on it as effects for the whole battle.
 	public void inintializePerksAndEquippment (BattleSlots slots)
 	{
 		foreach (SkillInfo perk in Entity.Perks) {
-			effects.Add (new Effect { action = perk.mainAction, effectType = ActionType.ApplyToCaster });
+			effects.Add (new Effect { slot = this, caster = this, action = perk.mainAction, effectType = ActionType.ApplyToCaster, turns = int.MaxValue });
 		}
 	}
 
-	// The player's persistent actions (bought or won outside the battle) act on the unit as effects.
+	// The player's persistent actions (bought or won outside the battle) act on the unit as effects for the whole battle.
 	public void applyGlobalEffects (BattleSlots slots, PersistentActionList persistentActions)
 	{
 		foreach (PersistentAction action in persistentActions) {
-			effects.Add (new Effect { action = action, effectType = ActionType.PersistentAction, start = action.AppliedOn });
+			effects.Add (new Effect { slot = this, action = action, effectType = ActionType.PersistentAction, start = action.AppliedOn, turns = int.MaxValue });
 		}
 	}
 
@@ -115,9 +134,99 @@ public abstract class BattleSlotBase : MonoBehaviour
 		IsAOETarget = value;
 	}
 
+	public void setMoved (bool value)
+	{
+		Moved = value;
+	}
+
+	// A turn passes: the super skill's charge counts down and is charged when none is left.
+	public void decreaseChargeCooldown ()
+	{
+		if (SuperSkill != null && --chargeCooldown <= 0) {
+			charge ();
+		}
+	}
+
+	public void charge ()
+	{
+		chargeCooldown = 0;
+		charged = true;
+	}
+
+	// The charge is spent: used, the super skill charges again over its cooldown; unused, it is charged again
+	// at the next count.
+	public void resetChargedState (bool skillUsed)
+	{
+		charged = false;
+		if (skillUsed) {
+			chargeCooldown = SuperSkill != null ? SuperSkill.Cooldown : 0;
+		}
+	}
+
+	// Drops the stat changes that effects made.
+	public void resetLocalEffects ()
+	{
+		statsEffectsRel = BattleStats.zero;
+		updateStats ();
+	}
+
+	// Drops the effects that have run their turns.
+	public void updateEffects ()
+	{
+		effects.RemoveAll (e => e.turns <= 0);
+	}
+
+	public void updateVisualStates ()
+	{
+		if (!Alive) {
+			setState (BattleSlotStates.Dead, null);
+		}
+	}
+
+	int placeOrder {
+		get { return (Slot & (Slots.FrontLeftMonster | Slots.FrontCenterMonster | Slots.FrontSideMonster)) != 0 ? 1 : 0; }
+	}
+
+	public void updateSortingOrders ()
+	{
+		sortingOrder = placeOrder;
+	}
+
+	public void updateInputPriority ()
+	{
+		inputPriority = placeOrder;
+	}
+
 	void updateStats ()
 	{
 		statsActual = statsBase + statsRel + statsEffectsRel;
+	}
+
+	public void updateStats (SkillStats stat)
+	{
+		updateStats ();
+	}
+
+	// Whether the player's taps and drags reach the unit.
+	public void setInput (bool enable)
+	{
+		inputEnabled = enable;
+	}
+
+	// Draws the eye to the unit: it swells to magnitude times its size and back, over duration seconds of real time.
+	public void ping (float duration, float magnitude)
+	{
+		pingDuration = duration;
+		pingMagnitude = magnitude;
+		pingLeft = duration;
+	}
+
+	void Update ()
+	{
+		if (pingLeft > 0) {
+			pingLeft = Mathf.Max (pingLeft - Time.unscaledDeltaTime, 0);
+			transform.localScale = Vector3.one * (1 + (pingMagnitude - 1) * Mathf.Sin (Mathf.PI * pingLeft / pingDuration));
+		}
 	}
 
 	// The unit uses a skill on the targets it hits (selected: the chosen one); once its action has played, the skill
@@ -157,7 +266,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 	}
 
 	// A friendly action heals by its power, a hostile one hurts by its power plus the caster's strength;
-	// HP stays within 0 and the base HP, and a unit that reaches 0 dies.
+	// HP stays within 0 and the base HP, and a unit that reaches 0 dies, once OnUnitKilled has told whom it was.
 	void applyAction (BattleSlotBase caster, Action action)
 	{
 		float change = action.Relation == Relation.Self ? action.Power : -(action.Power + (caster ? caster.statsActual.ActualSTR : 0));
@@ -166,7 +275,6 @@ public abstract class BattleSlotBase : MonoBehaviour
 		updateStats ();
 		SkillPerformFlag flag = 0;
 		if (statsActual.HP <= 0 && Alive) {
-			Alive = false;
 			flag |= SkillPerformFlag.Killed;
 			if (caster) {
 				caster.kills++;
@@ -175,6 +283,7 @@ public abstract class BattleSlotBase : MonoBehaviour
 		BattleHandler.Instance.callActionPerformed (caster, this, action, flag, power);
 		if (flag != 0) {
 			BattleHandler.Instance.callUnitKilled (caster, this);
+			Alive = false;
 		}
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 // The game's texts by string id, in English, from Resources "strings"; an id without a text comes back as itself.
 public static class LocalLang
 {
-	static Dictionary<string, string> texts;
+	internal static Dictionary<string, string> texts;
 
 	public static string findTextWithStringId (string id)
 	{
@@ -25,5 +25,11 @@ public static class LocalLang
 			parts [i] = findTextWithStringId (parts [i]);
 		}
 		return string.Join (separator, parts);
+	}
+
+	// A persistent action's description: its text with the action's power for {0}.
+	public static string GetActionFormatedDescription (Saga.Database.Entities.PersistentAction action, string descriptionId)
+	{
+		return findTextWithStringId (descriptionId).Replace ("{0}", action.Power.ToString ());
 	}
 }

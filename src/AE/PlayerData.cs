@@ -1,14 +1,14 @@
-using Saga.Security;
-
 namespace AE
 {
 	// The game data of the player who logged in.
 	public static class PlayerData
 	{
-		// what the status bar shows
-		public static class StatusBarInfo
+		public static string playerId;
+
+		// Starts the data of the player who just logged in.
+		public static void Init ()
 		{
-			public static SafeInt level;
+			playerId = PlayerInfo.sharedInstance.playerId;
 		}
 
 		// The next request also asks for the player's inventory.
@@ -21,6 +21,13 @@ namespace AE
 		public static void AppendRequestReviveUnits ()
 		{
 			UnifiedRequest.Instance.AppendRequest (RequestMode.ReviveUnits).AppendInputField (InputParam.PlayerId, (string)PlayerInfo.sharedInstance.playerId);
+		}
+
+		// What the status bar shows of the player.
+		public static class StatusBarInfo
+		{
+			public static Saga.Security.SafeInt level;
+			public static Saga.Security.SafeInt gems;
 		}
 	}
 }

@@ -1,5 +1,5 @@
-// Stands in for the game's server: in-memory accounts, players, versions, balance and asset bundles; each
-// request is answered as a DBOutput on a later frame. A mode is one case of Answer.
+// Stands in for the game's server: in-memory accounts, players (with their battle results), versions, balance and
+// asset bundles; each request is answered as a DBOutput on a later frame. A mode is one case of Answer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -136,6 +136,15 @@ public static class GameServer
 			}
 			output.ForgotPass = new ForgotPassOutput { status = (int)status };
 			return true;
+		case RequestMode.BattleRevive:
+			Player reviving = players [(string)In (inputs, InputParam.PlayerId)];
+			int price = BalanceValue ("revive_gems");
+			if (reviving.gems < price) {
+				return false;
+			}
+			reviving.gems -= price;
+			output.BattleRevive = new BattleReviveOutput { gems = reviving.gems };
+			return true;
 		case RequestMode.NotifyBattle:
 		case RequestMode.ProcessBattleResult:
 		case RequestMode.CompleteQuest:
@@ -180,8 +189,9 @@ public static class GameServer
 			foreach (NotifyBattleUnitData unit in data.Units) {
 				player.units [unit.UnitId] = unit;
 			}
-			data.ItemsGained.ForEach (item => Count (player.items, item.itemId, item.count));
-			data.ItemsUsed.ForEach (item => Count (player.items, item.itemId, -item.count));
+			data.ItemsGained.ForEach (item => player.items.AddItem (item.itemId, item.count));
+			data.ItemsUsed.ForEach (item => player.items.AddItem (item.itemId, -item.count));
+			player.items.RemoveAll (item => item.count <= 0);
 			output.NotifyBattle = data;
 			break;
 		case RequestMode.GotoSubQuest:
@@ -202,19 +212,6 @@ public static class GameServer
 			break;
 		}
 		return true;
-	}
-
-	static void Count (ItemRefList items, string itemId, int count)
-	{
-		ItemRef item = items.Find (i => i.itemId == itemId);
-		if (item == null) {
-			item = new ItemRef { itemId = itemId };
-			items.Add (item);
-		}
-		item.count += count;
-		if (item.count <= 0) {
-			items.Remove (item);
-		}
 	}
 
 	static LoginResponse Login (string email, string password, bool loggingIn, string lastPlayerId)
@@ -253,6 +250,16 @@ public static class GameServer
 		Player player = new Player { id = "p" + n, userId = "u" + n, name = name ?? "Guest" + n };
 		players [player.id] = player;
 		return player;
+	}
+
+	static int BalanceValue (string id)
+	{
+		foreach (System.Text.Json.JsonElement entry in System.Text.Json.JsonDocument.Parse (balance).RootElement.EnumerateArray ()) {
+			if (entry.GetProperty ("id").GetString () == id) {
+				return entry.GetProperty ("value").GetInt32 ();
+			}
+		}
+		return 0;
 	}
 
 	static object In (Dictionary<InputParam, object> inputs, InputParam param)

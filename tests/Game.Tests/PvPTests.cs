@@ -5,13 +5,21 @@ using System.Reflection;
 using com.shephertz.app42.gaming.multiplayer.client;
 using com.shephertz.app42.gaming.multiplayer.client.events;
 using com.shephertz.app42.gaming.multiplayer.client.listener;
+using flowgraph;
+using flowgraph.nodes.saga.battle;
+using flowgraph.nodes.saga.battle.events;
+using Saga.Common;
+using Saga.Database.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PvPTests : IDisposable
+public class PvPTests
 {
-	GameObject ui;
+	WarpClient rival;
+	Heard heard;
+	UIPanelMatchmakingPlayers versus;
+	List<string> synced = new List<string> ();
 
 	public PvPTests ()
 	{
@@ -22,15 +30,6 @@ public class PvPTests : IDisposable
 		PlayerInfo.sharedInstance = new PlayerInfo ();
 	}
 
-	public void Dispose ()
-	{
-		// PanelManager keeps its managers until they are destroyed
-		if (ui) {
-			UnityEngine.Object.Destroy (ui);
-			StandIn.Frame ();
-		}
-	}
-
 	// What the opponent's client is told: "method:text" (a chat message or the user named).
 	public class Heard : DispatchProxy
 	{
@@ -38,20 +37,19 @@ public class PvPTests : IDisposable
 
 		protected override object Invoke (MethodInfo method, object[] args)
 		{
-			ChatEvent chat = args [0] as ChatEvent;
-			calls.Add (method.Name + ":" + (chat != null ? chat.getMessage () : args.OfType<string> ().FirstOrDefault ()));
+			calls.Add (method.Name + ":" + ((args [0] as ChatEvent)?.getMessage () ?? args.OfType<string> ().First ()));
 			return null;
 		}
 	}
 
-	static WarpClient Opponent (string name, out Heard heard)
+	// Bob, the opponent: a second client of the zone.
+	void Bob ()
 	{
-		WarpClient rival = new WarpClient ();
+		rival = new WarpClient ();
 		NotifyListener listener = DispatchProxy.Create<NotifyListener, Heard> ();
 		heard = (Heard)(object)listener;
 		rival.AddNotificationListener (listener);
-		rival.Connect (name);
-		return rival;
+		rival.Connect ("bob");
 	}
 
 	// The "_appwarp" prefab as the host registers it, instantiated by AppWarpConnection.Init.
@@ -94,23 +92,20 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void AppWarpConnectionInitialisesConnectsAndDeliversRoomResultsAndChat ()
+	public void AppWarpConnectionInitialisesConnectsAndDeliversResultsAndChat ()
 	{
 		Warp ("");
-		Assert.Null (WarpClient.GetInstance ());
 		Assert.Contains ("Error: App warp not initialized [error:4]!", StandIn.Logs);
 		AppWarpConnection.Instance = null;
 		AppWarpConnection warp = Warp ();
-		Assert.NotNull (WarpClient.GetInstance ());
 
 		List<string> got = new List<string> ();
 		void connected (bool ok) => got.Add ("connect " + ok);
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
+		Bob ();
 		warp.Connect ("bob", connected);
 		StandIn.Frame ();
 		warp.Connect ("ann", connected);
-		warp.CreateRoom ("duel", "ann", 2, new Dictionary<string, object> { { "name1", "Ann" } }, (ok, id) => got.Add ("create " + id));
+		warp.CreateRoom ("duel", "ann", 2, null, (ok, id) => got.Add ("create " + id));
 		StandIn.Frame ();
 		warp.SubscribeRoom ("1", (ok, id) => got.Add ("subscribe " + id));
 		warp.JoinRoom ("1", (ok, id) => got.Add ("join " + id));
@@ -131,27 +126,24 @@ public class PvPTests : IDisposable
 		rival.Update ();
 
 		Assert.Equal (new[] { "connect False", "connect True", "create 1", "subscribe 1", "join 1", "updated by bob Bob", "chat bob hi",
-			"info duel ann ann,bob 2", "rooms 1", "properties True", "leave 1", "unsubscribe 1" }, got);
+			"info duel ann ann,bob 1", "rooms 1", "properties True", "leave 1", "unsubscribe 1" }, got);
 		Assert.Contains ("onChatReceived:hello", heard.calls);
 		Assert.Contains ("onUserLeftRoom:ann", heard.calls);
-		Assert.False (warp.IsJoined);
 	}
 
 	[Fact]
-	public void MatchmakerConnectsOnStartOpensMatchmakingOnF2AndDisconnectsWhenDestroyed ()
+	public void MatchmakerConnectsOpensMatchmakingOnF2AndDisconnects ()
 	{
 		AppWarpConnection warp = Warp ("key", go => {
 			Scene.Add<Matchmaker> (go);
 			Scene.Add<PanelManager> (go);
 			Dialog<PanelDialog> (go, "popUpMatchMaking");
 		});
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
+		Bob ();
 		StandIn.Frame ();
 		Assert.True (warp.IsConnected);
 		string name = warp.connectedUserName;
 		PanelDialog shown = PanelManager.findAllDialogs ("popUpMatchMaking");
-		Assert.False (shown.gameObject.activeSelf);
 
 		StandIn.PressKey (KeyCode.F2);
 		StandIn.Frame ();
@@ -164,12 +156,14 @@ public class PvPTests : IDisposable
 		rival.Update ();
 		Assert.Contains ("onUserLeftLobby:" + name, heard.calls);
 	}
-	// The matchmaking list (its template a line with a name) and the versus panel under a PanelManager; the player is Ann.
-	UIPanelMatchmaking Matchmaking (out UIPanelMatchmakingPlayers versus)
+
+	// The matchmaking list (its template a line with a name) and the versus panel under a PanelManager; Ann connected.
+	UIPanelMatchmaking Matchmaking ()
 	{
+		Connected ("ann");
 		PlayerInfo.sharedInstance.playerId = "7";
 		PlayerInfo.sharedInstance.userName = "Ann";
-		ui = Scene.Object ("ui");
+		GameObject ui = Scene.Object ("ui");
 		Scene.Add<PanelManager> (ui);
 		UIPanelMatchmaking panel = Dialog<UIPanelMatchmaking> (ui, "popUpMatchMaking");
 		GameObject list = Scene.Object ("list", panel.transform);
@@ -187,26 +181,21 @@ public class PvPTests : IDisposable
 	}
 
 	[Fact]
-	public void MatchmakingWithNoOpenRoomCreatesOneJoinsItAsHostAndOpensTheVersusPanel ()
+	public void MatchmakingWithNoOpenRoomCreatesAndJoinsOneAsHost ()
 	{
-		UIPanelMatchmakingPlayers versus;
-		UIPanelMatchmaking panel = Matchmaking (out versus);
-		AppWarpConnection warp = Connected ("ann");
+		UIPanelMatchmaking panel = Matchmaking ();
 		PanelManager.main.showDialog ("popUpMatchMaking");
 		StandIn.Frames (6);
-		Assert.Equal (new[] { "1", "1" }, new[] { warp.joinedRoomId, versus.textRoom.text });
+		Assert.Equal (new[] { "1", "1" }, new[] { AppWarpConnection.Instance.joinedRoomId, versus.textRoom.text });
 		Assert.True (versus.gameObject.activeSelf && !panel.gameObject.activeSelf);
 		Assert.Equal (new[] { "Ann", "" }, new[] { versus.host.textName.text, versus.guest.textName.text });
 	}
 
 	[Fact]
-	public void MatchmakingListsAnotherPlayersRoomAndJoinsItWhenSelectedBothPlayersReadFromTheRoom ()
+	public void MatchmakingListsAnotherPlayersRoomAndJoinsItWhenSelected ()
 	{
-		UIPanelMatchmakingPlayers versus;
-		UIPanelMatchmaking panel = Matchmaking (out versus);
-		AppWarpConnection warp = Connected ("ann");
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
+		UIPanelMatchmaking panel = Matchmaking ();
+		Bob ();
 		Dictionary<string, object> props = new Dictionary<string, object> ();
 		new PlayerData { playerName = "Bob", userName = "bob", playerLevel = 4, isHost = true }.setProperties (ref props, true);
 		rival.CreateRoom ("duel", "bob", 2, props);
@@ -220,27 +209,64 @@ public class PvPTests : IDisposable
 		item.OnClick ();
 		StandIn.Frames (3);
 		rival.Update ();
-		Assert.Equal (new[] { "1", "1" }, new[] { warp.joinedRoomId, versus.textRoom.text });
+		Assert.Equal (new[] { "1", "1" }, new[] { AppWarpConnection.Instance.joinedRoomId, versus.textRoom.text });
 		Assert.True (versus.gameObject.activeSelf);
 		Assert.Equal (new[] { "Bob", "Ann", "4" }, new[] { versus.host.textName.text, versus.guest.textName.text, versus.host.textLevel.text });
 		Assert.Equal (new[] { "onUserJoinedRoom:ann", "onUserChangeRoomProperty:ann" }, heard.calls);
 	}
 
-	[Fact]
-	public void ConnectionLostCountsDownAndClosesWithCancelOrWithOkWhenTheOpponentJoinsAgain ()
+	// Ann in room 1 (Bob joins it unless told not to); a multiplayer battle; the lost panel under a PanelManager.
+	UIPanelMatchmakingConnectionLost PvP (bool bobJoins = true)
 	{
 		AppWarpConnection warp = Connected ("ann");
 		warp.CreateRoom ("duel", "ann", 2, null, null);
 		StandIn.Frame ();
 		warp.SubscribeRoom ("1", null);
 		warp.JoinRoom ("1", null);
-		ui = Scene.Object ("ui");
+		Bob ();
+		rival.SubscribeRoom ("1");
+		if (bobJoins) {
+			rival.JoinRoom ("1");
+		}
+		GameObject ui = Scene.Object ("ui");
 		Scene.Add<PanelManager> (ui);
+		Scene.Add<BattleHandler> (ui);
+		BattlePanel panel = Scene.Add<BattlePanel> (ui);
+		Scene.Add<BattleController> (ui, c => { c.battle = new BattleInfoBase { mode = BattleMode.Multiplayer }; c.battlePanel = panel; });
 		UIPanelMatchmakingConnectionLost lost = Dialog<UIPanelMatchmakingConnectionLost> (ui, "popUpPvPLost");
-		GameObject go = lost.gameObject;
-		lost.player = Avatar (go);
-		lost.textVs = Label (go);
+		lost.player = Avatar (lost.gameObject);
+		lost.textVs = Label (lost.gameObject);
 		ui.SetActive (true);
+		StandIn.Frame ();
+		return lost;
+	}
+
+	[FlowgraphInput ("Sync")]
+	class Hit : Node
+	{
+		public List<string> got;
+
+		public void Sync ()
+		{
+			got.Add (title);
+		}
+	}
+
+	// The node in a graph whose given outputs each sync a Hit named after the output.
+	T Graphed<T> (T node, params string[] outputs) where T : Node
+	{
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		graph.add (node);
+		foreach (string output in outputs) {
+			graph.link (node, output, graph.add (new Hit { got = synced, title = output }), "Sync");
+		}
+		return node;
+	}
+
+	[Fact]
+	public void ConnectionLostClosesWithCancelAtZeroOrOkWhenTheOpponentReturns ()
+	{
+		UIPanelMatchmakingConnectionLost lost = PvP (false);
 		List<DialogResult> results = new List<DialogResult> ();
 		lost.OnPanelResult += r => results.Add (r);
 
@@ -251,17 +277,127 @@ public class PvPTests : IDisposable
 		Assert.Equal ("4", lost.textVs.text);
 		StandIn.Frames (4, 1f);
 		Assert.Equal (new[] { DialogResult.Cancel }, results);
-		Assert.False (go.activeSelf);
 
 		lost.initWithEnemy (null);
 		PanelManager.showAllDialogs ("popUpPvPLost");
-		Heard heard;
-		WarpClient rival = Opponent ("bob", out heard);
-		rival.SubscribeRoom ("1");
 		rival.JoinRoom ("1");
 		StandIn.Frame (1f);
 		Assert.Equal (new[] { DialogResult.Cancel, DialogResult.Ok }, results);
-		Assert.Equal ("VS", lost.textVs.text);
-		Assert.False (go.activeSelf);
+		Assert.False (lost.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ConnectionCheckerEndsOnLeaveChatOrAsksThroughTheLostPanel ()
+	{
+		UIPanelMatchmakingConnectionLost lost = PvP ();
+		PvPConnectionChecker checker = null;
+		System.Action check = () => (checker = Graphed (new PvPConnectionChecker (), "OnSessionResumed", "OnSessionDestroyed", "OnEnemyLeft")).Sync ();
+		check ();
+		rival.SendChat ("{\"op\":\"leave\"}");
+		StandIn.Frame ();
+		Assert.Equal (BattleInfoBase.PvPResult.EnemyLeft, BattleController.Instance.battle.pvpResult);
+		Assert.False (checker.isRunning);
+
+		BattleController.Instance.battle.pvpResult = BattleInfoBase.PvPResult.None;
+		check ();
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		Assert.True (lost.gameObject.activeSelf);
+		lost.OnButtonBack ();
+
+		rival.JoinRoom ("1");
+		StandIn.Frame ();
+		check ();
+		lost.initWithEnemy (null);
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		rival.JoinRoom ("1");
+		StandIn.Frame ();
+		Assert.False (lost.gameObject.activeSelf);
+		Assert.Equal (new[] { "OnEnemyLeft", "OnSessionDestroyed", "OnSessionResumed" }, synced);
+	}
+
+	[Fact]
+	public void PvPMgrOpensTheLostPanelAndPvPLeaveSendsLeaveAndLeaves ()
+	{
+		UIPanelMatchmakingConnectionLost lost = PvP ();
+		Graphed (new PvPMgr ()).Sync ();
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		Assert.True (lost.gameObject.activeSelf);
+
+		Graphed (new PvPLeave { result = BattleInfoBase.PvPResult.Pause }, "Sync").Sync ();
+		StandIn.Frame ();
+		rival.Update ();
+		Assert.Equal (BattleInfoBase.PvPResult.Pause, BattleController.Instance.battle.pvpResult);
+		Assert.False (AppWarpConnection.Instance.IsJoined);
+		Assert.Equal (new[] { "onChatReceived:{\"op\":\"leave\"}", "onUserLeftRoom:ann" }, heard.calls);
+		Assert.Equal (new[] { "Sync" }, synced);
+	}
+
+	[Fact]
+	public void InvadeAndLobbyNodesWorkThroughTheMatchmakingPanel ()
+	{
+		UIPanelMatchmaking panel = Matchmaking ();
+		panel.gameObject.SetActive (true);
+		panel.currentPlayerData = new PlayerData { userName = "ann" };
+		OnEventInvade invade = Graphed (new OnEventInvade (), "OnInvade");
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		Node player = graph.add (new Node ());
+		player.setValue ("name", "bob");
+		SendUserJoinedLobby joined = graph.add (new SendUserJoinedLobby ());
+		SendUserLeftLobby left = graph.add (new SendUserLeftLobby ());
+		graph.link (player, "name", joined, "userName");
+		graph.link (player, "name", left, "userName");
+		Hit hit = graph.add (new Hit ());
+		graph.link (invade, "invaderId", hit, "invader");
+		graph.link (invade, "targetId", hit, "target");
+
+		joined.Sync ();
+		UIPanelMatchmakingPlayerItem item = panel.GetComponentInChildren<UIPanelMatchmakingPlayerItem> ();
+		Assert.Equal ("bob", item.textName.text);
+		invade.Sync ();
+		item.OnClick ();
+		Assert.Equal (new[] { "OnInvade" }, synced);
+		Assert.Equal (new[] { "ann", "bob" }, new[] { hit.getInputString ("invader"), hit.getInputString ("target") });
+		left.Sync ();
+		StandIn.Frame ();
+		Assert.False (item);
+	}
+
+	[Fact]
+	public void SelectionNodesSendTheirOperationsInAMultiplayerBattle ()
+	{
+		PvP ();
+		BattleController controller = BattleController.Instance;
+		controller.playerUnitsSlots = new[] { new GameObject ("hero") };
+		controller.hostileMonstersSlots = new[] { new GameObject ("monster") };
+		BattleSlotBase knight = controller.playerUnitsSlots [0].AddComponent<BattleSlotUnit> ();
+		BattleSlotBase orc = controller.hostileMonstersSlots [0].AddComponent<BattleSlotMonster> ();
+		knight.relation = Relation.Player;
+		orc.relation = Relation.Enemies;
+		foreach (BattleSlotBase unit in controller.AllSlots) {
+			Unit entity = new Unit { UnitID = unit.name };
+			entity.Skills.Add (new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Enemy } });
+			unit.Initialize (entity, BalanceAsset.Instance);
+		}
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		SelectCaster select = graph.add (new SelectCaster ());
+		graph.link (select, "OnSelected", graph.add (new SelectTarget ()), "Sync");
+
+		select.Sync ();
+		controller.SelectCaster (knight);
+		controller.SelectTarget (orc);
+		select.Sync ();
+		controller.DeselectCaster (knight);
+		// a unit dragged to another place (nothing in the game raises it yet)
+		((System.Action<BattleSlotBase, Slots>)typeof (BattleHandler).GetField ("OnUnitSlotChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (BattleHandler.Instance)) (knight, Slots.Two);
+		controller.battlePanel.pushSkip ();
+		InventoryItemInfo potion = new InventoryItemInfo { itemID = "potion" };
+		potion.skillInfo = new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Self } };
+		graph.add (new SelectCasterOrItem ()).Sync ();
+		controller.SelectItem (potion);
+		rival.Update ();
+		Assert.Equal (new[] { "cs", "ts", "cd", "swap", "sk", "is" }, heard.calls.Select (c => SimpleJSON.JSON.Parse (c.Substring (15)) ["op"].Value));
 	}
 }

@@ -15,7 +15,14 @@ namespace Saga.Database.Entities
 		public SlotFlags Target { get; set; }
 		[Db ("power")]
 		public float Power { get; set; }
+		// a passive action (a perk's, an item's) works every turn as an effect on its unit
+		public bool IsPassive { get; set; }
+		// what it does besides its change (a Root keeps its target in place)
+		public SkillEffects Effect { get; set; }
+		public SkillStats Stats { get; set; }
 		public string trail;
+		public string smallIcon;
+		public object _userData;
 
 		string titleId;
 		string descriptionId;
@@ -46,6 +53,11 @@ namespace Saga.Database.Entities
 		public string getBigIcon ()
 		{
 			return bigIcon;
+		}
+
+		public string getSmallIcon ()
+		{
+			return smallIcon;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 namespace Saga.Database.Entities
 {
-	// So many of an item, by its id.
+	// A count of one item, by its id.
 	public class ItemRef
 	{
 		public string itemId;

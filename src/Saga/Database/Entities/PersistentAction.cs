@@ -10,6 +10,17 @@ namespace Saga.Database.Entities
 		public string PersistentTitleId { get; set; }
 		public string PersistentDescriptionId { get; set; }
 		public DateTime AppliedOn { get; set; }
+		public TimeSpan RealDuration { get; set; }
+
+		public TimeSpan getTimePassed (DateTime serverTime)
+		{
+			return serverTime - AppliedOn;
+		}
+
+		public bool isFinished (DateTime serverTime)
+		{
+			return getTimePassed (serverTime) >= RealDuration;
+		}
 
 		// Takes on the action that the JSON of Action.ToJSON describes.
 		public void Parse (string json)

@@ -7,12 +7,21 @@ namespace Saga.Database.Entities
 	public class Unit
 	{
 		public string UnitID;
+		public string CharacterID;
+		public string Name;
+		public string Description;
+		public string Skin;
+		public int Level;
+		public int Tier;
+		public string Race;
+		public string Class;
 		public float Strength;
 		public float Intelligence;
 		public float Dexterity;
 		public float Vitality;
 		public List<SkillInfo> Skills = new List<SkillInfo> ();
 		public List<SkillInfo> Perks = new List<SkillInfo> ();
+		public List<EquippmentInfo> EquippedItems = new List<EquippmentInfo> ();
 		// its state as the last battle left it
 		public bool IsAlive { get; set; } = true;
 		public Slots Slot { get; set; }
