@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Saga.Common;
 using Saga.Database.Entities;
-using Saga.Database.Entities.Enums;
 using Action = Saga.Database.Entities.Action;
 
 // A list of battle slots and the battle's queries on it.

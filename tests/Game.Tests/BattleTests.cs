@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Saga;
 using Saga.Common;
 using Saga.Database.Entities;
-using Saga.Database.Entities.Enums;
 using flowgraph;
 using flowgraph.nodes.saga.battle;
 using UnityEngine;

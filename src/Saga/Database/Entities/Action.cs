@@ -1,5 +1,4 @@
 using Saga.Common;
-using Saga.Database.Entities.Enums;
 
 namespace Saga.Database.Entities
 {

@@ -1,4 +1,4 @@
-namespace Saga.Database.Entities.Enums
+namespace Saga.Database.Entities
 {
 	// Whom an action hits besides its chosen target: none (0), all of the side, or a random one.
 	[System.Flags]
