@@ -376,20 +376,23 @@ namespace UnityEngine
 			}
 		}
 
+		// Every OnDestroy of the hierarchy runs while its objects still live, then they are all gone.
 		static void Dispose (GameObject go)
 		{
-			foreach (Component component in go.components) {
+			foreach (Component component in go.components.ToArray ()) {
 				MonoBehaviour behaviour = component as MonoBehaviour;
 				if (behaviour != null && behaviour.awoken) {
 					Call (behaviour, "OnDestroy", null);
 				}
+			}
+			foreach (Transform child in go.transform.children.ToArray ()) {
+				Dispose (child.gameObject);
+			}
+			foreach (Component component in go.components) {
 				component.destroyed = true;
 			}
 			go.destroyed = true;
 			objects.Remove (go);
-			foreach (Transform child in go.transform.children.ToArray ()) {
-				Dispose (child.gameObject);
-			}
 		}
 
 		// ---- Instantiate ----
