@@ -184,17 +184,6 @@ namespace UnityEngine
 			values [key] = value;
 		}
 
-		public static float GetFloat (string key, float defaultValue = 0)
-		{
-			object value;
-			return values.TryGetValue (key, out value) && value is float ? (float)value : defaultValue;
-		}
-
-		public static void SetFloat (string key, float value)
-		{
-			values [key] = value;
-		}
-
 		public static string GetString (string key, string defaultValue = "")
 		{
 			object value;
