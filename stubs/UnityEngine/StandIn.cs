@@ -314,13 +314,14 @@ namespace UnityEngine
 		{
 			bool now = go.activeInHierarchy;
 			if (was != now) {
-				Propagate (go, now);
+				Propagate (go, now, true);
 			}
 		}
 
-		static void Propagate (GameObject go, bool now)
+		// The object whose state changed is reached even when it just turned itself off; its children only when active.
+		static void Propagate (GameObject go, bool now, bool changed = false)
 		{
-			if (!go.activeSelf) {
+			if (!go.activeSelf && !changed) {
 				return;
 			}
 			foreach (Component component in go.components.ToArray ()) {
@@ -413,6 +414,7 @@ namespace UnityEngine
 					CopyFields (pair.Key, pair.Value, map);
 				}
 			}
+			copy.transform.position = source.transform.position;
 			copy.active = source.activeSelf;
 			ActivationChanged (copy, false);
 			return map [original];

@@ -95,12 +95,16 @@ public class EngineComponentTests
 		GameObject go = Scene.Object ("spawner");
 		GameObject item = Scene.Object ("item", go.transform);
 		item.transform.localScale = new Vector3 (3, 3, 3);
+		go.transform.position = new Vector3 (-10, 0, 0);
+		item.transform.localPosition = new Vector3 (5, 6, 0);
 		UIMultipleSpawner spawner = Scene.Add<UIMultipleSpawner> (go, s => s.prefabs = new[] { item });
 		go.SetActive (true);
 
 		GameObject spawned = spawner.spawn ("item", true);
 		Assert.Same (go.transform, spawned.transform.parent);
 		Assert.Equal (1, spawned.transform.localScale.x);
+		Assert.Equal (5, spawned.transform.localPosition.x);
+		Assert.Equal (6, spawned.transform.localPosition.y);
 		Assert.True (spawned.activeSelf);
 		Assert.Null (spawner.spawn ("other", true));
 
@@ -165,6 +169,14 @@ public class EngineComponentTests
 		skeleton.state.OnEvent (0, new Spine.Event { Int = 2, Float = 0.7f });
 		Assert.Equal ("", label.text);
 		Assert.False (audio.isPlaying);
+		skeleton.state.OnEvent (0, new Spine.Event { Int = 2, Float = 0.5f });
+		Assert.True (audio.isPlaying);
+
+		audio.Stop ();
+		go.SetActive (false);
+		skeleton.state.OnEvent (0, new Spine.Event { Int = 2, Float = 0.5f });
+		Assert.False (audio.isPlaying);
+		go.SetActive (true);
 		skeleton.state.OnEvent (0, new Spine.Event { Int = 2, Float = 0.5f });
 		Assert.True (audio.isPlaying);
 	}
