@@ -10,6 +10,10 @@ public class AESoundManager : MonoBehaviour
 
 	void Awake ()
 	{
+		if (Instance) {
+			Destroy (gameObject);
+			return;
+		}
 		Instance = this;
 		DontDestroyOnLoad (gameObject);
 		source = gameObject.AddComponent<AudioSource> ();

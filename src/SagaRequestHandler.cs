@@ -1,6 +1,9 @@
-// Sends SagaRequests to the game server and tells listeners when each starts and finishes.
+// Sends SagaRequests to the game server and tells listeners when each starts and finishes; a failed one opens the
+// scene's network-error panel, the dialog with this popUpId.
 public class SagaRequestHandler
 {
+	public const string NetworkErrorPopUpId = "popUpNetworkError";
+
 	static SagaRequestHandler instance;
 
 	public event RequestStartedDelegate OnRequestStarted;
@@ -23,6 +26,9 @@ public class SagaRequestHandler
 		}
 		GameServer.Send (request, output => {
 			request.output = output;
+			if (request.status == SagaRequest.Status.Failed) {
+				PanelManager.showAllDialogs (NetworkErrorPopUpId);
+			}
 			if (OnRequestFinished != null) {
 				OnRequestFinished (request);
 			}

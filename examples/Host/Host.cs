@@ -101,6 +101,7 @@ public static class Host
 		GameObject panels = Node ("Panels", root);
 		panels.AddComponent<PanelManager> ();
 		Node ("RequestWait", panels.transform, false).AddComponent<PanelDialog> ().popUpId = "request_wait";
+		Node ("NetworkError", panels.transform, false).AddComponent<UIPanelNetworkError> ().popUpId = SagaRequestHandler.NetworkErrorPopUpId;
 		Node ("RequestMonitor", root).AddComponent<UIRequestMonitor> ().panel = panels.AddComponent<PanelPopUpHelper> ();
 		panels.GetComponent<PanelPopUpHelper> ().popUpId = "request_wait";
 

@@ -39,7 +39,12 @@ namespace AE
 			modes = new List<RequestMode> ();
 			inputs = new Dictionary<InputParam, object> ();
 			Options = SagaRequest.Options.Cache;
-			SagaRequestHandler.Instance.Send (request, callback);
+			// a failed request has no answer to hand on: the network-error panel tells of it
+			SagaRequestHandler.Instance.Send (request, output => {
+				if (request.status != SagaRequest.Status.Failed && callback != null) {
+					callback (output);
+				}
+			});
 		}
 	}
 }

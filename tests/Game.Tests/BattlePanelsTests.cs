@@ -255,6 +255,21 @@ public class BattlePanelsTests
 	}
 
 	[Fact]
+	public void AReviveTheServerRefusesOpensTheNetworkErrorPanelNotTheCallback ()
+	{
+		UIPanelNetworkError error = Dialog<UIPanelNetworkError> (SagaRequestHandler.NetworkErrorPopUpId);
+		UIPanelReviveParty revive = Revive (25);
+		GameServer.players ["p1"].gems = 5;
+		revive.OnPushedRevive ();
+		StandIn.Frames (2);
+		Assert.True (error.gameObject.activeSelf && revive.gameObject.activeSelf);
+		Assert.DoesNotContain (StandIn.Logs, l => l.StartsWith ("Exception"));
+		Assert.Equal (new[] { 25, 5 }, new[] { controller.battle.GemsHad, GameServer.players ["p1"].gems });
+		error.callPanelOnResult (DialogResult.OK);
+		Assert.False (error.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void OptionsCycleTheSpeedExceptInATutorialToggleTheRestAndSaveThem ()
 	{
 		UIPanelOptions options = Dialog<UIPanelOptions> ("options");

@@ -116,6 +116,18 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void LoadingLoginAgainKeepsTheOneMusicManagerPlaying ()
+	{
+		Start ();
+		Until (() => Shown ("login"));
+		AESoundManager music = AESoundManager.Instance;
+		Start ();
+		Until (() => Shown ("login"));
+		Assert.Same (music, AESoundManager.Instance);
+		Assert.True (music.GetComponent<AudioSource> ().isPlaying);
+	}
+
+	[Fact]
 	public void GuestRegistersANewPlayerAndTheNextStartGoesStraightToTheMap ()
 	{
 		Start ();

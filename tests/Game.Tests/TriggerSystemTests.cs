@@ -40,11 +40,13 @@ public class TriggerSystemTests
 	[InlineData ("{\"player\":1}")]
 	[InlineData ("[{\"player\":\"Purple\"}]")]
 	[InlineData ("[{\"actions\":[{\"dp0\":\"x\"}]}]")]
+	[InlineData ("[{\"conditions\":[],\"actions\":[{\"tp\":\"Comment\",\"sp\":\"go\"}]},{\"player\":\"Purple\"}]")]
 	public void BadTriggerDataLogsAnErrorAndStaysUnloaded (string json)
 	{
 		Triggers ts = Build (json);
 		StandIn.Frame ();
 		Assert.False (ts.loaded);
+		Assert.Empty (ts.triggers);
 		Assert.Equal (new[] { "Error: Error reading trigger data!" }, StandIn.Logs);
 	}
 

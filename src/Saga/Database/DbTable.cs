@@ -10,6 +10,7 @@ namespace Saga.Database {
 				readJSON(JSON.Parse(text));
 				return true;
 			} catch (Exception) {
+				Clear();
 				return false;
 			}
 		}
