@@ -53,6 +53,7 @@ public class BattleController : MonoBehaviour
 	public void DeselectCaster (BattleSlotBase caster)
 	{
 		SelectedSlot = null;
+		resetUI ();
 		BattleHandler.Instance.callUnitDeselected (caster);
 	}
 
@@ -96,6 +97,7 @@ public class BattleController : MonoBehaviour
 	{
 		InventoryItemInfo item = SelectedItem;
 		SelectedItem = null;
+		resetUI ();
 		BattleHandler.Instance.callItemDeselected (item);
 	}
 

@@ -139,7 +139,7 @@ public class BattleDialogController : DialogController
 
     void Instance_OnSkillCharged(BattleSlotBase unit, SkillInfo skill)
     {
-        OnCharged(caster, skill);
+        OnCharged(unit, skill);
     }
 
     void Instance_OnUnitKilled(BattleSlotBase caster, BattleSlotBase target)

@@ -175,8 +175,12 @@ public class BattleHandler : MonoBehaviour
 		call (OnBattleEnded, winner);
 	}
 
+	// A side's turn starts: the cooldowns of its living units count down by one.
 	public void callTurnStarted (Relation turn)
 	{
+		foreach (BattleSlotBase slot in BattleController.Instance.AllSlots.Alive ().WithRelation (turn)) {
+			slot.setActualCooldown (System.Math.Max (slot.Cooldown - 1, 0));
+		}
 		call (OnTurnStarted, turn);
 	}
 
@@ -188,6 +192,18 @@ public class BattleHandler : MonoBehaviour
 	public void callTurnChanged (Relation relation)
 	{
 		call (OnTurnChanged, relation);
+	}
+
+	public void callTurnSkipped (Relation turn)
+	{
+		call (OnTurnSkipped, turn);
+	}
+
+	public void callSkillCharged (BattleSlotBase unit, SkillInfo skill)
+	{
+		if (OnSkillCharged != null) {
+			OnSkillCharged (unit, skill);
+		}
 	}
 
 	public void callWaveStarted (Relation relation)

@@ -68,6 +68,7 @@ public class BattlePanel : MonoBehaviour
 	// The skip button.
 	public void pushSkip ()
 	{
+		BattleHandler.Instance.callTurnSkipped (Turn);
 		if (OnPushedSkip != null) {
 			OnPushedSkip ();
 		}

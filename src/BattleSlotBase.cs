@@ -150,7 +150,10 @@ public abstract class BattleSlotBase : MonoBehaviour
 	public void charge ()
 	{
 		chargeCooldown = 0;
-		charged = true;
+		if (!charged) {
+			charged = true;
+			BattleHandler.Instance.callSkillCharged (this, SuperSkill);
+		}
 	}
 
 	// The charge is spent: used, the super skill charges again over its cooldown; unused, it is charged again

@@ -118,7 +118,7 @@ public class BattleSlots : List<BattleSlotBase>
 		if (!target && anyIfNone) {
 			target = FindSelectedTarget (caster, anyIfNone);
 		}
-		return Affected (caster, caster.ActiveSkill.mainAction, target);
+		return Affected (caster, (caster.IsCharged && caster.CanApplyCharge ? caster.SuperSkill : caster.ActiveSkill).mainAction, target);
 	}
 
 	// An item's skill: the units its main action may target, and for each of its actions the units it may reach.

@@ -18,7 +18,7 @@ public class EffectList : List<Effect>
 	public void updateSingleEffect (Effect effect, BattleSlotBase slot, BattleSlots characters, bool applyCooldown, bool apply)
 	{
 		if (apply) {
-			BattleSlotBase.applyActionForTargets (new ApplyActionInfo { action = effect.action, targets = new BattleSlots { slot }, characters = characters });
+			BattleSlotBase.applyActionForTargets (new ApplyActionInfo { action = effect.action, caster = effect.caster, targets = new BattleSlots { slot }, characters = characters });
 		}
 		if (applyCooldown) {
 			effect.turns--;

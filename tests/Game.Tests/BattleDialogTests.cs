@@ -184,6 +184,19 @@ public class BattleDialogTests : System.IDisposable
 		Assert.Equal (TutorialStep.MAX_STEPS, TutorialManager.Instance.CurrentStep);
 	}
 
+	[Fact]
+	public void PushingSkipAndAUnitBecomingChargedRunTheirDialogs ()
+	{
+		priest.Skills.Add (new SkillInfo ());
+		StartBattle ("<dialog trigger='Skip'><relation relation='Enemy'/><set type='Tutorial' state='FIGHT_SLIDELEFT'/></dialog>"
+			+ "<dialog trigger='Charge'><character characterId='priest'/><set type='Tutorial' state='MAX_STEPS'/></dialog>");
+		panel.setTurn (Relation.Enemy);
+		panel.pushSkip ();
+		Assert.Equal (TutorialStep.FIGHT_SLIDELEFT, TutorialManager.Instance.CurrentStep);
+		priest.decreaseChargeCooldown ();
+		Assert.Equal (TutorialStep.MAX_STEPS, TutorialManager.Instance.CurrentStep);
+	}
+
 	// Events in turn: the start, a tap on the knight, the shop pop-up shown and closed, the knight killing the orc.
 	[Theory]
 	[InlineData ("Select", "<slot slot='Slot_1'/>", true)]

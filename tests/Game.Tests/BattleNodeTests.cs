@@ -175,6 +175,22 @@ public class BattleNodeTests
 	}
 
 	[Fact]
+	public void AChargedUnitsAreaSuperSkillHitsEveryMonster ()
+	{
+		knight.SuperSkill.mainAction = new Action { Relation = Relation.Enemy, Target = SlotFlags.AreaOfEffect };
+		knight.charge ();
+		IsCharged isCharged = Watch (new IsCharged (), "OnCharged", "OnNotCharged", "unit");
+		PerformSkill perform = graph.add (new PerformSkill ());
+		graph.link (isCharged, "OnCharged", perform, "Sync");
+		graph.link (isCharged, "unit", perform, "caster");
+		graph.link (isCharged, "updatedSkill", perform, "skill");
+		handler.OnActionPerformed += (c, t, a, flag, power) => events.Add (t.name);
+		rec.setValue ("unit", knight);
+		Run ();
+		Assert.Equal (new[] { "orc", "troll" }, events);
+	}
+
+	[Fact]
 	public void ChargeResetsUnchargeTheUnitsTheyNameAndAnUnusedChargeComesBack ()
 	{
 		knight.charge ();

@@ -5,6 +5,9 @@ using System.Reflection;
 using Saga;
 using Saga.Common;
 using Saga.Database.Entities;
+using flowgraph;
+using flowgraph.nodes.saga.battle.effects;
+using flowgraph.nodes.saga.battle.events;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -42,6 +45,7 @@ public class BattlePanelsTests
 		Scene.Add<GoogleAnaliticsComponent> (battle);
 		controller = Scene.Add<BattleController> (battle, c => {
 			c.battle = new BattleInfoBase ();
+			c.battlePanel = panel;
 			c.playerUnitsSlots = new[] { Part<Transform> (panel).gameObject, Part<Transform> (panel).gameObject };
 			c.hostileMonstersSlots = new[] { Part<Transform> (panel).gameObject };
 		});
@@ -358,8 +362,8 @@ public class BattlePanelsTests
 		Assert.Equal (new[] { "Priest", "Priest" }, new[] { right, info.textUnitTitle.text });
 	}
 
-	[Fact]
-	public void BattleLogAddsAnEntryPerEventAndATapShowsTheCasterAndTheActionsOnEachTarget ()
+	// The battle log as its prefab has it, with the sprites it shows, started.
+	UISkillLogPanel Log ()
 	{
 		Sprites ("skills", "knight");
 		Sprites ("consumables", "potion");
@@ -373,7 +377,13 @@ public class BattlePanelsTests
 		Template<Text> (Template<UICasterTargetEffectItem> (log.panelEffects.spawnerItems).spawnerActions);
 		log.gameObject.SetActive (true);
 		StandIn.Frame ();
+		return log;
+	}
 
+	[Fact]
+	public void BattleLogAddsAnEntryPerEventAndATapShowsTheCasterAndTheActionsOnEachTarget ()
+	{
+		UISkillLogPanel log = Log ();
 		handler.callActionPerformed (priest, knight, new Action (), SkillPerformFlag.Conditional, 3); // a passive effect as the battle starts
 		handler.callTurnChanged (Relation.Player);
 		handler.callSkillPerformStarted (knight, orc, knight.Skills [0]);
@@ -414,5 +424,20 @@ public class BattlePanelsTests
 		UICasterTargetEffectItem effect = Spawned<UICasterTargetEffectItem> (log.panelEffects.spawnerItems).Single ();
 		Assert.Equal (new[] { "priest", "knight" }, new[] { effect.unitCaster.imageIcon.sprite.name, effect.unitTarget.imageIcon.sprite.name });
 		Assert.Equal (new[] { "<color=green>2</color> Change HP [TurnStarted]" }, Texts (Spawned<Text> (effect.spawnerActions).ToArray ()));
+	}
+
+	[Fact]
+	public void AnEffectTickBetweenTurnsIsLoggedUnderItsCaster ()
+	{
+		UISkillLogPanel log = Log ();
+		knight.Entity.Perks.Add (new SkillInfo { mainAction = new Action { Relation = Relation.Self, Power = 2 } });
+		knight.inintializePerksAndEquippment (controller.AllSlots);
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		graph.link (graph.add (new ApplyActiveEffects ()), "Sync", graph.add (new SendTurnStarted ()), "Sync");
+		FlowgraphTests.Run (graph);
+		StandIn.Frame ();
+		Spawned<UISkillLogItem> (log.spawner).Single ().OnPointerClick (null);
+		UICasterTargetEffectItem effect = Spawned<UICasterTargetEffectItem> (log.panelEffects.spawnerItems).Single ();
+		Assert.Equal (new[] { "knight", "knight" }, new[] { effect.unitCaster.imageIcon.sprite.name, effect.unitTarget.imageIcon.sprite.name });
 	}
 }

@@ -4,6 +4,7 @@ using Saga.Common;
 using Saga.Database.Entities;
 using flowgraph;
 using flowgraph.nodes.saga.battle;
+using flowgraph.nodes.saga.battle.events;
 using UnityEngine;
 using Xunit;
 using Action = Saga.Database.Entities.Action;
@@ -15,6 +16,7 @@ public class BattleTests
 	BattlePanel panel;
 	BattleSlotBase knight, priest, orc, troll;
 	List<string> events = new List<string> ();
+	SendTurnStarted turnStart = new SendTurnStarted ();
 	SelectTarget target;
 	PerformSkill perform;
 	Synced performed = new Synced (), skipped = new Synced ();
@@ -66,16 +68,20 @@ public class BattleTests
 		handler.OnSkillPerformed += (c, t, s) => events.Add ("performed " + t.name);
 	}
 
-	// The turn's graph: select (a caster, or an item) -> SelectTarget -> PerformSkill, run by a scene.
+	// The turn's graph: its start -> select (a caster, or an item) -> SelectTarget (deselected: select again) -> PerformSkill,
+	// run by a scene.
 	T Turn<T> (T select, string onSelected) where T : Node
 	{
 		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		graph.add (turnStart);
 		graph.add (select);
 		target = graph.add (new SelectTarget ());
 		perform = graph.add (new PerformSkill ());
 		graph.add (performed);
 		graph.add (skipped);
+		graph.link (turnStart, "Sync", select, "Sync");
 		graph.link (select, onSelected, target, "Sync");
+		graph.link (target, "OnDeselected", select, "Sync");
 		graph.link (select, "caster", target, "Unit");
 		graph.link (select, "skill", perform, "skill");
 		graph.link (select, "OnSkipped", skipped, "Sync");
@@ -117,7 +123,7 @@ public class BattleTests
 	[Fact]
 	public void ATurnSelectsTheCasterAndTargetAndPerformsTheSkill ()
 	{
-		SelectCaster select = Turn (new SelectCaster (), "OnSelected");
+		Turn (new SelectCaster (), "OnSelected");
 		controller.SelectCaster (knight);
 		Assert.Same (knight, target.getInputValue ("Unit"));
 		Assert.Same (knight.ActiveSkill, perform.getInputValue ("skill"));
@@ -134,8 +140,7 @@ public class BattleTests
 		Assert.Equal (new[] { "started knight", "main orc", "action orc -15 0", "performed orc" }, events);
 		Assert.Equal (1, performed.count);
 
-		knight.setActualCooldown (0);
-		select.Sync ();
+		turnStart.Sync ();
 		controller.SelectCaster (knight);
 		controller.SelectTarget (orc);
 		StandIn.Run (0.3f);
@@ -167,18 +172,51 @@ public class BattleTests
 	public void AutoSkipSkipsWhenNoneCanMoveAndAutoFightChoosesCasterAndTarget ()
 	{
 		PlayerInfo.sharedInstance.settings.autoSkip = true;
-		knight.setActualCooldown (1);
-		priest.setActualCooldown (1);
-		SelectCaster select = Turn (new SelectCaster (), "OnSelected");
+		knight.setActualCooldown (2);
+		priest.setActualCooldown (2);
+		Turn (new SelectCaster (), "OnSelected");
 		Assert.Equal (1, skipped.count);
 
-		knight.setActualCooldown (0);
-		select.Sync ();
+		turnStart.Sync ();
 		Assert.False (target.isRunning);
 		panel.toggleAutofightValue ();
 		StandIn.Run (0.3f);
 		Assert.Equal (new[] { "started knight", "main orc", "action orc -15 0", "performed orc" }, events);
 		Assert.Equal (1, performed.count);
+	}
+
+	[Fact]
+	public void ACooldown2SkillIsRefusedAtItsSidesNextTurnStartAndActsAtTheOneAfter ()
+	{
+		knight.ActiveSkill.Cooldown = 2;
+		orc.setActualCooldown (1);
+		Turn (new SelectCaster (), "OnSelected");
+		controller.SelectCaster (knight);
+		controller.SelectTarget (orc);
+		StandIn.Run (0.3f);
+		turnStart.Sync ();
+		controller.SelectCaster (knight);
+		Assert.False (target.isRunning);
+		panel.pushSkip ();
+		turnStart.Sync ();
+		controller.SelectCaster (knight);
+		controller.SelectTarget (orc);
+		StandIn.Run (0.3f);
+		Assert.Equal (new[] { 2, 1, 2, 1 }, new[] { performed.count, skipped.count, knight.Cooldown, orc.Cooldown });
+	}
+
+	[Fact]
+	public void AfterADeselectOfTheCasterOrTheItemNoSlotIsLeftMarked ()
+	{
+		bool clear () => controller.AllSlots.TrueForAll (s => s.State == BattleSlotStates.Inactive && !s.IsAOETarget);
+		Turn (new SelectCaster (), "OnSelected");
+		controller.SelectCaster (priest);
+		controller.DeselectCaster (priest);
+		Assert.True (clear ());
+		controller.SelectItem (new InventoryItemInfo { skillInfo = Skill (Relation.Enemy, 3, SlotFlags.AreaOfEffect) });
+		Assert.False (clear ());
+		controller.DeselectItem ();
+		Assert.True (clear ());
 	}
 
 	[Fact]
