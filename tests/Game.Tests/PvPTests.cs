@@ -20,6 +20,7 @@ public class PvPTests
 	Heard heard;
 	UIPanelMatchmakingPlayers versus;
 	List<string> synced = new List<string> ();
+	BattleSlotBase knight, orc;
 
 	public PvPTests ()
 	{
@@ -365,22 +366,31 @@ public class PvPTests
 		Assert.False (item);
 	}
 
-	[Fact]
-	public void SelectionNodesSendTheirOperationsInAMultiplayerBattle ()
+	// PvP () with Ann's knight and Bob's orc (seen from here), both in Slot_1, HP 10, their skills hitting a foe for 1.
+	BattleController Duel ()
 	{
 		PvP ();
 		BattleController controller = BattleController.Instance;
 		controller.playerUnitsSlots = new[] { new GameObject ("hero") };
 		controller.hostileMonstersSlots = new[] { new GameObject ("monster") };
-		BattleSlotBase knight = controller.playerUnitsSlots [0].AddComponent<BattleSlotUnit> ();
-		BattleSlotBase orc = controller.hostileMonstersSlots [0].AddComponent<BattleSlotMonster> ();
+		knight = controller.playerUnitsSlots [0].AddComponent<BattleSlotUnit> ();
+		orc = controller.hostileMonstersSlots [0].AddComponent<BattleSlotMonster> ();
 		knight.relation = Relation.Player;
 		orc.relation = Relation.Enemies;
 		foreach (BattleSlotBase unit in controller.AllSlots) {
-			Unit entity = new Unit { UnitID = unit.name };
-			entity.Skills.Add (new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Enemy } });
+			Unit entity = new Unit { UnitID = unit.name, Vitality = 1 };
+			entity.Skills.Add (new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Enemy, Power = 1 } });
 			unit.Initialize (entity, BalanceAsset.Instance);
+			unit.slot = Slots.Slot_1;
+			unit.center = unit.transform;
 		}
+		return controller;
+	}
+
+	[Fact]
+	public void SelectionNodesSendTheirOperationsInAMultiplayerBattle ()
+	{
+		BattleController controller = Duel ();
 		Graph graph = ScriptableObject.CreateInstance<Graph> ();
 		SelectCaster select = graph.add (new SelectCaster ());
 		graph.link (select, "OnSelected", graph.add (new SelectTarget ()), "Sync");
@@ -399,5 +409,47 @@ public class PvPTests
 		controller.SelectItem (potion);
 		rival.Update ();
 		Assert.Equal (new[] { "cs", "ts", "cd", "swap", "sk", "is" }, heard.calls.Select (c => SimpleJSON.JSON.Parse (c.Substring (15)) ["op"].Value));
+	}
+
+	[Fact]
+	public void TheOpponentsMovesByChatPlayInTheLocalBattle ()
+	{
+		BattleController controller = Duel ();
+		Graph graph = ScriptableObject.CreateInstance<Graph> ();
+		PvPSelectCaster select = graph.add (new PvPSelectCaster ());
+		PvPSelectTarget target = graph.add (new PvPSelectTarget ());
+		PerformSkill perform = graph.add (new PerformSkill ());
+		graph.link (select, "OnSelected", target, "Sync");
+		graph.link (select, "caster", target, "Unit");
+		graph.link (select, "skill", perform, "skill");
+		graph.link (select, "OnSkipped", graph.add (new Hit { got = synced, title = "OnSkipped" }), "Sync");
+		graph.link (target, "OnSelected", perform, "Sync");
+		graph.link (target, "caster", perform, "caster");
+		graph.link (target, "target", perform, "target");
+		graph.link (target, "OnDeselected", select, "Sync");
+
+		select.Sync ();
+		rival.SendChat ("{\"op\":\"cs\",\"slot\":\"Slot_1\"}");
+		StandIn.Frame ();
+		Assert.Same (orc, controller.SelectedSlot);
+		Assert.Same (orc, target.caster);
+		rival.SendChat ("{\"op\":\"ts\",\"slot\":\"Slot_1\",\"relation\":\"Enemy\"}");
+		StandIn.Frame ();
+		Assert.True (perform.isRunning);
+		Assert.Equal (9, knight.ActiveHealth);
+
+		select.Sync ();
+		rival.SendChat ("{\"op\":\"cs\",\"slot\":\"Slot_1\"}");
+		rival.SendChat ("{\"op\":\"cd\",\"slot\":\"Slot_1\"}");
+		StandIn.Frame ();
+		Assert.True (select.isRunning && !target.isRunning);
+		Assert.Null (controller.SelectedSlot);
+		rival.SendChat ("{\"op\":\"sk\"}");
+		StandIn.Frame ();
+		Assert.Equal (new[] { "OnSkipped" }, synced);
+
+		select.Sync ();
+		controller.SelectCaster (orc);
+		Assert.True (select.isRunning && !target.isRunning);
 	}
 }

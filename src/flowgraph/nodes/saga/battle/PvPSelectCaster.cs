@@ -32,11 +32,6 @@ namespace flowgraph.nodes.saga.battle {
 		{
 			base.start();
             AppWarpConnection.Instance.OnChatReceiver += Instance_OnChatReceiver;
-            BattleHandler.Instance.OnUnitSelected += OnCasterSelected;
-            BattleHandler.Instance.OnUnitDeselected += OnCasterDeselected;
-            BattleHandler.Instance.OnItemSelected += OnItemSelected;
-            BattleController.Instance.battlePanel.OnPushedSkip += OnPushedSkip;
-            BattleController.Instance.battlePanel.OnPushedAuto += OnPushedAuto;
 		}
 
         Slots getSlotWithName(string aname) {
@@ -51,16 +46,19 @@ namespace flowgraph.nodes.saga.battle {
         void Instance_OnChatReceiver(string message, string sender)
         {
             Debug.LogFormat("[PVP SELECT CASTER] On Chat Received {0}", message);
+            SimpleJSON.JSONNode d = SimpleJSON.JSON.Parse(message);
+            BattleSlotBase unit = BattleController.Instance.AllSlots.WithRelation(Relation.Enemy).AtSlot(getSlotWithName(d["slot"].Value));
+            if (d["op"].Value == "cs")
+                OnCasterSelected(unit);
+            else if (d["op"].Value == "cd")
+                OnCasterDeselected(unit);
+            else if (d["op"].Value == "sk")
+                OnPushedSkip();
         }
 
         public override void end()
         {
             AppWarpConnection.Instance.OnChatReceiver -= Instance_OnChatReceiver;
-            BattleHandler.Instance.OnUnitSelected -= OnCasterSelected;
-            BattleHandler.Instance.OnUnitDeselected -= OnCasterDeselected;
-            BattleHandler.Instance.OnItemSelected -= OnItemSelected;
-            BattleController.Instance.battlePanel.OnPushedSkip -= OnPushedSkip;
-            BattleController.Instance.battlePanel.OnPushedAuto -= OnPushedAuto;
             base.end();
         }
 
@@ -146,6 +144,7 @@ namespace flowgraph.nodes.saga.battle {
 
         void OnCasterSelected(BattleSlotBase caster) {
             Debug.Log("On caster selected! " + caster.Title);
+            BattleController.Instance.SelectCaster(caster);
             BattleController.Instance.resetUI();
 
             if (caster.Relation == Relation.Enemy) {
@@ -185,6 +184,7 @@ namespace flowgraph.nodes.saga.battle {
         }
 
         void OnCasterDeselected(BattleSlotBase caster) {
+            BattleController.Instance.DeselectCaster(caster);
             Debug.Log("On caster deselected! " + caster.Title );
             BattleController.Instance.SelectedSlot = null;
             BattleController.Instance.resetUI();

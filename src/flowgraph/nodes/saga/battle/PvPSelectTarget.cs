@@ -44,15 +44,21 @@ namespace flowgraph.nodes.saga.battle {
 			base.start();
             this.caster = getInputValue("Unit", null) as BattleSlotBase;
             AppWarpConnection.Instance.OnChatReceiver += Instance_OnChatReceiver;
-            BattleHandler.Instance.OnTargetSelected += OnTargetSelected;
-            BattleHandler.Instance.OnUnitDeselected += OnUnitDeselected;
-            BattleHandler.Instance.OnItemDeselected += OnItemDeselected;
-            BattleController.Instance.battlePanel.OnPushedSkip += OnPushedSkip;
+            
         }
 
         void Instance_OnChatReceiver(string message, string sender)
         {
             Debug.LogFormat("[PVP SELECT TARGET] On Chat Received {0}", message);
+            SimpleJSON.JSONNode d = SimpleJSON.JSON.Parse(message);
+            Relation relation = getRelationWithName(d["relation"].Value) == Relation.Enemy ? Relation.Player : Relation.Enemy; // the sender's sides are ours reversed ("cd": its own unit)
+            BattleSlotBase unit = BattleController.Instance.AllSlots.WithRelation(relation).AtSlot(getSlotWithName(d["slot"].Value));
+            if (d["op"].Value == "ts")
+                OnTargetSelected(caster, unit);
+            else if (d["op"].Value == "cd")
+                OnUnitDeselected(unit);
+            else if (d["op"].Value == "sk")
+                OnPushedSkip();
         }
         void OnItemDeselected(InventoryItemInfo item) {
             GameConsole.Log("Item deselected: " + item.Title);
@@ -68,6 +74,7 @@ namespace flowgraph.nodes.saga.battle {
 
         void OnUnitDeselected(BattleSlotBase unit) {
             Debug.Log ("Unit deselected: " + unit.Title);
+            BattleController.Instance.DeselectCaster(unit);
 
             this.end();
             SyncVia("OnDeselected");
@@ -76,6 +83,7 @@ namespace flowgraph.nodes.saga.battle {
         //FIRES WHEN TARGET/CASTER ARE SELECTED
         void OnTargetSelected(BattleSlotBase caster, BattleSlotBase target) {
             Debug.Log("Target selected: " + target.Title);
+            BattleController.Instance.SelectTarget(target);
             
             this.end();
             setValue("caster", caster);
@@ -87,10 +95,6 @@ namespace flowgraph.nodes.saga.battle {
         public override void end()
         {
             AppWarpConnection.Instance.OnChatReceiver -= Instance_OnChatReceiver;
-            BattleHandler.Instance.OnTargetSelected -= OnTargetSelected;
-            BattleHandler.Instance.OnUnitDeselected -= OnUnitDeselected;
-            BattleHandler.Instance.OnItemDeselected -= OnItemDeselected;
-            BattleController.Instance.battlePanel.OnPushedSkip -= OnPushedSkip;
             base.end();
         }
     }
