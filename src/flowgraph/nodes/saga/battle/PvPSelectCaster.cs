@@ -48,12 +48,13 @@ namespace flowgraph.nodes.saga.battle {
             Debug.LogFormat("[PVP SELECT CASTER] On Chat Received {0}", message);
             SimpleJSON.JSONNode d = SimpleJSON.JSON.Parse(message);
             BattleSlotBase unit = BattleController.Instance.AllSlots.WithRelation(Relation.Enemy).AtSlot(getSlotWithName(d["slot"].Value));
-            if (d["op"].Value == "cs")
+            if (d["op"].Value == "cs") {
                 OnCasterSelected(unit);
-            else if (d["op"].Value == "cd")
+            } else if (d["op"].Value == "cd") {
                 OnCasterDeselected(unit);
-            else if (d["op"].Value == "sk")
+            } else if (d["op"].Value == "sk") {
                 OnPushedSkip();
+            }
         }
 
         public override void end()

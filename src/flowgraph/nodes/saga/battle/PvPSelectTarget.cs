@@ -53,12 +53,13 @@ namespace flowgraph.nodes.saga.battle {
             SimpleJSON.JSONNode d = SimpleJSON.JSON.Parse(message);
             Relation relation = getRelationWithName(d["relation"].Value) == Relation.Enemy ? Relation.Player : Relation.Enemy; // the sender's sides are ours reversed ("cd": its own unit)
             BattleSlotBase unit = BattleController.Instance.AllSlots.WithRelation(relation).AtSlot(getSlotWithName(d["slot"].Value));
-            if (d["op"].Value == "ts")
+            if (d["op"].Value == "ts") {
                 OnTargetSelected(caster, unit);
-            else if (d["op"].Value == "cd")
+            } else if (d["op"].Value == "cd") {
                 OnUnitDeselected(unit);
-            else if (d["op"].Value == "sk")
+            } else if (d["op"].Value == "sk") {
                 OnPushedSkip();
+            }
         }
         void OnItemDeselected(InventoryItemInfo item) {
             GameConsole.Log("Item deselected: " + item.Title);
