@@ -91,6 +91,10 @@ public class AppWarpConnection : MonoBehaviour, ConnectionRequestListener, RoomR
             Instance.Initialize();
             Instance.Connect(username, callback);
         }
+        else if (!Instance.IsConnected)
+        {
+            Instance.Connect(username, callback);
+        }
         else
         {
             if (callback != null)
@@ -351,7 +355,8 @@ public class AppWarpConnection : MonoBehaviour, ConnectionRequestListener, RoomR
 
     public void onLeaveRoomDone(RoomEvent eventObj)
     {
-        joinedRoomId = string.Empty;
+        if (eventObj.getResult() == WarpResponseResultCode.SUCCESS)
+            joinedRoomId = string.Empty;
         if (OnLeave != null)
         {
             if (eventObj.getResult() == WarpResponseResultCode.SUCCESS)
@@ -483,7 +488,12 @@ public class AppWarpConnection : MonoBehaviour, ConnectionRequestListener, RoomR
     public void onCreateRoomDone(RoomEvent eventObj)
     {
         if (OnCreateRoomDone != null)
-            OnCreateRoomDone(true, eventObj.getData().getId());
+        {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS)
+                OnCreateRoomDone(true, eventObj.getData().getId());
+            else
+                OnCreateRoomDone(false, string.Empty);
+        }
     }
 
     public void onGetOnlineUsersDone(AllUsersEvent eventObj)

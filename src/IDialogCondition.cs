@@ -457,7 +457,7 @@ public class DialogConditionDeath : IDialogCondition
         if(isSlot)
         {
             var s = dialog.controller.slots.WithRelation(relation).AtSlot(slot);
-            return (s == dialog.controller.target);
+            return evaluateValue(s == dialog.controller.target, true, op);
         }
         else
         {
@@ -470,7 +470,7 @@ public class DialogConditionDeath : IDialogCondition
                     break;
                 }
             }
-            return (slotChar == dialog.controller.target);
+            return evaluateValue(slotChar == dialog.controller.target, true, op);
         }
     }
 }

@@ -23,7 +23,7 @@ public class LoginPopup : MonoBehaviour
     private AEPopup pop;
     private Mode mode;
     private List<DataError> dataErrors = new List<DataError>();
-    private Regex regEmail = new Regex(@"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?");
+    private Regex regEmail = new Regex(@"^[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?$", RegexOptions.IgnoreCase);
     private bool bindAccount;
 
     private enum Mode
@@ -238,12 +238,12 @@ public class LoginPopup : MonoBehaviour
                 break;
             case LoginStatus.LoginOk:
                 lb_status.text = LocalLang.findTextWithStringId("login_status_login_ok");
-                GA.EventDesign(EnumClassGAEvent.name(GAEvent.PlayerNewAccountCreation));
+                GA.EventDesign(EnumClassGAEvent.name(GAEvent.PlayerLoagingFromExistingAccount));
                 LoginOrRegisterSuccessfull(data.Login);
                 break;
             case LoginStatus.RegisterOk:
                 lb_status.text = LocalLang.findTextWithStringId("login_status_login_ok");
-                GA.EventDesign(EnumClassGAEvent.name(GAEvent.PlayerLoagingFromExistingAccount));
+                GA.EventDesign(EnumClassGAEvent.name(GAEvent.PlayerNewAccountCreation));
                 LoginOrRegisterSuccessfull(data.Login);
                 break;
             case LoginStatus.RegisterFailed:

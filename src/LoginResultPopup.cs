@@ -33,6 +33,7 @@ public class LoginResultPopup : MonoBehaviour
         {
             GoogleAnaliticsComponent.Instance.LogScreen("popup_signin_syncsuccess");
             lb_title.text = LocalLang.findTextWithStringId("pop_login_res_title2");
+            lb_desc.text = LocalLang.findTextWithStringId("pop_login_res_lb_desc_no");
             lb_bt_txt.text = LocalLang.findTextWithStringId("lb_continue");
         }
         pop.Show();

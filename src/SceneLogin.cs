@@ -126,7 +126,7 @@ public class SceneLogin : MonoBehaviour
 			VersionAsset version = Resources.Load<VersionAsset>("version");
             if (version != null)
             {
-                if (version.MajorVersion >= info.majorVersion && version.MinorVersion >= info.minorVersion && version.Build >= info.revision)
+                if (version.MajorVersion > info.majorVersion || (version.MajorVersion == info.majorVersion && (version.MinorVersion > info.minorVersion || (version.MinorVersion == info.minorVersion && version.Build >= info.revision))))
                 {
                     Debug.LogFormat("Current version: {0}.{1}.{2}", version.MajorVersion, version.MinorVersion, version.Build);
                     Debug.LogFormat("Avaible version: {0}.{1}.{2}", info.majorVersion, info.minorVersion, info.revision);

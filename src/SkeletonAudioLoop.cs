@@ -10,7 +10,7 @@ public class SkeletonAudioLoop : MonoBehaviour
 	private SkeletonAnimation skeletonAnimation;
 	
 	// Use this for initialization
-	void Start ()
+	void OnEnable ()
 	{
 		skeletonAnimation = GetComponent<SkeletonAnimation> ();
 		checkState ();

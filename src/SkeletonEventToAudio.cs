@@ -28,6 +28,8 @@ public class SkeletonEventToAudio : MonoBehaviour
 	{
 		if (skeletonAnimation && skeletonAnimation.state != null) {
 			skeletonAnimation.state.Event += OnSkeletonAnimationEvent;
+		} else {
+			Invoke ("checkState", 0.01f);
 		}
 	}
 	

@@ -30,6 +30,8 @@ public class SkeletonEventToMessage : MonoBehaviour
 	{
 		if (skeletonAnimation && skeletonAnimation.state != null) {
 			skeletonAnimation.state.Event += OnSkeletonAnimationEvent;
+		} else {
+			Invoke ("checkState", 0.01f);
 		}
 	}
 	

@@ -67,8 +67,8 @@ public class SpawnPool : MonoBehaviour
 	{	
 		if (prefab) {
 			GameObject obj = Instantiate (prefab) as GameObject;
+			obj.name = prefab.name;
 			if (parentTransform) {
-				obj.name = prefab.name;
 				obj.transform.SetParent (parentTransform);
 			}
 			pool.Add (obj);

@@ -56,7 +56,7 @@ public class UICasterTargetEffectItem : MonoBehaviour
 			}
 			else if(action.action.Effect == SkillEffects.Stun)
 			{
-				text.text = string.Format("Freeze {0}", action.action.Stats);
+				text.text = string.Format("Stun {0}", action.action.Stats);
 			}
 			else if(action.action.Effect == SkillEffects.BackTransition)
 			{

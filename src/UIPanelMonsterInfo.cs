@@ -212,8 +212,8 @@ public class UIPanelMonsterInfo : PanelDialog
 
         if (round)
         {
-            value = Mathf.Round(value + 0.5f);
-            comparedValue = Mathf.Round(comparedValue + 0.5f);
+            value = Mathf.Floor(value + 0.5f);
+            comparedValue = Mathf.Floor(comparedValue + 0.5f);
         }
         text.text = comparedValue.ToString("0");
 

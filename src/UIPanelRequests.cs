@@ -13,8 +13,12 @@ public class UIPanelRequests : MonoBehaviour {
 
     private void OnRequestFinished(SagaRequest request)
     {
-        UIPanelRequestsItem item = this.items[request];
-        this.spawner.remove(item.gameObject);
+        UIPanelRequestsItem item;
+        if (this.items.TryGetValue(request, out item))
+        {
+            this.spawner.remove(item.gameObject);
+            this.items.Remove(request);
+        }
     }
 
     private void OnRequestStarted(SagaRequest request)

@@ -124,7 +124,7 @@ public class UISkillInfo : MonoBehaviour
             System.TimeSpan remainedTime = fullTime - spentTime;
 
             imageSkillIcon2.fillAmount = (float)(spentTime.TotalMilliseconds / fullTime.TotalMilliseconds);
-            textTime.text = string.Format("{0}:{1}:{2}", remainedTime.Hours.ToString("D2"), remainedTime.Minutes.ToString("D2"), remainedTime.Seconds.ToString("D2"));
+            textTime.text = string.Format("{0}:{1}:{2}", ((int)remainedTime.TotalHours).ToString("D2"), remainedTime.Minutes.ToString("D2"), remainedTime.Seconds.ToString("D2"));
         }
     }
 

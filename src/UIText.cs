@@ -51,7 +51,7 @@ public class UIText : UISpawner
 
 	public void setValue(float value)
 	{
-		setValue(value.ToString("F"));
+		setValue(value.ToString("F", System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	public void setValue(int value)

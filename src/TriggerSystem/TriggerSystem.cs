@@ -26,7 +26,7 @@ namespace TriggerSystem {
 		
 		public bool SaveToFile (string filepath) {
 			System.IO.File.WriteAllText(filepath, triggers.ToString());
-			return false;
+			return true;
 		}
 	
 		public bool LoadFromFile (string filepath) {

@@ -134,6 +134,11 @@ namespace UnityEngine
 			return (float)Math.Round (f);
 		}
 
+		public static float Floor (float f)
+		{
+			return (float)Math.Floor (f);
+		}
+
 		public static float Max (float a, float b)
 		{
 			return a > b ? a : b;

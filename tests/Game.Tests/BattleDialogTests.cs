@@ -214,6 +214,7 @@ public class BattleDialogTests : System.IDisposable
 	[InlineData ("PopUp", "<popup id='shop' closed='true'/>", true)]
 	[InlineData ("PopUp", "<popup id='bag'/>", false)]
 	[InlineData ("Death", "<death relation='Enemy' slot='FrontLeftMonster'/>", true)]
+	[InlineData ("Death", "<death relation='Enemy' slot='FrontLeftMonster' op='Not'/>", false)]
 	[InlineData ("Death", "<death characterId='troll'/>", false)]
 	public void ConditionsGateTheirDialogs (string trigger, string condition, bool runs)
 	{

@@ -326,6 +326,7 @@ public class BattlePanelsTests
 		knight.statsActual.HP = 30;
 		knight.statsActual.ActualSTR = 8;
 		knight.statsActual.ActualDEX = 2;
+		knight.statsActual.ActualINT = 3;
 		// shown: a running persistent effect and an instant one once; not: an ended persistent one
 		knight.effects.AddRange (new[] { Effect (new PersistentAction (), "Blessing", 1), Effect (new PersistentAction (), "Faded", 3),
 			Effect (new Action (), "Stunned"), Effect (new Action (), "Stunned") });
@@ -350,7 +351,7 @@ public class BattlePanelsTests
 
 		Assert.Equal (new[] { "Knight", "4", "30", "/40", "txt_race_human_nam", "txt_class_warrior" },
 			Texts (info.textUnitTitle, info.textUnitLevel, info.textHP, info.textHPTotal, info.textRace, info.textClass));
-		Assert.Equal (new[] { "6<color=lime> (+2)</color>", "2", "4<color=red> (-2)</color>", "4" }, Texts (info.textSTR, info.textINT, info.textDEX, info.textVIT));
+		Assert.Equal (new[] { "6<color=lime> (+2)</color>", "2<color=lime> (+1)</color>", "4<color=red> (-2)</color>", "4" }, Texts (info.textSTR, info.textINT, info.textDEX, info.textVIT));
 		Color highest = new Color (1, 190f / 255f, 17f / 255f, 1), other = new Color (251f / 255f, 214f / 255f, 151f / 255f, 1);
 		Assert.Equal (new[] { highest, other, other, other }, info.statsLabels.Select (l => l.color));
 		Assert.Equal (0.25f, info.imageUnitHp.fillAmount);

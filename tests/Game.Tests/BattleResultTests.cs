@@ -127,7 +127,7 @@ public class BattleResultTests
 		controller.battle.bossKilled = bossKilled;
 		SoundManager.sharedManager.music.source.Play ();
 		System.DateTime applied = new System.DateTime (2016, 5, 1);
-		knight.effects.Add (new Effect { action = new Action { Type = SkillTypes.Transformation, Power = 4 }, start = applied });
+		knight.effects.Add (new Effect { action = new Action { Type = SkillTypes.Transformation, Power = 4, Effect = SkillEffects.Root }, start = applied });
 		Run (new RequestBattleLost ());
 
 		Assert.False (SoundManager.sharedManager.music.source.isPlaying);
@@ -135,7 +135,7 @@ public class BattleResultTests
 		Assert.Equal (bossKilled, player.quests.ContainsKey ("q1") && map.completedQuests.Contains ("q1"));
 		Assert.Equal (bossKilled ? null : "q1.2", player.subQuest);
 		PersistentAction kept = (PersistentAction)player.battle.Units [0].Actions.Single ();
-		Assert.Equal (new object[] { SkillTypes.Transformation, 4f, applied }, new object[] { kept.Type, kept.Power, kept.AppliedOn });
+		Assert.Equal (new object[] { SkillTypes.Transformation, 4f, applied, SkillEffects.Root }, new object[] { kept.Type, kept.Power, kept.AppliedOn, kept.Effect });
 		Assert.Equal (!bossKilled, player.units.Values.All (u => u.Alive && !u.Stats.ContainsKey (SkillStats.HP)));
 		Assert.Same (player.battle, controller.battle.LastNotifyBattleResult);
 		Assert.Equal (1, finished.synced);

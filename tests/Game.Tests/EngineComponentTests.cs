@@ -81,9 +81,14 @@ public class EngineComponentTests
 		pool.destroy (orc);
 		Assert.False (orc.activeSelf);
 		Assert.Same (orc, pool.spawn ("orc"));
+		pool.parentTransform = null;
+		GameObject other = pool.spawn ("orc");
+		pool.destroy (other);
+		Assert.Same (other, pool.spawn ("orc"));
 
 		pool.deactivateOnDestroy = false;
 		pool.destroy (orc);
+		pool.destroy (other);
 		StandIn.Frame ();
 		Assert.False (orc);
 		Assert.Empty (pool.pool);

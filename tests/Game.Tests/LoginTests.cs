@@ -85,15 +85,18 @@ public class LoginTests
 		Assert.True (Shown ("login"));
 	}
 
-	[Fact]
-	public void AnOutdatedVersionShowsUpdateRequiredAndGoesNoFurther ()
+	// the client is 1.0.0
+	[Theory]
+	[InlineData (1, 1, true)]
+	[InlineData (0, 5, false)]
+	public void AnOutdatedVersionShowsUpdateRequiredAndGoesNoFurther (int major, int minor, bool outdated)
 	{
-		GameServer.minorVersion = 1;
+		GameServer.majorVersion = major;
+		GameServer.minorVersion = minor;
 		Start ();
 		StandIn.Run (2);
-		Assert.True (LoadingScreen.Instance.updateRequired.activeSelf);
-		Assert.False (SceneLogin.self.ab_panel.activeSelf);
-		Assert.False (Shown ("login"));
+		Assert.Equal (outdated, LoadingScreen.Instance.updateRequired.activeSelf);
+		Assert.Equal (outdated, !SceneLogin.self.ab_panel.activeSelf && !Shown ("login"));
 	}
 
 	[Fact]
@@ -162,7 +165,7 @@ public class LoginTests
 		Type (popup, "bob", "abc", "abd");
 		Click (popup, "GoRegister");
 		Assert.Equal ("-The e-mail address is not valid\n-The password needs at least 5 characters\n-The passwords do not match\n", popup.lb_status.text);
-		Assert.Single (requests.items);
+		Assert.Empty (requests.items);
 
 		Click (popup, "Login");
 		Type (popup, "bob@mail.com", "wrong1", "");

@@ -80,7 +80,10 @@ public class PlayerDataAndPanelTests
 		number.setValue (42);
 		StandIn.Frame ();
 		Assert.Equal (new[] { "s4", "s2" }, Digits (number).Select (i => i.sprite.name));
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo ("de-DE");
 		number.setValue (3.5f);
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		StandIn.Frame ();
 		Image first = Digits (number) [0];
 		Assert.Equal (new[] { "s3", "s10", "s5", "s0" }, Digits (number).Select (i => i.sprite.name));

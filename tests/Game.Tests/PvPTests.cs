@@ -102,11 +102,14 @@ public class PvPTests
 
 		List<string> got = new List<string> ();
 		void connected (bool ok) => got.Add ("connect " + ok);
+		void created (bool ok, string id) => got.Add ("create " + ok + id);
 		Bob ();
 		warp.Connect ("bob", connected);
 		StandIn.Frame ();
+		warp.CreateRoom ("none", "bob", 2, null, created);
+		StandIn.Frame ();
 		warp.Connect ("ann", connected);
-		warp.CreateRoom ("duel", "ann", 2, null, (ok, id) => got.Add ("create " + id));
+		warp.CreateRoom ("duel", "ann", 2, null, created);
 		StandIn.Frame ();
 		warp.SubscribeRoom ("1", (ok, id) => got.Add ("subscribe " + id));
 		warp.JoinRoom ("1", (ok, id) => got.Add ("join " + id));
@@ -126,7 +129,7 @@ public class PvPTests
 		StandIn.Frame ();
 		rival.Update ();
 
-		Assert.Equal (new[] { "connect False", "connect True", "create 1", "subscribe 1", "join 1", "updated by bob Bob", "chat bob hi",
+		Assert.Equal (new[] { "connect False", "create False", "connect True", "create True1", "subscribe 1", "join 1", "updated by bob Bob", "chat bob hi",
 			"info duel ann ann,bob 1", "rooms 1", "properties True", "leave 1", "unsubscribe 1" }, got);
 		Assert.Contains ("onChatReceived:hello", heard.calls);
 		Assert.Contains ("onUserLeftRoom:ann", heard.calls);

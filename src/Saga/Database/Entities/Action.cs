@@ -17,7 +17,9 @@ namespace Saga.Database.Entities
 		// a passive action (a perk's, an item's) works every turn as an effect on its unit
 		public bool IsPassive { get; set; }
 		// what it does besides its change (a Root keeps its target in place)
+		[Db ("effect")]
 		public SkillEffects Effect { get; set; }
+		[Db ("stats")]
 		public SkillStats Stats { get; set; }
 		public string trail;
 		public string smallIcon;
