@@ -141,6 +141,19 @@ public class BattleNodeTests
 	}
 
 	[Fact]
+	public void PlaceMonstersMovesTheSideMonsterToTheFreeFrontLeftThenSyncs ()
+	{
+		orc.slot = Slots.FrontSideMonster;
+		troll.Alive = false;
+		graph.link (graph.add (new PlaceMonsters ()), "OnMonstersPlaced", rec, "Sync");
+		Run ();
+		Assert.Empty (rec.log);
+		StandIn.Run (0.2f);
+		Assert.Equal (Slots.FrontLeftMonster, orc.Slot);
+		Assert.Equal (new[] { "Sync" }, rec.log);
+	}
+
+	[Fact]
 	public void AUnitChargesOverTurnsAndIsChargedPicksItsSkill ()
 	{
 		ChargeDecreaseCooldown decrease = Watch (new ChargeDecreaseCooldown (), "OnCharged", "OnNotCharged", "unit");

@@ -146,7 +146,7 @@ public class BattleResultTests
 	{
 		Run (new RequestBattleWonWithData ());
 
-		Assert.Equal ("orc", player.battle.Units.Single ().UnitId);
+		Assert.Equal (new[] { "knight", "priest" }, player.battle.Units.Select (u => u.UnitId));
 		Assert.Same (player.battle, controller.battle.LastNotifyBattleResult);
 		Assert.Same (player.battle, values.getInputValue ("Result"));
 		Assert.Equal (1, finished.synced);
@@ -161,6 +161,7 @@ public class BattleResultTests
 		Run (new RequestLeaveQuest ());
 
 		Assert.Equal (mode, player.quests ["q1"]);
+		Assert.Equal (new[] { "knight", "priest" }, player.battle.Units.Select (u => u.UnitId));
 		Assert.Same (player.battle, controller.battle.LastNotifyBattleResult);
 		Assert.Equal (1, finished.synced);
 	}
@@ -191,8 +192,8 @@ public class BattleResultTests
 	[InlineData ("wave", "p9", 0, 1)]
 	[InlineData ("pva", "p1", 1, 0)]
 	[InlineData ("pva", "p9", 0, 1)]
-	[InlineData ("pvp", "p2", 1, 2)]
-	[InlineData ("pvp", "p1", 0, 2)]
+	[InlineData ("pvp", "p2", 1, 0)]
+	[InlineData ("pvp", "p1", 0, 1)]
 	public void BattleRequestsSyncAsTheServerAnswers (string kind, string playerId, int finishedCount, int failedCount)
 	{
 		GameServer.players ["p2"] = new GameServer.Player { id = "p2" };

@@ -243,6 +243,7 @@ public class BattleTests
 		Assert.Equal (0, performed.count);
 		StandIn.Run (0.25f);
 		Assert.Equal ("performed knight", events [5]);
+		Assert.Equal ("Potion", potion.skillInfo.actions [0].getTitleId ());
 		Assert.Equal (1, performed.count);
 	}
 

@@ -218,9 +218,9 @@ public class FlowgraphTests
 		Scene.Add<UILoadingBar> (go, b => { b.bar = bar; b.fill = Scene.Add<Image> (bar, i => i.fillAmount = 0); });
 		go.SetActive (true);
 		new MuteMusic { sfx = false }.Sync ();
-		Assert.Equal ((false, false), (sound.music.source.mute, sound.sfx.enabled));
-		new MuteMusic { music = false }.Sync ();
 		Assert.Equal ((true, true), (sound.music.source.mute, sound.sfx.enabled));
+		new MuteMusic { music = false }.Sync ();
+		Assert.Equal ((true, false), (sound.music.source.mute, sound.sfx.enabled));
 		R.Sfx = false;
 		new UnMuteMusic ().Sync ();
 		Assert.Equal ((false, false), (sound.music.source.mute, sound.sfx.enabled));

@@ -318,7 +318,12 @@ public class PvPTests
 		rival.JoinRoom ("1");
 		StandIn.Frame ();
 		Assert.False (lost.gameObject.activeSelf);
-		Assert.Equal (new[] { "OnEnemyLeft", "OnSessionDestroyed", "OnSessionResumed" }, synced);
+		lost.initWithEnemy (null);
+		rival.LeaveRoom ("1");
+		StandIn.Frame ();
+		rival.JoinRoom ("1");
+		StandIn.Frame ();
+		Assert.Equal (new[] { "OnEnemyLeft", "OnSessionDestroyed", "OnSessionResumed", "OnSessionResumed" }, synced);
 	}
 
 	[Fact]
@@ -408,10 +413,13 @@ public class PvPTests
 		controller.battlePanel.pushSkip ();
 		InventoryItemInfo potion = new InventoryItemInfo { itemID = "potion" };
 		potion.skillInfo = new SkillInfo { mainAction = new Saga.Database.Entities.Action { Relation = Relation.Self } };
-		graph.add (new SelectCasterOrItem ()).Sync ();
+		SelectCasterOrItem item = graph.add (new SelectCasterOrItem ());
+		graph.link (item, "OnSelectedItem", graph.add (new SelectTarget ()), "Sync");
+		item.Sync ();
 		controller.SelectItem (potion);
+		controller.DeselectItem ();
 		rival.Update ();
-		Assert.Equal (new[] { "cs", "ts", "cd", "swap", "sk", "is" }, heard.calls.Select (c => SimpleJSON.JSON.Parse (c.Substring (15)) ["op"].Value));
+		Assert.Equal (new[] { "cs", "ts", "cd", "swap", "sk", "is", "id" }, heard.calls.Select (c => SimpleJSON.JSON.Parse (c.Substring (15)) ["op"].Value));
 	}
 
 	[Fact]

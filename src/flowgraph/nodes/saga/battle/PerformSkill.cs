@@ -152,7 +152,7 @@ namespace flowgraph.nodes.saga.battle {
             {
                 if (action != mainAction) //just to double-check that we are not performing it twice
                 {
-                    mainAction.importActionDerivedData(_savedSkill);
+                    action.importActionDerivedData(_savedSkill);
 
                     BattleSlots targets = _savedActions[action];
 

@@ -118,7 +118,7 @@ namespace flowgraph.nodes.saga.battle {
 
         public void Sync()
         {
-             this.SyncVia("OnMonstersPlaced");
+             start();
         }
     }
 }

@@ -78,6 +78,7 @@ namespace flowgraph.nodes.saga.battle
                     if (panel)
                     {
                         PanelManager.showAllDialogs("popUpPvPLost");
+                        panel.OnPanelResult -= OnPanelResult;
                         panel.OnPanelResult += OnPanelResult;
                     }
                 }

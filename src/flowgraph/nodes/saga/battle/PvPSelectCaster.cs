@@ -168,7 +168,7 @@ namespace flowgraph.nodes.saga.battle {
                     }
                 }
 
-                if ((caster.ActiveSkill.mainAction.Target & SlotFlags.AreaOfEffect) ==0) {
+                if ((caster.ActiveSkill.mainAction.Target & SlotFlags.AreaOfEffect) !=0) {
                     BattleSlots aoe = allSlots.WithTarget(caster, caster.ActiveSkill.mainAction, caster.ActiveSkill.mainAction.Target );
                     foreach(BattleSlotBase slot in allSlots) {
                         if (aoe.Contains(slot)) {

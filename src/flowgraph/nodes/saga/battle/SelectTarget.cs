@@ -61,7 +61,7 @@ namespace flowgraph.nodes.saga.battle
 			{
 				SimpleJSON.JSONClass d = new SimpleJSON.JSONClass();
 				
-				d["op"] = "is";
+				d["op"] = "id";
 				d["item"] = item.itemID.ToString();
 
 				AppWarpConnection.Instance.SendChat(d.ToString ());

@@ -21,7 +21,7 @@ namespace flowgraph.nodes.saga.cloud{
 
 		public override void start ()
 		{
-			
+			ddt = 1.0f;
 			BattleSlots temp = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
 			
 			foreach (BattleSlotBase slot in temp){

@@ -50,7 +50,7 @@ namespace flowgraph.nodes.saga.cloud
 		{
 			NotifyBattleUnitDataList playerUnits = new NotifyBattleUnitDataList();
 
-			BattleSlots playerUnitSlots = BattleController.Instance.AllSlots.WithRelation(Saga.Common.Relation.Enemy);
+			BattleSlots playerUnitSlots = BattleController.Instance.AllSlots.WithRelation(Saga.Common.Relation.Player);
 			foreach (BattleSlotBase slot in playerUnitSlots)
 			{
 				Saga.Database.Entities.PersistentStatList stats = new Saga.Database.Entities.PersistentStatList();

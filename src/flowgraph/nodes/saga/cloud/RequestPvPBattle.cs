@@ -42,9 +42,7 @@ namespace flowgraph.nodes.saga.cloud
                 else
                 {
                     this.SyncVia("OnFinished");
-                    this.SyncVia("OnFailed");
                 }
-                this.SyncVia("OnFailed");
             }
         }
     }

@@ -15,8 +15,13 @@ namespace flowgraph.nodes.saga.music{
 		
 		public void Sync(){
 			
-			BackgroundMusic.EnableMusic(this.music);
-			BackgroundMusic.EnableSfx(this.sfx);
+			if (this.music){
+				BackgroundMusic.EnableMusic(false);
+			}
+
+			if (this.sfx){
+				BackgroundMusic.EnableSfx(false);
+			}
 			
 			SyncVia("Sync");
 		}

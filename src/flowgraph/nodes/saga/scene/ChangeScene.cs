@@ -29,6 +29,8 @@ namespace flowgraph.nodes.saga.scene
                     SceneManager.sharedManager.changeScene(sceneName);
                 }
             }
+            else
+                SyncVia("OnSceneNotFound");
         }
     }
 }

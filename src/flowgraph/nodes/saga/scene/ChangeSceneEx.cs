@@ -21,8 +21,10 @@ namespace flowgraph.nodes.saga.scene
             {
                 string sceneName = (string)info.GetValue(null);
                 
-				SceneBattle.self.Exit(SceneBattle.ExitMode.Normal);
+				SceneManager.sharedManager.changeSceneAsync(sceneName, getInputValue("data", SceneBattle.ExitMode.Normal));
             }
+            else
+                SyncVia("OnSceneNotFound");
         }
     }
 }
