@@ -129,11 +129,6 @@ namespace UnityEngine
 			return (int)Math.Ceiling (f);
 		}
 
-		public static float Round (float f)
-		{
-			return (float)Math.Round (f);
-		}
-
 		public static float Floor (float f)
 		{
 			return (float)Math.Floor (f);
