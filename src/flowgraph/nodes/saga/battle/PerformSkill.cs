@@ -64,16 +64,16 @@ namespace flowgraph.nodes.saga.battle {
             GameConsole.Log("PERFORM SKILL:");
             if (caster)
             {
-                BattleSlots ffix = BattleController.Instance.AllSlots.FindAffectedTargets(caster, target, anyIfNone);
+                BattleSlots affectedTargets = BattleController.Instance.AllSlots.FindAffectedTargets(caster, target, anyIfNone);
 
-                GameConsole.LogFormat("POSSIBLE TARGETS: [{0}]", ffix.ToString());
-                caster.performSkill(skill, ffix, target); 
+                GameConsole.LogFormat("POSSIBLE TARGETS: [{0}]", affectedTargets.ToString());
+                caster.performSkill(skill, affectedTargets, target); 
             } else
             {
                 Dictionary<Saga.Database.Entities.Action, BattleSlots> actions;
-                BattleSlots ffix = BattleController.Instance.AllSlots.FindAffectedTargetsForAnItem( skill, target, out actions);
+                BattleSlots affectedTargets = BattleController.Instance.AllSlots.FindAffectedTargetsForAnItem( skill, target, out actions);
 
-                if (performItemSkill(skill, ffix, target, actions))
+                if (performItemSkill(skill, affectedTargets, target, actions))
                 {
                     return;
                 }

@@ -118,12 +118,12 @@ namespace flowgraph.nodes.saga.battle {
             skillInfo._userData = item;
 
             Dictionary<Action, BattleSlots> actions = null;
-            BattleSlots targetsPossible = BattleController.Instance.AllSlots;
+            BattleSlots allSlots = BattleController.Instance.AllSlots;
 
-            BattleSlots finalPossible = targetsPossible.FindPossibleTargetsForAnItem( skillInfo, out actions );
-            if (finalPossible.Count > 0) {
-                foreach (BattleSlotBase slot in targetsPossible) {
-                    if (finalPossible.Contains(slot)) {
+            BattleSlots targetsPossible = allSlots.FindPossibleTargetsForAnItem( skillInfo, out actions );
+            if (targetsPossible.Count > 0) {
+                foreach (BattleSlotBase slot in allSlots) {
+                    if (targetsPossible.Contains(slot)) {
                         if (slot.Alive)
                         {
                             slot.setState(BattleSlotStates.Vulnerable, new ActionDescriptor( skillInfo, null, slot ));

@@ -31,12 +31,12 @@ namespace flowgraph.nodes.saga.battle
 		{
 			if (PlayerInfo.sharedInstance.settings.autoFight || PlayerInfo.sharedInstance.settings.autoSkip)
 			{
-				BattleSlotBase randCaster=BattleController.Instance.AllSlots.FindCaster(Saga.Common.Relation.Allies,anyIfNone);
-				if (randCaster)
+				BattleSlotBase autoCaster=BattleController.Instance.AllSlots.FindCaster(Saga.Common.Relation.Allies,anyIfNone);
+				if (autoCaster)
 				{
 					if (PlayerInfo.sharedInstance.settings.autoFight)
 					{
-						OnCasterSelected (randCaster);
+						OnCasterSelected (autoCaster);
 					}
 				}
 				else

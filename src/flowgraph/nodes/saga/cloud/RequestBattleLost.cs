@@ -71,11 +71,11 @@ namespace flowgraph.nodes.saga.cloud{
 		//Parse battle data and create a new NotifyBattleData object
 		NotifyBattleData createNotifyData()
 		{
-			NotifyBattleUnitDataList unitCountData = new NotifyBattleUnitDataList();
+			NotifyBattleUnitDataList playerUnits = new NotifyBattleUnitDataList();
 			
-            BattleSlots temp = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
+            BattleSlots playerUnitSlots = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
 
-			foreach (BattleSlotBase slot in temp)
+			foreach (BattleSlotBase slot in playerUnitSlots)
 			{
 
 				PersistentStatList statsPersistent = new PersistentStatList();
@@ -95,7 +95,7 @@ namespace flowgraph.nodes.saga.cloud{
 					}
 				}
 
-				unitCountData.Add(new NotifyBattleUnitData(slot.Entity.UnitID,
+				playerUnits.Add(new NotifyBattleUnitData(slot.Entity.UnitID,
 				                                           slot.Slot, 
 				                                           statsPersistent,
 				                                           actionsPersistent,
@@ -111,7 +111,7 @@ namespace flowgraph.nodes.saga.cloud{
 			                            0,
 			                            BattleController.Instance.battle.GemsBought + BattleController.Instance.battle.GemsGained,
 			                            0f,
-			                            unitCountData){
+			                            playerUnits){
 				ItemsUsed = BattleController.Instance.battle.ItemsUsed
 			};
 		}

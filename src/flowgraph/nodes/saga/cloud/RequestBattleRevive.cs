@@ -10,7 +10,7 @@ namespace flowgraph.nodes.saga.cloud{
 	[FlowgraphOutput("OnFailed", AnchorType.Sync)]
 	[System.Serializable]
 	public class RequestBattleRevive: Node{
-		private float ddt = 1.0f;
+		private float remainingDelay = 1.0f;
 		
 		public RequestBattleRevive() {
 		}
@@ -21,10 +21,10 @@ namespace flowgraph.nodes.saga.cloud{
 
 		public override void start ()
 		{
-			ddt = 1.0f;
-			BattleSlots temp = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
+			remainingDelay = 1.0f;
+			BattleSlots playerUnitSlots = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
 			
-			foreach (BattleSlotBase slot in temp){
+			foreach (BattleSlotBase slot in playerUnitSlots){
 				//revive code
 				slot.Entity.IsAlive = true;
 				slot.statsRel = BattleStats.zero;
@@ -39,9 +39,9 @@ namespace flowgraph.nodes.saga.cloud{
 				BattleController.Instance.SpawnTrail(slot, "item-resurrect");	
 			}
 			
-			foreach (BattleSlotBase slot in temp){
-				slot.inintializePerksAndEquippment(temp);
-				slot.applyGlobalEffects(temp, BattleController.Instance.battle.PersistentPlayerActions);
+			foreach (BattleSlotBase slot in playerUnitSlots){
+				slot.inintializePerksAndEquippment(playerUnitSlots);
+				slot.applyGlobalEffects(playerUnitSlots, BattleController.Instance.battle.PersistentPlayerActions);
 			}
 
 			base.start ();
@@ -51,8 +51,8 @@ namespace flowgraph.nodes.saga.cloud{
 		{
 			base.update (dt);
 			if (isRunning){
-				ddt -= dt;
-				if (ddt <= 0){
+				remainingDelay -= dt;
+				if (remainingDelay <= 0){
 					end();
 					SyncVia("OnFinished"); 
 				}

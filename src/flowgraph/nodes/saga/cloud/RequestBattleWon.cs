@@ -54,11 +54,11 @@ namespace flowgraph.nodes.saga.cloud{
 		
 		NotifyBattleData createNotifyData()
 		{
-			NotifyBattleUnitDataList unitCountData = new NotifyBattleUnitDataList();
+			NotifyBattleUnitDataList playerUnits = new NotifyBattleUnitDataList();
 			
-            BattleSlots temp = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
+            BattleSlots playerUnitSlots = BattleController.Instance.AllSlots.WithRelation(Relation.Player);
 
-			foreach (BattleSlotBase slot in temp) {
+			foreach (BattleSlotBase slot in playerUnitSlots) {
 				
 				PersistentStatList statsPersistent = new PersistentStatList();
 				
@@ -80,7 +80,7 @@ namespace flowgraph.nodes.saga.cloud{
 				
 				slot.Entity.Slot = slot.Slot;
 				 
-				unitCountData.Add (new NotifyBattleUnitData(slot.Entity.UnitID, slot.Slot, statsPersistent, actionsPersistent, 
+				playerUnits.Add (new NotifyBattleUnitData(slot.Entity.UnitID, slot.Slot, statsPersistent, actionsPersistent, 
 				                                            slot.kills, 
 				                                            slot.Alive ? BattleController.Instance.battle.Experience : 0f, slot.Alive));
 			}
@@ -92,7 +92,7 @@ namespace flowgraph.nodes.saga.cloud{
 			                                                     0,
 			                                                     BattleController.Instance.battle.GemsBought + BattleController.Instance.battle.GemsGained,
 			                                                     BattleController.Instance.battle.Experience,
-			                                                     unitCountData);
+			                                                     playerUnits);
 			
 			
 			InventoryItemInfoList items = new InventoryItemInfoList();

@@ -14,10 +14,10 @@ namespace flowgraph.nodes.saga.tutorial
 
 		public CheckTutorialState() { }
 		
-		private bool containsStep(TutorialStep s0)
+		private bool containsStep(TutorialStep step)
 		{
-			int n0 = (int)s0;
-			return n0 >= (int)from && n0 <= (int)to;
+			int stepValue = (int)step;
+			return stepValue >= (int)from && stepValue <= (int)to;
 		}
 
 		public void Sync()

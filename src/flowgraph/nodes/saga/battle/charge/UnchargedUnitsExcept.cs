@@ -20,9 +20,9 @@ namespace flowgraph.nodes.saga.battle.charge{
 			BattleSlotBase exceptUnit = getInputValue("exceptUnit", null) as BattleSlotBase;
 			bool success = false;
 
-			BattleSlots temp = BattleController.Instance.AllSlots.AllNotEmpty().Alive().WithFraction(Fractions.Player);
+			BattleSlots playerSlots = BattleController.Instance.AllSlots.AllNotEmpty().Alive().WithFraction(Fractions.Player);
 			
-			foreach(BattleSlotBase slot in temp){
+			foreach(BattleSlotBase slot in playerSlots){
 				if (slot.IsCharged){
 					if (exceptUnit == null || exceptUnit != slot){
 						slot.resetChargedState(skillUsed);
