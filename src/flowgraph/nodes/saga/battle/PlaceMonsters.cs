@@ -110,7 +110,7 @@ namespace flowgraph.nodes.saga.battle {
 
         public override float GetProgress() {
             if (this.isRunning) {
-                return Mathf.Clamp01((float)elapsedTime/maxTime);
+                return Mathf.Clamp01(elapsedTime/maxTime);
             } else {
                 return base.GetProgress();
             }

@@ -35,7 +35,7 @@ namespace flowgraph.nodes.saga.battle {
 		}
 
         Slots getSlotWithName(string aname) {
-            Slots result = (Slots)0; try { result = (Slots)System.Enum.Parse(typeof(Slots), aname); } catch (System.Exception ex) { }
+            Slots result = Slots.Zero; try { result = (Slots)System.Enum.Parse(typeof(Slots), aname); } catch (System.Exception ex) { }
             return result;
         }
         Saga.Common.Relation getRelationWithName(string aname) {

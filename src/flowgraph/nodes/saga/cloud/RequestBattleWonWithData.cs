@@ -73,7 +73,7 @@ namespace flowgraph.nodes.saga.cloud
 				playerUnits.Add(new NotifyBattleUnitData(slot.Entity.UnitID, slot.Slot, stats, actions, slot.kills, BattleController.Instance.battle.Experience, slot.Alive));
 			}
 
-			NotifyBattleData data = new NotifyBattleData((string)PlayerInfo.sharedInstance.playerId, BattleController.Instance.battle.MainQuestId, BattleController.Instance.battle.SubQuestId, BattleController.Instance.battle.Floor, 0, BattleController.Instance.battle.GemsGained, BattleController.Instance.battle.Experience, playerUnits);
+			NotifyBattleData data = new NotifyBattleData(PlayerInfo.sharedInstance.playerId, BattleController.Instance.battle.MainQuestId, BattleController.Instance.battle.SubQuestId, BattleController.Instance.battle.Floor, 0, BattleController.Instance.battle.GemsGained, BattleController.Instance.battle.Experience, playerUnits);
 			data.ItemsGained = BattleController.Instance.battle.ItemsGained.ToItemRefList();
 			data.ItemsUsed = BattleController.Instance.battle.ItemsUsed;
 

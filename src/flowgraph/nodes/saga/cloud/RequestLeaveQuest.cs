@@ -81,7 +81,7 @@ namespace flowgraph.nodes.saga.cloud
 				playerUnits.Add(new NotifyBattleUnitData(slot.Entity.UnitID, slot.Slot, stats, actions, slot.kills, slot.Alive ? BattleController.Instance.battle.Experience : 0, slot.Alive));
 			}
 			
-			NotifyBattleData data = new NotifyBattleData((string)PlayerInfo.sharedInstance.playerId, BattleController.Instance.battle.MainQuestId, BattleController.Instance.battle.SubQuestId, BattleController.Instance.battle.Floor, 0, BattleController.Instance.battle.GemsBought + BattleController.Instance.battle.GemsGained, BattleController.Instance.battle.Experience, playerUnits);
+			NotifyBattleData data = new NotifyBattleData(PlayerInfo.sharedInstance.playerId, BattleController.Instance.battle.MainQuestId, BattleController.Instance.battle.SubQuestId, BattleController.Instance.battle.Floor, 0, BattleController.Instance.battle.GemsBought + BattleController.Instance.battle.GemsGained, BattleController.Instance.battle.Experience, playerUnits);
 			data.ItemsGained = BattleController.Instance.battle.ItemsGained.ToItemRefList();
 			data.ItemsUsed = BattleController.Instance.battle.ItemsUsed;
 			return data;

@@ -23,7 +23,7 @@ namespace flowgraph.nodes.saga.data
             {
                 Debug.LogError("Invalid user info");
 
-                name = (string)PlayerInfo.sharedInstance.deviceName;
+                name = PlayerInfo.sharedInstance.deviceName;
 
                 setValue("userName", name);
                 setValue("userPass", pass);
