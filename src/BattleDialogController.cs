@@ -248,8 +248,8 @@ public class BattleDialogController : DialogController
 
         public string characterId;
 
-        public float dt = 2.0f;
-        public float m = 2.0f;
+        public float duration = 2.0f;
+        public float magnitude = 2.0f;
 
 
         public BattleDialogActionPing()
@@ -288,7 +288,7 @@ public class BattleDialogController : DialogController
 
                 if (bs)
                 {
-                    bs.ping(dt, m);
+                    bs.ping(duration, magnitude);
                 }
             }
             else
@@ -297,7 +297,7 @@ public class BattleDialogController : DialogController
 
                 if (bs)
                 {
-                    bs.ping(dt, m);
+                    bs.ping(duration, magnitude);
                 }
             }
 
@@ -479,23 +479,23 @@ public class BattleDialogController : DialogController
 
             if (enable)
             {
-                BattleSlotBase baldeSlot = null;
+                BattleSlotBase battleSlot = null;
 
                 if (savedElement.HasAttribute("slot"))
                 {
                     Relation relation = (Relation)Enum.Parse(typeof (Relation), savedElement.GetAttribute("relation"), true);
                     Slots slot = (Slots)Enum.Parse(typeof (Slots), savedElement.GetAttribute("slot"), true);
-                    baldeSlot = BattleController.Instance.AllSlots.WithRelation(relation).AtSlot(slot);
+                    battleSlot = BattleController.Instance.AllSlots.WithRelation(relation).AtSlot(slot);
                 }
                 else if (savedElement.HasAttribute("characterId"))
                 {
                     string characterId = savedElement.GetAttribute("characterId");
-                    baldeSlot = BattleController.Instance.AllSlots.WithCharacterId(characterId);
+                    battleSlot = BattleController.Instance.AllSlots.WithCharacterId(characterId);
                 }
 
-                if (baldeSlot != null)
+                if (battleSlot != null)
                 {
-                    BattleSlots.FindSelectedTargetWillSelectSpecificSlot = (Slots)baldeSlot.Slot;
+                    BattleSlots.FindSelectedTargetWillSelectSpecificSlot = (Slots)battleSlot.Slot;
                 }
             }
             else
@@ -843,19 +843,19 @@ public class BattleDialogController : DialogController
         {
             if (element.HasAttribute(fieldName))
             {
-                T css = defaultValue;
+                T result = defaultValue;
                 string value = element.GetAttribute(fieldName);
                 
                 try
                 {
-                    css = (T) Enum.Parse(typeof (T), value, true);
+                    result = (T) Enum.Parse(typeof (T), value, true);
                 }
                 catch (Exception e)
                 {
                     Debug.LogErrorFormat("Enum {0} doesn't contain value '{1}'\n{2}", typeof (T).Name, value, e.Message);
                 }
                 
-                return css;
+                return result;
             }
             
             return defaultValue;

@@ -20,9 +20,9 @@ public class PanelEquippmentInfoHelper : MonoBehaviour
 		InventoryItemInfo itemInfo = ((BattleInfoBase)BattleController.Instance.battle).PlayerItems.Find (x => x.Id.ToString () == equippmentInfo.ItemID.ToString ());
 		if (itemInfo != null) {
 			SpriteSplit spriteSplit = AE.Utils.GetSpriteIconByItemType (itemInfo.icon, RewardItemType.Equipment);
-			Sprite sprite = spriteSplit.a;
-			Sprite image = spriteSplit.rgb;
-			equippmentHelper.init (image, sprite, itemInfo.rarity);
+			Sprite spriteMask = spriteSplit.a;
+			Sprite spriteRGB = spriteSplit.rgb;
+			equippmentHelper.init (spriteRGB, spriteMask, itemInfo.rarity);
 			
 			equippmentStats.clear ();
 			string[] stats = AE.Utils.GetEquipmentDesc (itemInfo);

@@ -19,15 +19,15 @@ public class UIFlowgraphNode : MonoBehaviour {
 		spawnerInputs.clear ();
 		
 		foreach (InputAnchor  anchor in node.inputs) {
-			UIFlowgraphAnchor uinode = spawnerInputs.spawn<UIFlowgraphAnchor>();
-			uinode.textTitle.text = anchor.title;
+			UIFlowgraphAnchor uianchor = spawnerInputs.spawn<UIFlowgraphAnchor>();
+			uianchor.textTitle.text = anchor.title;
 		}
 		
 		spawnerOutputs.clear ();
 		
 		foreach (OutputAnchor anchor in node.outputs) {
-			UIFlowgraphAnchor uinode = spawnerOutputs.spawn<UIFlowgraphAnchor>();
-			uinode.textTitle.text = anchor.title;
+			UIFlowgraphAnchor uianchor = spawnerOutputs.spawn<UIFlowgraphAnchor>();
+			uianchor.textTitle.text = anchor.title;
 		}
 	}
 }

@@ -218,11 +218,11 @@ public class PlayerData
 		setPropValue(ref props, "uname" + suffix, userName);
     }
 
-    string getPropValue(Dictionary<string, object> props, string value, string defaultValue = "")
+    string getPropValue(Dictionary<string, object> props, string key, string defaultValue = "")
     {
-        if (props != null && props.ContainsKey(value) && props[value] != null)
+        if (props != null && props.ContainsKey(key) && props[key] != null)
         {
-            return props[value].ToString();
+            return props[key].ToString();
         }
         return defaultValue;
     }

@@ -19,7 +19,7 @@ namespace com.shephertz.app42.gaming.multiplayer.client.listener
 		void onLeaveRoomDone(RoomEvent eventObj);
 		void onGetLiveRoomInfoDone(LiveRoomInfoEvent eventObj);
 		void onSetCustomRoomDataDone(LiveRoomInfoEvent eventObj);
-		void onUpdatePropertyDone(LiveRoomInfoEvent lifeLiveRoomInfoEvent);
+		void onUpdatePropertyDone(LiveRoomInfoEvent liveRoomInfoEvent);
 		void onLockPropertiesDone(byte result);
 		void onUnlockPropertiesDone(byte result);
 	}

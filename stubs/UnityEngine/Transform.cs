@@ -59,13 +59,13 @@ namespace UnityEngine
 
 		public void SetSizeWithCurrentAnchors (Axis axis, float size)
 		{
-			Vector2 size2 = sizeDelta;
+			Vector2 delta = sizeDelta;
 			if (axis == Axis.Horizontal) {
-				size2.x = size;
+				delta.x = size;
 			} else {
-				size2.y = size;
+				delta.y = size;
 			}
-			sizeDelta = size2;
+			sizeDelta = delta;
 		}
 	}
 }
