@@ -1,6 +1,6 @@
 namespace Saga.Common
 {
-	// Which side a unit or an effect stands on, seen from the player; the first commit names each side several ways.
+	// Which side a unit or an effect stands on, seen from the player; each side has several names.
 	public enum Relation
 	{
 		Self,
