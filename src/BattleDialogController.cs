@@ -495,7 +495,7 @@ public class BattleDialogController : DialogController
 
                 if (battleSlot != null)
                 {
-                    BattleSlots.FindSelectedTargetWillSelectSpecificSlot = (Slots)battleSlot.Slot;
+                    BattleSlots.FindSelectedTargetWillSelectSpecificSlot = battleSlot.Slot;
                 }
             }
             else

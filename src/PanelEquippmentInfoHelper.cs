@@ -17,7 +17,7 @@ public class PanelEquippmentInfoHelper : MonoBehaviour
 	
 	public PanelEquippmentInfoHelper init (BattleSlotBase unit, EquippmentInfo equippmentInfo)
 	{
-		InventoryItemInfo itemInfo = ((BattleInfoBase)BattleController.Instance.battle).PlayerItems.Find (x => x.Id.ToString () == equippmentInfo.ItemID.ToString ());
+		InventoryItemInfo itemInfo = BattleController.Instance.battle.PlayerItems.Find (x => x.Id.ToString () == equippmentInfo.ItemID.ToString ());
 		if (itemInfo != null) {
 			SpriteSplit spriteSplit = AE.Utils.GetSpriteIconByItemType (itemInfo.icon, RewardItemType.Equipment);
 			Sprite spriteMask = spriteSplit.a;

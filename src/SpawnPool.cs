@@ -24,8 +24,7 @@ public class SpawnPool : MonoBehaviour
 		
 		GameObject prefab = prefabManager.findPrefabByName (aname);
 		if (prefab) {
-			GameObject obj = spawn (prefab);
-			return obj;
+			return spawn (prefab);
 		}
 		return null;
 	}

@@ -74,7 +74,7 @@ public class UIPanelMonsterInfo : PanelDialog
         Sprite spriteTier = null;
         Sprite spriteMaskTier = null;
         string[] tiersSprites = { "tier_0", "tier_1", "tier_2", "tier_3", "tier_4", "tier_5", "tier_6", "tier_7", "tier_8" };
-        SpriteManager.findManagerByNameOrAdd("tiers").findSpriteAndMaskByName(tiersSprites[(int)selectedUnit.Entity.Tier], out spriteTier, out spriteMaskTier);
+        SpriteManager.findManagerByNameOrAdd("tiers").findSpriteAndMaskByName(tiersSprites[selectedUnit.Entity.Tier], out spriteTier, out spriteMaskTier);
         spriteWithMaskTier.setSprites(spriteTier, spriteMaskTier);
 
         SoundManager.sharedManager.sfx.playSound(SoundLayers.SFX, "tap_tab", 1.0f);
@@ -89,7 +89,7 @@ public class UIPanelMonsterInfo : PanelDialog
         Sprite spriteTier = null;
         Sprite spriteMaskTier = null;
         string[] tiersSprites = { "tier_0", "tier_1", "tier_2", "tier_3", "tier_4", "tier_5", "tier_6", "tier_7", "tier_8" };
-        SpriteManager.findManagerByNameOrAdd("tiers").findSpriteAndMaskByName(tiersSprites[(int)selectedUnit.Entity.Tier], out spriteTier, out spriteMaskTier);
+        SpriteManager.findManagerByNameOrAdd("tiers").findSpriteAndMaskByName(tiersSprites[selectedUnit.Entity.Tier], out spriteTier, out spriteMaskTier);
         spriteWithMaskTier.setSprites(spriteTier, spriteMaskTier);
 
         SoundManager.sharedManager.sfx.playSound(SoundLayers.SFX, "tap_slide", 1.0f);
@@ -136,7 +136,7 @@ public class UIPanelMonsterInfo : PanelDialog
 
         textHP.text = floatHealthToInt(unit.statsActual.HP).ToString();
         textHPTotal.text = "/" + floatHealthToInt(unit.statsBase.HP).ToString();
-        imageUnitHp.fillAmount = 1f - Mathf.Clamp01((float)unit.statsActual.HP / (float)unit.statsBase.HP);
+        imageUnitHp.fillAmount = 1f - Mathf.Clamp01(unit.statsActual.HP / unit.statsBase.HP);
 
         textRace.text = LocalLang.findTextWithStringId(string.Format("txt_race_{0}_nam", unit.Entity.Race.ToString().ToLower()));
         textClass.text = LocalLang.findTextWithStringId(string.Format("txt_class_{0}", unit.Entity.Class.ToString().ToLower()));
@@ -164,7 +164,7 @@ public class UIPanelMonsterInfo : PanelDialog
         Sprite spriteTier = null;
         Sprite spriteMaskTier = null;
         string[] tiersSprites = { "tier_0", "tier_1", "tier_2", "tier_3", "tier_4", "tier_5", "tier_6", "tier_7", "tier_8" };
-        SpriteManager.findManagerByNameOrAdd("tiers").findSpriteAndMaskByName(tiersSprites[(int)unit.Entity.Tier], out spriteTier, out spriteMaskTier);
+        SpriteManager.findManagerByNameOrAdd("tiers").findSpriteAndMaskByName(tiersSprites[unit.Entity.Tier], out spriteTier, out spriteMaskTier);
         spriteWithMaskTier.setSprites(spriteTier, spriteMaskTier);
 
 
@@ -176,8 +176,7 @@ public class UIPanelMonsterInfo : PanelDialog
         else
         {
             imageUnitThumbnail.gameObject.SetActive(true);
-            Sprite battleItemIcon = ResourcesLoader.Load<Sprite>(unit.Entity.Skin, ResourcesLoaderType.CommonsMilestoneAssets_battle);
-            imageUnitThumbnail.sprite = battleItemIcon;
+            imageUnitThumbnail.sprite = ResourcesLoader.Load<Sprite>(unit.Entity.Skin, ResourcesLoaderType.CommonsMilestoneAssets_battle);
             if(imageUnitThumbnail.sprite == null)
             {
                 imageUnitThumbnail.sprite = ResourcesLoader.Load<Sprite>(ResourcesLoader.thumb_monster_unknown, ResourcesLoaderType.CommonsMilestoneAssets_battle);

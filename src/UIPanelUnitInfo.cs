@@ -93,7 +93,7 @@ public class UIPanelUnitInfo : UIPanelMonsterInfo
                 {
                     equippment[idx].enabled = true;
                     Debug.LogWarningFormat("Equippment slot {0} equipped with {1}", info.Slot, id);
-                    InventoryItemInfo item = ((BattleInfoBase)BattleController.Instance.battle).PlayerItems.Find(x => x.Id.ToString() == info.ItemID.ToString());
+                    InventoryItemInfo item = BattleController.Instance.battle.PlayerItems.Find(x => x.Id.ToString() == info.ItemID.ToString());
                     if (item != null)
                     {
                         var sprites = AE.Utils.GetSpriteIconByItemType(item.icon, RewardItemType.GearInventoryItem);
