@@ -145,7 +145,7 @@ public class SceneLogin : MonoBehaviour
         }
         else
         {
-            AE.Utils.printFormat("SERVER INFO IS NULL", new object[0]);
+            AE.Utils.printFormat("SERVER INFO IS NULL");
         }
     }
 
